@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds prefab references assigned in the inspector for the playing field.
+/// </summary>
+public class FieldInfo : MonoBehaviour {
+	public GameObject playerShadowPrefab;
+	public UnityBall ballPrefab;
+}

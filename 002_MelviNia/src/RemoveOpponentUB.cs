@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No visuals of its own; it has only the inherited icon and Boost.
+/// </summary>
+public class RemoveOpponentUB : UnityBoostBase 
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[AddComponentMenu("Talvania/UI/Difficulty Indicator")]
+public class UIDifficultyIndicator : UIIconAndText
+{
+	public string[] localizedKeys;
+
+	public Texture2D[] icons;
+
+	public void Initialize(MatchDificultyEnum difficulty)
+	{
+		// The enum value indexes both arrays, so they must follow its order.
+		int num = (int)difficulty;
+		string iconValue = Language.Get(localizedKeys[num]);
+		Initialize(icons[num], iconValue);
+	}
+}

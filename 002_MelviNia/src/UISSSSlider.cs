@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no behaviour to UISlider; it only gives this project its own type.
+/// </summary>
+public class UISSSSlider : UISlider
+{
+}

@@ -92,7 +92,7 @@ namespace GameData
 
 			if(_level == 14)
 			{
-				return 12125;
+				return 12025;
 			}
 
 			if(_level == 15)

@@ -1,0 +1,78 @@
+// Stand-in for the UC game SDK's Unity bridge (UCGameSdk, UCConfig). The SDK answers by sending a JSON message
+// {"callbackType":…,"code":…,"data":…} to OnUCGameSdkCallback on the game object named at init.
+// Login is closed by the user (code -600) and every payment is cancelled (code -500, "unpaid"), unless a
+// test has called UCGameSdk.SetNextPayPaid.
+using System.Collections;
+using UnityEngine;
+
+public static class UCConfig
+{
+	public static bool logined;
+}
+
+public static class UCGameSdk
+{
+	static string receiver;
+	static bool payPaid;
+
+	/// <summary>For tests only: the next payment succeeds.</summary>
+	public static void SetNextPayPaid()
+	{
+		payPaid = true;
+	}
+
+	static void Answer(string type, int code, object data)
+	{
+		string json = MiniJSON.jsonEncode(new Hashtable { { "callbackType", type }, { "code", code }, { "data", data } });
+		NativeCallbacks.Post(() =>
+		{
+			GameObject go = receiver == null ? null : GameObject.Find(receiver);
+			if (go != null)
+			{
+				go.SendMessage("OnUCGameSdkCallback", json, SendMessageOptions.DontRequireReceiver);
+			}
+		});
+	}
+
+	public static void InitSDKEX(string gameObject, bool debugMode, int cpId, int gameId, int serverId, string serverName,
+		bool enablePayHistory, bool enableLogout, int logLevel, int loginUISwitch, int orientation)
+	{
+		receiver = gameObject;
+		Answer("InitSDK", 0, "init ok");
+	}
+
+	public static void login(bool enableGameAccount, string gameUserName)
+	{
+		Answer("Login", -600, "login UI closed");
+	}
+
+	public static string getSid()
+	{
+		return "";
+	}
+
+	public static void submitExtendData(string type, string data)
+	{
+		Debug.Log("UCGameSdk.submitExtendData " + type + ": " + data);
+	}
+
+	public static void pay(bool allowContinuousPay, float amount, int serverId, string roleId, string roleName, string grade,
+		string customInfo, string notifyUrl)
+	{
+		if (!payPaid)
+		{
+			Answer("Pay", -500, "pay cancelled");
+			return;
+		}
+		payPaid = false;
+		Answer("Pay", 0, new Hashtable { { "orderId", System.Guid.NewGuid().ToString("N") }, { "payWayId", 1 }, { "payWayName", "test" }, { "orderAmount", amount } });
+	}
+
+	public static void createFloatButton() { }
+
+	public static void showFloatButton(int x, int y, bool visible) { }
+
+	public static void destroyFloatButton() { }
+
+	public static void exitSDK() { }
+}

@@ -20,13 +20,14 @@ public class ActivityInfo
     public string Plaforms { get; set; }
 
     /// <summary>
-    /// Shown on every platform when Plaforms is empty or contains "0"; otherwise shown only when
-    /// the current platform's numeric ID appears in the string.
+    /// Shown on every platform when Plaforms is empty or lists 0; otherwise shown only when the
+    /// current platform's numeric ID is one of the numbers listed.
     /// </summary>
     public bool CheckCanView(IAPPlatformID curPlatform)
     {
         int platform = (int)curPlatform;
-        if (string.Empty == Plaforms || Plaforms.IndexOf("0") != -1 || Plaforms.IndexOf(platform + string.Empty) != -1)
+        string[] ids = System.Text.RegularExpressions.Regex.Split(Plaforms, "[^0-9]+");
+        if (string.Empty == Plaforms || System.Array.IndexOf(ids, "0") != -1 || System.Array.IndexOf(ids, platform + string.Empty) != -1)
         {
             return true;
         }

@@ -173,7 +173,7 @@ public class AppStarter : MonoBehaviour
 
     private void CallSessionStartService()
     {
-        // Handlers are added on every call. The session handlers are removed only on success.
+        // The session handlers are removed on success.
         RegisterEventHandlers();
 
         sessionStartService.showLoadingScreen = false;
@@ -214,6 +214,11 @@ public class AppStarter : MonoBehaviour
 
     private void RegisterEventHandlers()
     {
+        // Removed first, so a retry through StartSession does not add them twice.
+        sessionStartService.SucceededEvent -= OnSessionStartSucceeded;
+        sessionStartService.FailedEvent -= OnSessionStartFailed;
+        registerUserService.SucceededEvent -= OnRegisterUserSucceeded;
+        registerUserService.FailedEvent -= OnRegisterUserFailed;
         sessionStartService.SucceededEvent += OnSessionStartSucceeded;
         sessionStartService.FailedEvent += OnSessionStartFailed;
         // With internal handling off, failures reach the Failed handlers below instead of the

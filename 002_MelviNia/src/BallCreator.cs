@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using GameData;
 
 /// <summary>
 /// Cretes a Game ball and adds it to the scene

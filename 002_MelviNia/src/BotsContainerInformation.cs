@@ -45,11 +45,11 @@ public class BotsContainerInformation : BaseContainer
 			// BotID, SpecialtyID, BotTypeID and GenderID arrive as strings and go through
 			// int.Parse, while level and stats arrive as doubles. Specialty and type ids are cast
 			// straight to enums, so their numbers must match the enum values.
-			botInfo.ID = int.Parse((string) Helpers.ReturnHashtableValue(bot, "BotID", (int) 1));
+			botInfo.ID = int.Parse((string) Helpers.ReturnHashtableValue(bot, "BotID", "1"));
 			botInfo.name = (string) Helpers.ReturnHashtableValue(bot, "Name", string.Empty);
-			botInfo.specialty = (BotSpecialty) (int.Parse((string) Helpers.ReturnHashtableValue(bot, "SpecialtyID", (int) 1)));
+			botInfo.specialty = (BotSpecialty) (int.Parse((string) Helpers.ReturnHashtableValue(bot, "SpecialtyID", "1")));
 			
-			botInfo.type = (BotLevel) (int.Parse((string) Helpers.ReturnHashtableValue(bot, "BotTypeID", (int) 1)));			
+			botInfo.type = (BotLevel) (int.Parse((string) Helpers.ReturnHashtableValue(bot, "BotTypeID", "1")));			
 			botInfo.basicInfo = GetGender(bot);
 			botInfo.stats = GetStats(bot);
 			botInfo.numLevel = GetLevel(bot, botInfo);
@@ -77,7 +77,7 @@ public class BotsContainerInformation : BaseContainer
 		OpponentDataInformation  basicInfo = new OpponentDataInformation();
 		basicInfo.playerData = new OpponentInformation();
 		// Only GenderID 2 gives Female; every other value gives Male.
-		int genderValue = int.Parse((string) Helpers.ReturnHashtableValue(bot, "GenderID", (int) 1));
+		int genderValue = int.Parse((string) Helpers.ReturnHashtableValue(bot, "GenderID", "1"));
 		if (genderValue == 2)
 		{
 			basicInfo.playerData.Gender = GenderType.Female;
@@ -98,8 +98,8 @@ public class BotsContainerInformation : BaseContainer
 		List<StatConfig>  ret = new List<StatConfig>() ;
 		foreach (Hashtable st in stats)
 		{
-			int idStat = (int) (double) Helpers.ReturnHashtableValue(st, "id", -1);
-			int level = (int) (double) Helpers.ReturnHashtableValue(st, "value", 1);
+			int idStat = (int) (double) Helpers.ReturnHashtableValue(st, "id", -1d);
+			int level = (int) (double) Helpers.ReturnHashtableValue(st, "value", 1d);
 			StatConfig stat = new StatConfig();
 			stat.level = level;
 			stat.skillType = MelviNia.GameSimulation.TeamSkills.GetSkillTypeBySkillID(idStat);			

@@ -218,6 +218,11 @@ public class ChineseNetworksManager : ConnectorSocialNetworkHelper
         getUserIDBySessionID.StartService(caller, sessionID, token, (int)Helpers.GetPlatform());
     }
 
+    void OnConnectionSuccededHandler(string snuid, string passID, int snid)
+    {
+        OnConnectionSuccededHandler(snuid, passID, snid, "");
+    }
+
     void OnConnectionSuccededHandler(string snuid, string passID, int snid, string token = "")
     {
 		LocalStorage.ClearZQUser();

@@ -53,7 +53,7 @@ public class ChinesePlatformBase : MonoBehaviour
                 AlertMessage.Instance.Show (AlertMessage.Instance.purchaseSuccess) ;
             }
             base.CancelInvoke("UpdaterCoinCount");
-            PlayerPrefs.DeleteKey("coinCount");
+            PlayerPrefs.DeleteKey("CoinCount");
         }
     }
 }

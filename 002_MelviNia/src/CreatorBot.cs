@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using MelviNia.GameSimulation;
-using Tacticsoft;
 
 public class CreatorBot:MonoBehaviour
 {
@@ -169,9 +168,8 @@ public class CreatorBot:MonoBehaviour
 	List<BotBasicInfo> botsToContract;
 	
 	public List<BotBasicInfo> GetRandomBots(){
-		botsToContract = new List<BotBasicInfo>();
-		
 		if ( botsToContract == null || botsToContract.Count == 0) {
+			botsToContract = new List<BotBasicInfo>();
 			
 			// Six offers are made. GetSpecialBot keeps returning the first special bot not on the
 			// team, so that bot is offered at most once and the other slots are random.

@@ -44,8 +44,6 @@ public class DailyRewardItem : MonoBehaviour
 		// Today shows the active background and the icon, without the check. Past days show the
 		// check and hide the icon, except past day 7, which keeps its icon. Future days show the
 		// icon, except future day 7, which shows the check sprite at sorpriceSize instead.
-		// iconSize and checkSize are fields changed in place, so the change persists for later
-		// calls on this item.
 		if (_data.day == _currentDay)
 		{	
 			SetImagesSizes(
@@ -57,35 +55,37 @@ public class DailyRewardItem : MonoBehaviour
 		}
 		else
 		{
+			Vector2 check = checkSize;
+			Vector2 icon = iconSize;
 			if (_data.day < _currentDay)
 			{
 				if (_data.day != maxDay)
 				{
-					iconSize = hideSize;
+					icon = hideSize;
 				}
 				else
 				//sorpirce day
 				{
-					checkSize = hideSize;
+					check = hideSize;
 				}
 			}
 			else
 			{	
 				if (_data.day != maxDay)
 				{
-					checkSize = hideSize;
+					check = hideSize;
 				}
 				else
 				//sorpirce day
 				{
-					checkSize = sorpriceSize;
-					iconSize = hideSize;
+					check = sorpriceSize;
+					icon = hideSize;
 				}
 			}
 			
 			SetImagesSizes(
-				checkSize, 
-				iconSize, 
+				check, 
+				icon, 
 				hideSize, 
 				bgSize, 
 				_data.reward.currencyType);

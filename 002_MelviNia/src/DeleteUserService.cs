@@ -1,9 +1,5 @@
 using UnityEngine;
 
-using TalvaniaCompany.PlayerData;
-
-using P31RestKit;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Dev call DeleteUser, sent with Helpers.UserIdTable as its parameter.

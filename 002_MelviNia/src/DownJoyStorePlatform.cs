@@ -31,7 +31,7 @@ public override IAPPlatformID ID {
 
 public override List<IAPProduct> Products {
 	get {
-		return this.products;	
+		return this.hw;	
 	}
 }
 

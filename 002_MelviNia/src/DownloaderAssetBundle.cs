@@ -23,6 +23,7 @@ public class DownloaderAssetBundle
     private List<AssetBundleToGet> assetList;
     private string error;
     private AssetBundle objBundle;
+    private Coroutine download;
 
     private AssetBundleToGet asset;
     private bool hasServerAssets;
@@ -50,8 +51,17 @@ public class DownloaderAssetBundle
         {
             // The current entry is kept in a field because every helper below reads it.
             asset = assetList[0];
+            loadedObj = null;
+            objBundle = null;
+            error = null;
+            download = null;
             
             SetDownloadSystem();
+            // A started download is waited for before the entry is finished.
+            if ( download != null )
+            {
+                yield return download;
+            }
             // Each entry raises at most one of AssetLoaded or AssetLoadFailed, chosen by whether
             // loadedObj is null at this point.
             FinishDownload();
@@ -87,7 +97,7 @@ public class DownloaderAssetBundle
     {
         if ( CanDownloadAssetBundle )
         {
-            controller.StartCoroutine( DownloadAssetBundle() );
+            download = controller.StartCoroutine( DownloadAssetBundle() );
         }
         else
         {

@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace GameData;
 
 /// <summary>
 /// Holds prefab references assigned in the inspector for the playing field.

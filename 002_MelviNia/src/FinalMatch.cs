@@ -385,13 +385,13 @@ public class FinalMatch : MonoBehaviour
 		{
 			Debug.Log ("devlog GoldCoins"+CurrencyInfo.GetCurrencyByType(CurrencyType.GoldCoins, currentReward.rewards).ToString());
 
-			popup.OnRuleTheCityCall_zalmevik(LevelLoader.Instance.MatchInitInfo.Gang, CurrencyInfo.GetCurrencyByType(CurrencyType.GoldCoins, currentReward.rewards),CurrencyType.GoldCoins);
+			popup.OnRuleTheCityCall_1dao(LevelLoader.Instance.MatchInitInfo.Gang, CurrencyInfo.GetCurrencyByType(CurrencyType.GoldCoins, currentReward.rewards),CurrencyType.GoldCoins);
 		}
 		else
 		{
 			Debug.Log ("devlog SilverCoins"+CurrencyInfo.GetCurrencyByType(CurrencyType.SilverCoins, currentReward.rewards).ToString());
 
-			popup.OnRuleTheCityCall_zalmevik(LevelLoader.Instance.MatchInitInfo.Gang, CurrencyInfo.GetCurrencyByType(CurrencyType.SilverCoins, currentReward.rewards),CurrencyType.SilverCoins);
+			popup.OnRuleTheCityCall_1dao(LevelLoader.Instance.MatchInitInfo.Gang, CurrencyInfo.GetCurrencyByType(CurrencyType.SilverCoins, currentReward.rewards),CurrencyType.SilverCoins);
 		}
 	}
 	

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MelviNia.GameSimulation;
 
 
 public class GamePlayOptions : MonoBehaviour

@@ -465,7 +465,7 @@ public class GetMoreCoins : PopUpMessage
         {
             ShowPurchaseDonePopup(CurrentProduct.title);
         }
-        else if(activeCurrency == CurrencyType.SilverCoins)
+        else if(CurrentProduct.type == CurrencyType.SilverCoins)
         {
             ShowPurchaseDonePopup(CurrentProduct.title);
         }        

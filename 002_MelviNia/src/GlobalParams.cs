@@ -273,7 +273,7 @@ public class GlobalParams : MonoBehaviour
     {
         get
         {
-            if(Application.platform == RuntimePlatform.IPhonePlayer && Application.platform == RuntimePlatform.Android)
+            if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
             {
                 return this.MobileBuiltServer;
             }

@@ -1,5 +1,4 @@
 using System;
-using KGFUtils;
 using System.Collections.Generic;
 using UnityEngine;
 

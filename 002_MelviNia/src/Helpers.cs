@@ -104,7 +104,7 @@ public class Helpers
 
 	public static string FormatTime(int milliseconds)
 	{
-		int minutes = milliseconds / 60000;
+		int minutes = ((milliseconds + 999) / 1000) / 60;
 		int seconds = ((milliseconds + 999) / 1000) - (minutes * 60);
 
 		if (seconds < 10)
@@ -182,7 +182,7 @@ public class Helpers
 					if (options.drawAsleepColliders)
 						doDraw = true;
 				}
-				else if (collider.Mode == ColliderMode.Solid)
+				else if (collider.Mode == ColliderMode.Block)
 				{
 					if (collider.IsStatic && options.drawStaticBlocks)
 						doDraw = true;
@@ -1150,7 +1150,7 @@ public class Helpers
 	{
 		float moneyToString = money * 100f;
 		
-		string stringValue = moneyToString.ToString();		
+		string stringValue = moneyToString.ToString("G7");		
 		
 		stringValue = stringValue.Replace(",", string.Empty);		
 		stringValue = stringValue.Replace(".", string.Empty);		

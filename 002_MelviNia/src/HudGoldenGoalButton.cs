@@ -1,6 +1,5 @@
 using UnityEngine;
 using MelviNia.GameSimulation;
-using SSSGame;
 
 [AddComponentMenu("Talvania/UI/Hud Golden Goal Button")]
 public class HudGoldenGoalButton : MonoBehaviour

@@ -3,6 +3,7 @@ using MelviNia.GameSimulation;
 
 [System.Serializable]
 public abstract class IStartMatchAgainstPlayerService : StartMatchService {
+	public new MatchStartInfoAgainstPlayer Info { get { return (MatchStartInfoAgainstPlayer)info; } }
 
 	public abstract void StartService ( UnityEngine.MonoBehaviour caller, List<BoostType> boosts );
 	

@@ -22,6 +22,11 @@ public enum IAPPlatformID
 	KUAIYONG,
 	HUAWEI,
 	PP,
+	StoreKit,
+	Dummy,
+	None,
+	AppStore,
+	TONGBUTUI,
 }
 
 

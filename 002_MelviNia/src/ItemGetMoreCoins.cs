@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using MelviNia.Config;
 
 /// <summary>
 /// A single pack row in the list. Assigning Product fills the whole row.

@@ -8,7 +8,9 @@ public enum TimeGateState
 {
 	NotInUse = 0,
 	Active	 = 1,
-	TimedOut = 2
+	TimedOut = 2,
+	WaitingForTime = Active,
+	WaitingForClaim = TimedOut
 }
 
 /// <summary>
@@ -127,7 +129,7 @@ public static class LocalStorage
 	public static bool RateThisGameMessage
 	{
 		get{return PlayerPrefs.GetInt(RATE_GAME_MESSAGE_KEY, 0) != 0;}
-		set{PlayerPrefs.SetInt(RATE_GAME_MESSAGE_KEY, 1);}
+		set{PlayerPrefs.SetInt(RATE_GAME_MESSAGE_KEY, value ? 1 : 0);}
 	}
 	
 	public static float MusicVolumen 

@@ -113,6 +113,6 @@ public class MIPlatform : ChinesePlatformBase
     #endregion
     public string GetUserID()
     {
-        return str_appID;
+        return str_UID;
     }
 }

@@ -1,12 +1,7 @@
-using TalvaniaCompany.PlayerData;
 
-using P31RestKit;
 using UnityEngine;
 
-using Facebook.MiniJSON;
 using MelviNia.GameSimulation;
-using MelviNia.Network.Response;
-using MelviNia.Network.Requests;
 
 
 /// <summary>

@@ -3,9 +3,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using Talvania.SSS.Metrics;
-
-using MetricsHelpers = Talvania.SSS.Metrics.MetricHelpers;
+using MetricsHelpers = MetricHelpers;
 
 
 
@@ -172,7 +170,7 @@ public class MainMenuManager : SceneManagerBase
 	{
 		// In the editor without initialized globals, an online session is started first and the
 		// team is loaded only after it succeeds.
-		if (UnityEngine.Application.isEditor && !Talvania.SSS.GlobalParams.Instance.IsInitialized && Talvania.SSS.GlobalParams.Instance.IsInternetConnectionAvailable)
+		if (UnityEngine.Application.isEditor && !GlobalParams.Instance.IsInitialized && GlobalParams.Instance.IsInternetConnectionAvailable)
 		{
 			OnlineSessionStartService onlineSessionStartService = new OnlineSessionStartService();
 			onlineSessionStartService.SucceededEvent += Editor_ConnectSucceded;
@@ -224,7 +222,7 @@ public class MainMenuManager : SceneManagerBase
 	{
 		if (SocialNetworkManager.Instance.Facebook.IsSessionValid)
 		{
-			if (Talvania.SSS.GlobalParams.Instance.IsInternetConnectionAvailable)
+			if (GlobalParams.Instance.IsInternetConnectionAvailable)
 			{
 				SocialNetworkManager.Instance.Facebook.ShowInviteFriendsToAppDialog(Language.Get(inviteFriendsKey));
 			}
@@ -312,7 +310,7 @@ public class MainMenuManager : SceneManagerBase
 	private void OnApplicationPause(bool paused)
 	{
 		// Resuming re-checks the version; each check creates a new service.
-		if (!paused && Talvania.SSS.GlobalParams.Instance.IsInitialized)
+		if (!paused && GlobalParams.Instance.IsInitialized)
 		{
 			CheckApplicationVersion();
 		}
@@ -414,8 +412,8 @@ public class MainMenuManager : SceneManagerBase
 		{
 			Energy.Instance.ShowLowEnergyMessage();
 		}
-		MetricsHelpers.ReportUserStatus("Hard Currency Report", Talvania.SSS.GlobalParams.Instance.GoldCoins, 5);
-		MetricsHelpers.ReportUserStatus("Soft Currency Report", Talvania.SSS.GlobalParams.Instance.SilverCoins, 1000);
+		MetricsHelpers.ReportUserStatus("Hard Currency Report", GlobalParams.Instance.GoldCoins, 5);
+		MetricsHelpers.ReportUserStatus("Soft Currency Report", GlobalParams.Instance.SilverCoins, 1000);
 	}
 
 	public void OpenSkillsSection()
@@ -514,7 +512,7 @@ public class MainMenuManager : SceneManagerBase
 	{
 		// -1 clears the tab selection, and the mode is flagged as ended before going back.
 		homeSection.SetSelectedTab(-1);
-		Talvania.SSS.GlobalParams.Instance.RuleTheCityEnded = true;
+		GlobalParams.Instance.RuleTheCityEnded = true;
 		ruleTheCitySection.OnBackButtonPressed();
 	}
 

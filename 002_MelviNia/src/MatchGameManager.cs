@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Orbit.Client;
-using Orbit.Common;
-using Orbit.Common.Utility;
 using System.Collections.Generic;
 using MelviNia.GameSimulation;
 

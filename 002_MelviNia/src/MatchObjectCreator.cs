@@ -175,7 +175,7 @@ public class MatchObjectCreator
         // A failure outside a creation run is ignored.
         if ( IsCreatingObjects )
         {
-            OnCreationFinished();
+            MatchGameManager.Instance.StartCoroutine( OnCreationFinished() );
             
             if ( ObjectCreationFailed != null )
             {
@@ -346,7 +346,7 @@ public class MatchObjectCreator
 
         if ( creator.HasCreatedBall == false )
         {
-            OnCreationFinished();
+            MatchGameManager.Instance.StartCoroutine( OnCreationFinished() );
         }
     }
 

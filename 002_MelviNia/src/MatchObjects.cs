@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MelviNia.GameData;
 
 /// <summary>
 /// This container class contains model representations of every object in a match. 

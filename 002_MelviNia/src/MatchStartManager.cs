@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using SSSServiceDefines;
 using MelviNia.GameSimulation;
 using MelviNia.Config;
 
@@ -349,7 +348,7 @@ public class MatchStartManager : MonoBehaviour
         foreach (var selectedBoost in matchObjects.StartInfo.boosts.list)
         {
             MetricHelpers.TrackItemPurchase(
-                MetricHelpers.Single.itemTypeBoost,
+                "Boost",
                 selectedBoost.ToString());
         }
 

@@ -7,6 +7,8 @@ using UnityEngine;
 public class ObtainSyncDataService : ServiceBase {
     private const string SERVICE_CALL_STRING = "c=User&f=getSyncData&p=";
 
+    public new SyncDataInfo Info { get { return (SyncDataInfo)info; } }
+
     public ObtainSyncDataService() {
     }
 
@@ -33,9 +35,9 @@ public class ObtainSyncDataService : ServiceBase {
 	
 	protected override void SyncLocalDataWithWebServiceResults() {
 		
-		// While daily rewards are pending, the whole response is ignored: no data is replaced, the
-		// timer is unchanged and nothing is credited.
-		if( GlobalParams.Instance.HasPendingDailyRewards ){
+		// While daily rewards are pending, or when the reply has no daily reward, the whole response
+		// is ignored: no data is replaced, the timer is unchanged and nothing is credited.
+		if( GlobalParams.Instance.HasPendingDailyRewards || Info.dailyRewardInfo == null ){
 		    return;
 		}
 		

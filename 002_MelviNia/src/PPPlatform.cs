@@ -107,7 +107,7 @@ public class PPPlatform : ChinesePlatformBase {
 	// Use this for initialization
 	void Start () {
 		// This sets the static plugin handle shared through ChinesePlatformBase.
-		ChinesePlatformBase.androidPlugins = new UnityEngine.AndroidJavaClass("com.soltato.ss.oppo.nearme.gamecenter.UnityActivity");
+		ChinesePlatformBase.androidPlugins = new UnityEngine.AndroidJavaClass("com.pp.pp.PPPlugin");
 		IsUserLogin = false;
 		// int.Parse throws FormatException if str_appID is not a whole number.
 		PPInitSDK(int.Parse(str_appID),str_AppKey,name);

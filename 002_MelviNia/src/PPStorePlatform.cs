@@ -53,7 +53,7 @@ public class PPStorePlatform : IIAPPlatform
 	/// </summary>
 	public override List<IAPProduct> Products
 	{
-		get { return iapProducts; }
+		get { return hw; }
 	}
 		
 	/// <summary>

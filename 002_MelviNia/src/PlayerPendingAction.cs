@@ -77,7 +77,7 @@ public class PlayerPendingAction
         UnityLogger.LogS("Set Pending Pass in Unity Player", SupressedLogConfigKey.Input);
         action.action = PlayerAnimationActions.Pass;
         action.passReceiver = passReceiver;
-        action.passTarget = _targetPosition.GetVector();
+        action.passTarget = Helpers.GetVector(_targetPosition);
         OnActionSet();
     }
 
@@ -85,7 +85,7 @@ public class PlayerPendingAction
     {
         UnityLogger.LogS("Set Pending Kick in Unity Player", SupressedLogConfigKey.Input);
         action.action = PlayerAnimationActions.Kick;
-        action.kickTarget = _targetPoint.GetVector();
+        action.kickTarget = Helpers.GetVector(_targetPoint);
         OnActionSet();
     }
 

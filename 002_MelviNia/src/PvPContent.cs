@@ -210,7 +210,11 @@ public class PvPContent : UISectionContentBase, IPlayModeContent
 	/// </summary>
 	private void CreatePvPInformation() {
 		Initialize();
-		// Adds des delegates to the buttons of PVP information
+		// Adds des delegates to the buttons of PVP information, removing them first so a resume
+		// that runs this again leaves one of each
+		findAnotherOpponentButton.OnPressDelegate -= OnFindAnhotherOpponent;
+		playMatchButton.OnPressDelegate -= OnPlayToStartMatch;
+		leaderboardButton.OnPressDelegate -= OnShowLeaderboard;
 		findAnotherOpponentButton.OnPressDelegate += OnFindAnhotherOpponent;
 		playMatchButton.OnPressDelegate += OnPlayToStartMatch;
 		leaderboardButton.OnPressDelegate += OnShowLeaderboard;	

@@ -24,10 +24,10 @@ public class RegisterPurchaseService : ServiceBase {
     /// </summary>
     public void StartService(MonoBehaviour caller, Hashtable userPurchaseData) {
 		// No "&v=" version is appended. The domain is GlobalParams.ServiceDomain followed by
-		// "user/purchase", unless a precinct server URL overrides it.
+		// "user/purchase?", unless a precinct server URL overrides it.
 		isVersionIgnored = true;
 		useServicePath = true;
-		servicePredefinedBaseURL = "user/purchase";
+		servicePredefinedBaseURL = "user/purchase?";
 
 		WWWForm form = new WWWForm();
 		foreach (object key in userPurchaseData.Keys){

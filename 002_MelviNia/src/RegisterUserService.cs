@@ -16,15 +16,16 @@ public class RegisterUserService : ServiceBase {
     }
 
     /// <summary>
-    /// Uses the service-path domain with base "user/register" and no version parameter.
+    /// Uses the service-path domain with base "user/register?" and no version parameter.
     /// </summary>
     public void StartService(MonoBehaviour caller) {
 		isVersionIgnored = true;
 		useServicePath = true;
-		servicePredefinedBaseURL = "user/register";
+		servicePredefinedBaseURL = "user/register?";
 
 		WWWForm form = new WWWForm();
 		form.AddField("brainzid", GlobalParams.Instance.UserID);
+		RequestOnlineService(caller, SERVICE_CALL_STRING, null, form);
 	}
 	
     protected override void ProcessWebServiceResults(object results, string url) {

@@ -381,13 +381,17 @@ public class ReplacePlayerController : PanelInformation
     }
 
     /// <summary>
-    /// Highlights the chosen row, then asks the service to swap the teammate in
-    /// ReplacedTeamMateIndex. The new id comes from the current Preview avatar, not from the row's
-    /// data.
+    /// Highlights the chosen row, shows it as the preview unless it is already viewed, then asks
+    /// the service to swap the teammate in ReplacedTeamMateIndex for the row's player.
     /// </summary>
     private void ReplacePlayer(IRivalsScrollItem _info)
     {
         PlayerListItem selectedElement = (PlayerListItem)_info;
+        AvatarInformation rowAvatarInfo = ((FriendsInformation)selectedElement.ItemData).avatarInfo;
+        if (CurrentViewingElement != selectedElement)
+        {
+            RefreshPreviewAvatar(rowAvatarInfo);
+        }
 
         //Set active element and propagate the event to controls
         if (CurrentViewingElement != null)
@@ -403,8 +407,7 @@ public class ReplacePlayerController : PanelInformation
 
         replacePlayerService.SucceededEvent += OnUpdateTeamSucceed;
         string teammateID = MainMenuManager.Instance.Avatars.GetTeamMate(ReplacedTeamMateIndex).AvatarInfo.ID;
-        string previewID = MainMenuManager.Instance.Avatars.Preview.AvatarInfo.ID;
-        replacePlayerService.StartService(this, teammateID, previewID);
+        replacePlayerService.StartService(this, teammateID, rowAvatarInfo.ID);
     }
 
     /// <summary>
@@ -437,8 +440,8 @@ public class ReplacePlayerController : PanelInformation
             CurrentViewingElement.SetActiveViewingElement(true);
         }
 
-        // A row whose name upper-cases to "BOT" gets no coin reward panel and no recruit message.
-        if (((FriendsInformation)CurrentViewingElement.ItemData).socialNetworkFriendInfo.name.ToUpper() != "BOT")
+        // The bot row (named by botKey) gets no coin reward panel and no recruit message.
+        if (((FriendsInformation)CurrentViewingElement.ItemData).socialNetworkFriendInfo.name != Language.Get(botKey))
         {
             coinsRecruitPanel.BringIn();
             playerDescriptionPanel.BringIn();

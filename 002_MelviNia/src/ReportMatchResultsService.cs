@@ -7,6 +7,8 @@ using UnityEngine;
 
 public abstract class IReportMatchResultsService : ServiceBase
 {
+    public new MatchResultInformation Info { get { return (MatchResultInformation)info; } }
+
     public static IReportMatchResultsService CreateService(bool _debugMode)
     {
         if (_debugMode)

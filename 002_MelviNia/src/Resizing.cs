@@ -1,6 +1,5 @@
 using UnityEngine;
 using MelviNia;
-using MelviNia.Multiplayer;
 
 public class Resizing : MonoBehaviour
 {

@@ -57,7 +57,7 @@ public class RootMotionController
         this.isEnabled = true;
         this.startingRotation = _startingRotation;
         startingRootPosition = this.rootBone.localPosition;
-        startingRootRotation = this.rootBone.rotation;
+        startingRootRotation = this.rootBone.localRotation;
         // This is world forward expressed in the root bone's frame at enable time. Multiplying the
         // bone's later rotation by it shows how far forward has turned since then.
         this.inverseForwardVector = Quaternion.Inverse(this.rootBone.rotation) * Vector3.forward;

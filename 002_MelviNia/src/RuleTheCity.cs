@@ -366,9 +366,7 @@ public class RuleTheCityContent : UISectionContentBase, IPlayModeContent{
 			Energy.Instance.ShowLowEnergyMessage();
 		}
 		else {
-			// Reads back the label written in GetCurrencyRewards. It must hold a plain integer, or
-			// int.Parse throws FormatException.
-			int silverRewardsValue = int.Parse(silverRewardsText.Text);
+			int silverRewardsValue = CurrencyInfo.GetCurrencyByType(CurrencyType.SilverCoins, Rewards);
 			List <BoostType> boostTypeList = Helpers.GetBoostTypeList(boosts);
 			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateRuleTheCityMatchInfo(StoryModeInfo.gang, StoryModeInfo.match, Difficulty, silverRewardsValue, currentLogo, currentIcon, boostTypeList));
 		}

@@ -32,12 +32,12 @@ public class SequencialTutorialStepContainer : MonoBehaviour
 			Instantiate(uiTutorialPrefab);
 		}
 		
+        tutorialCompleteService = IUpdateTutorialComplete.CreateService();
+        
         if (startTutorialOnAwake)
         {
             StartTutorial();
         }
-        
-        tutorialCompleteService = IUpdateTutorialComplete.CreateService();
     }
 
     private void Update()

@@ -62,7 +62,7 @@ public class ServerPrecinctInfo : BaseContainer
         serverPrecinctURL   = (string)Helpers.ReturnHashtableValue(table, SERVER_URL , "N/A");
         // The id arrives as a string; Int32.Parse throws FormatException when it is not numeric
         // text.
-        serverPrecinctID   	= Int32.Parse((string)Helpers.ReturnHashtableValue(table, SERVER_ID , 0));
+        serverPrecinctID   	= Int32.Parse((string)Helpers.ReturnHashtableValue(table, SERVER_ID , "0"));
     }
     
 }

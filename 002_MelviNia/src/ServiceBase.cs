@@ -399,7 +399,7 @@ public abstract class ServiceBase {
         }
 		
 		AlertMessage.Instance.Show( AlertMessage.Instance.limitTimeError );
-        AlertMessage.Instance.connectionError.buttonAccept.TempPressDelegate = delegate {
+        AlertMessage.Instance.limitTimeError.buttonAccept.TempPressDelegate = delegate {
             RetryService();
         };
 

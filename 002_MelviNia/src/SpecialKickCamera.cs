@@ -206,12 +206,12 @@ public class SpecialKickCamera : SSSCameraBase
     }
 
     /// <summary>
-    /// index must point to an entry of cameras that carries an SSS.SpecialKickCamera. The take is
+    /// index must point to an entry of cameras that carries a SkillCameraParams. The take is
     /// placed from the player's position, rotation and x scale, so player must not be null.
     /// </summary>
     public void SetTake(UnityPlayer player, int index)
     {
-        SSS.SpecialKickCamera sp = (SSS.SpecialKickCamera)cameras[index].GetComponent(typeof(SSS.SpecialKickCamera));
+        SkillCameraParams sp = (SkillCameraParams)cameras[index].GetComponent(typeof(SkillCameraParams));
 
         UnityLogger.LogS("Execute Set Camera " + sp.ToString(), SupressedLogConfigKey.Animations);
         this.Player = player;

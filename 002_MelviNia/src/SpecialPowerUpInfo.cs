@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using MelviNia.GameSimulation;
 
 /// <summary>
 /// This class contains information about a single special power up

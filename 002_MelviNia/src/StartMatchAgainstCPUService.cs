@@ -6,6 +6,8 @@ using MelviNia.GameSimulation;
 [Serializable]
 public abstract class IStartMatchAgainstCpuService : StartMatchService
 {
+	public new MatchStartInfoAgainstCpu Info { get { return (MatchStartInfoAgainstCpu)info; } }
+
 	public static IStartMatchAgainstCpuService CreateService(bool _debugMode)
 	{
         // Debug mode always uses the online service, even for the editor user.

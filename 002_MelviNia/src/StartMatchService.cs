@@ -91,6 +91,10 @@ public abstract class StartMatchService : ServiceBase {
 	/// default container.
 	/// </summary>
 	protected override void ProcessWebServiceRollbackData ( System.Collections.Hashtable rollbackData ) {
+		// Local errors (no reply, timeout) carry no rollback data, so energy is left as it is.
+		if ( rollbackData == null ) {
+			return;
+		}
 		EnergyInfo _pure = new EnergyInfo();
 		
 		_pure.LoadFromHashtable((System.Collections.Hashtable)Helpers.ReturnHashtableValue(rollbackData, "energy", new System.Collections.Hashtable()));

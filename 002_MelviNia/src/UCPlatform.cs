@@ -54,7 +54,7 @@ public class UCPlatform : ChinesePlatformBase {
 	
 			
 	void Awake(){
-		
+		Instance = this;
 	}
 	
 	

@@ -39,7 +39,7 @@ public class UCStorePlatform : IIAPPlatform
 	{
 		get
 		{
-			return products;
+			return hw;
 		}
 	}
 

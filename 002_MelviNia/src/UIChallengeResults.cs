@@ -159,15 +159,15 @@ public class UIChallengeResults : MonoBehaviour {
 		rewardSilverCoinsText.Hide(hasWin);
 		winOpponentIndicator.Hide(hasWin);
 		loseUserIndicator.Hide(hasWin);
-		// userTiedBackground is hidden twice here. The later Hide(!hasWin) call wins, so it ends
-		// up hidden for every non-win.
+		// userTiedBackground ends up hidden for a win and a loss alike; OnInitialize shows it
+		// again for a tie.
 		userTiedBackground.Hide(hasWin);
 		userLoseBackground.Hide(hasWin);
 		rewardGoldCoinsText.Hide(!hasWin);
 		loseOpponentIndicator.Hide(!hasWin);
 		winUserIndicator.Hide(!hasWin);
 		userWinBackground.Hide(!hasWin);
-		userTiedBackground.Hide(!hasWin);
+		userTiedBackground.Hide(true);
 		
 		
 		Color shineColor;

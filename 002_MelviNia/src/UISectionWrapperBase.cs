@@ -1,5 +1,4 @@
 using UnityEngine;
-using MelviNia.Localization;
 using MelviNia.Config;
 using System;
 using System.Collections.Generic;
@@ -98,7 +97,7 @@ public abstract class UISectionWrapperBase : MonoBehaviour {
 	}
 	private void RemoveButtonsUnuseful(){
 
-		for (int idx = 0; idx < tabsInformation.Count; idx++) {
+		for (int idx = tabsInformation.Count - 1; idx >= 0; idx--) {
 
 			if(tabsInformation[idx].ShouldSkipThisSectionOnChineseBuild){
 

@@ -150,7 +150,7 @@ public class UnityPlayer : MonoBehaviour
             // placement is left alone.
             if (!MatchGameManager.Instance.InGoalState)
             {
-                transform.parent.position = simPlayer.BasePosition.GetVector3();
+                transform.parent.position = Helpers.GetVector3(simPlayer.BasePosition);
                 transform.parent.rotation = Quaternion.Euler(0, simPlayer.FaceDirection, 0);
                 
                 pendingAction.Update();
@@ -379,7 +379,7 @@ public class UnityPlayer : MonoBehaviour
             {
                 float angleDelta = deltaRotation.eulerAngles.y;
 
-                simPlayer.MoveByRootMotion(deltaMove.GetVector(), angleDelta);
+                simPlayer.MoveByRootMotion(Helpers.GetVector(deltaMove), angleDelta);
             }
 
             // member rootMotionBallPosCorrection is calculated because the bone of ball is not the root bone
@@ -451,7 +451,7 @@ public class UnityPlayer : MonoBehaviour
         UnityLogger.LogS("Go Toward Point " + _point + " in Unity Player",
                          SupressedLogConfigKey.Input);
 
-		this.simPlayer.BotController.GoTowardPoint(_point.GetVector());
+		this.simPlayer.BotController.GoTowardPoint(Helpers.GetVector(_point));
 		
 		CancelPendingAction();
 	}

@@ -28,7 +28,7 @@ public class UnityTheWallSM : UnityPowerUp
 		Vector3 position2 = Helpers.GetVector3(GlobalParams.Instance.ConfigManager.configs.field.RightGoalPos) + new Vector3(0f, 0f, -0.25f);
 		this.rightWallData.Initialize(position2, true, base.transform, this.wallPrefab, this.startParticlesPrefab, this.brokenParticlesPrefab);
 		this.theWallSM = (TheWall)base.SimPowerUp;
-		// Any side other than LEFT_GOAL is treated as the right goal.
+		// Any side other than Left is treated as the right goal.
 		this.theWallSM.BrokenEvent += new Action<GoalPosition>(this.OnBroken);
 	}
 
@@ -41,7 +41,7 @@ public class UnityTheWallSM : UnityPowerUp
 
 	private void OnBroken(GoalPosition side)
 	{
-		if (side == GoalPosition.LEFT_GOAL)
+		if (side == GoalPosition.Left)
 		{
 			this.leftWallData.OnBroken();
 		}

@@ -51,7 +51,7 @@ public class WandoujiaStorePlatform : IIAPPlatform
 	/// Gets the products.
 	/// </summary>
 	/// <value>The products.</value>
-	public override List<IAPProduct> Products {get {return products;}}
+	public override List<IAPProduct> Products {get {return hw;}}
 
 	/// <summary>
 	/// Gets the name of the store.

@@ -65,7 +65,7 @@ public class ZQStorePlatform : IIAPPlatform,IExternalStore
 	/// Gets the products.
 	/// </summary>
 	/// <value>The products.</value>
-	public override List<IAPProduct> Products { get {return products;} }
+	public override List<IAPProduct> Products { get {return hw;} }
 	
 	/// <summary>
 	/// Gets the name of the store.
@@ -235,7 +235,7 @@ public class ZQStorePlatform : IIAPPlatform,IExternalStore
 	/// </summary>
 	private int GetPriceByProductID(IAPProductID id)
 	{
-		foreach(IAPProduct product in this.products)
+		foreach(IAPProduct product in this.hw)
 		{
 			if(product.productIdentifier == id)
 			{

@@ -506,7 +506,7 @@ namespace MelviNia.GameSimulation
 					//we only compare potential projection if is coming and further than the current ball position.
 					if(Vector.Dot(movingDir, toPlayer) > 0)
 					{
-						Vector projectPos = Vector.Project(toPlayer, movingDir);
+						Vector projectPos = collider.PositionLastFrame + Vector.Project(toPlayer, movingDir);
 						Vector playerToProject = projectPos - player.Position;
 						Vector ballToProject = projectPos - collider.PositionLastFrame;
 						if(playerToProject.SizeSq > maxPossibleDistSq || ballToProject.SizeSq > movingDir.SizeSq)//too far!

@@ -3,10 +3,8 @@ using System.Collections;
 using MelviNia.AI;
 using MelviNia.Config;
 using MelviNia.Data;
-using MelviNia.GameActions;
 using MelviNia.Maths;
 using MelviNia.Physics;
-using MelviNia.Team;
 using MelviNia.Utils;
 
 namespace MelviNia.GameSimulation
@@ -511,7 +509,7 @@ namespace MelviNia.GameSimulation
 		{
 			EncounterOutcome encounterOutcome = EncounterOutcome.PlayerWins;
 
-			float probFactor = BotController.WasCoveringGoalRecently ? GameSim.Config.encounters.ProbFactorForGoalCoverer : GameSim.Config.encounters.PassBlockProbFactor;
+			float probFactor = BotController.WasCoveringGoalRecently ? GameSim.Config.encounters.ProbFactorForGoalCoverer : GameSim.Config.encounters.ShotBlockProbFactor;
 			float kickDifficulCoef = action.blockedPlayer.AnimAction.isSpecialKick ? GameSim.Config.encounters.SpecialKickProbFactor : 1.0f;
 			if (simTeam.Side == TeamSides.PlayerTeam) {
 				// CalculateEncounterOutcome always takes the player-team side first, so PlayerWins

@@ -1,0 +1,7 @@
+public enum BodyPartType
+{
+	Head,
+	Chest,
+	Legs,
+	Feet
+}

@@ -1,0 +1,7 @@
+public enum GearItemState
+{
+	None,
+	Preview,
+	Wear,
+	Buy
+}

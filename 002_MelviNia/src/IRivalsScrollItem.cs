@@ -1,0 +1,6 @@
+/// <summary>
+/// A row of a players list, handed to the row's button handlers.
+/// </summary>
+public interface IRivalsScrollItem
+{
+}

@@ -1,0 +1,4 @@
+public interface IUITalvaniaObject
+{
+	void Initialize();
+}

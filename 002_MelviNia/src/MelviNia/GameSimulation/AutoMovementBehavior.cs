@@ -1,0 +1,10 @@
+namespace MelviNia.GameSimulation
+{
+	public enum AutoMovementBehavior
+	{
+		MovingInFormationRolePosition,
+		ChasingBall,
+		CoveringOwnGoal,
+		CoveringNearbyRival
+	}
+}

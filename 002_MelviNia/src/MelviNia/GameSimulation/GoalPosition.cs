@@ -1,0 +1,11 @@
+namespace MelviNia.GameSimulation
+{
+	/// <summary>
+	/// Left is the goal at negative z.
+	/// </summary>
+	public enum GoalPosition
+	{
+		Left,
+		Right
+	}
+}

@@ -1,0 +1,8 @@
+namespace MelviNia.GameSimulation
+{
+	public enum MatchHalf
+	{
+		First,
+		Second
+	}
+}

@@ -1,0 +1,10 @@
+namespace MelviNia.GameSimulation
+{
+	public enum PowerUpUser
+	{
+		Nobody,
+		SinglePlayer,
+		AllTeam,
+		Ball
+	}
+}

@@ -1,0 +1,9 @@
+namespace MelviNia.GameSimulation
+{
+	public enum TeamSides
+	{
+		None,
+		PlayerTeam,
+		RivalTeam
+	}
+}

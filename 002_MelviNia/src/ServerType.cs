@@ -1,0 +1,8 @@
+public enum ServerType
+{
+	Development,
+	Testing,
+	Live,
+	ChinaLive,
+	ChinaTest
+}

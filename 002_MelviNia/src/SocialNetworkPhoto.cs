@@ -1,0 +1,7 @@
+[System.Serializable]
+public class SocialNetworkPhoto
+{
+	public string id;
+	public string thumbnailUrl;
+	public string sourceUrl;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Largest unit shown by Helpers.ConvertTimeFromSeconds.
+/// </summary>
+public enum StartTimeFormatEnum
+{
+	Days,
+	Hours,
+	Minutes
+}

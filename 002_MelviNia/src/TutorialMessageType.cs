@@ -1,0 +1,5 @@
+public enum TutorialMessageType
+{
+	Simple,
+	Highlight
+}

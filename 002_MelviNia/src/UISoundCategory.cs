@@ -1,0 +1,5 @@
+public enum UISoundCategory
+{
+	CommonMenuButton,
+	LevelUp
+}

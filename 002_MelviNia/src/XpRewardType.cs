@@ -1,0 +1,7 @@
+/// <summary>
+/// Why XP was rewarded; each name is a key of "xprewards" in the match result.
+/// </summary>
+public enum XpRewardType
+{
+	Difficulty
+}

@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// Does the Unity player's part: builds the boot scene, hands each scene the game asks for to
+	/// Scenes, and runs the frame loop until the game quits or the frame count given as the first
+	/// argument runs out. The second argument, or UNITY_PERSISTENT_DATA_PATH, is the save folder.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+			Application.persistentDataPath = args.Length > 1 ? args[1]
+				: Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Environment.CurrentDirectory, "PlayerData");
+			Scenes.Start();
+			for (int i = 0; i < frames && !FrameLoop.QuitRequested; i++)
+			{
+				FrameLoop.Step();
+				Thread.Sleep((int)(FrameLoop.FixedStep * 1000));
+			}
+			return 0;
+		}
+	}
+}

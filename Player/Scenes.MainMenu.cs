@@ -4,9 +4,16 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		/// <summary>The main menu scene ("FrontEnd").</summary>
+		/// <summary>
+		/// The main menu scene ("FrontEnd"): the avatars' holder, the bot catalogue and the menu
+		/// camera before the manager that finds them.
+		/// </summary>
 		static void BuildMainMenu()
 		{
+			Root("MenuData", typeof(MenuData));
+			Root("CreatorBot", typeof(CreatorBot));
+			Root("MainMenuCamera", typeof(MainMenuCameraManager));
+			Root("MainMenuManager", typeof(MainMenuManager));
 		}
 	}
 }

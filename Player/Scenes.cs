@@ -47,7 +47,7 @@ namespace Player
 
 		static void BuildStartLevel()
 		{
-			GameObject managers = Root("Managers", typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
+			GameObject managers = Root("Managers", WireAlert, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
 				typeof(MainConfig), typeof(ConfigManager), typeof(GlobalParams), typeof(IAPManager), typeof(SocialNetworkManager),
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
 				typeof(AssetFactory), typeof(AvatarFactory));
@@ -64,6 +64,12 @@ namespace Player
 		/// </summary>
 		public static GameObject Root(string name, params Type[] components)
 		{
+			return Root(name, null, components);
+		}
+
+		/// <summary>As Root, with wire building the views the components hold before they wake.</summary>
+		public static GameObject Root(string name, Action<GameObject> wire, params Type[] components)
+		{
 			var root = new GameObject(name);
 			root.SetActive(false);
 			foreach (Type type in components)
@@ -75,8 +81,30 @@ namespace Player
 					JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
 				}
 			}
+			wire?.Invoke(root);
 			root.SetActive(true);
 			return root;
+		}
+
+		/// <summary>The alert's view: its panel, labels, buttons and energy bar.</summary>
+		static void WireAlert(GameObject root)
+		{
+			AlertMessage alert = root.GetComponent<AlertMessage>();
+			alert.panel = Child<UIPanel>(root, "AlertPanel");
+			alert.labelTitle = Child<SpriteText>(alert.panel.gameObject, "Title");
+			alert.labelDescription = Child<SpriteText>(alert.panel.gameObject, "Description");
+			alert.labelFillCost = Child<SpriteText>(alert.panel.gameObject, "FillCost");
+			alert.btnAccept = Child<UISSSButton>(alert.panel.gameObject, "Accept");
+			alert.btnDecline = Child<UISSSButton>(alert.panel.gameObject, "Decline");
+			alert.btnClose = Child<UISSSButton>(alert.panel.gameObject, "Close");
+			alert.energyBar = Child<UIProgressBar>(alert.panel.gameObject, "EnergyBar");
+		}
+
+		public static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			var child = new GameObject(name);
+			child.transform.parent = parent.transform;
+			return child.AddComponent<T>();
 		}
 	}
 }

@@ -100,6 +100,8 @@ public class TeamLoaderForMainMenu
 	{
 		teamInfoService.SucceededEvent -= OnTeamInfoReceived;
 		team = (TeamInformation)teamInfoService.Info;
+		// Benched bots are members too: the roster lists them to swap in or dismiss.
+		team.TeamMembers.AddRange(team.substituteBots);
 
 		AvatarInformation captain = team.TeamMembers.Find(m => m.ID == GlobalParams.Instance.UserID);
 		if (captain == null && team.TeamMembers.Count > 0)

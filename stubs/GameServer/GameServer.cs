@@ -63,7 +63,7 @@ namespace GameServer
 	{
 		// ---- tables ----
 		public const int MaxEnergy = 10, RecoverySeconds = 240, MatchEnergyCost = 1, EnergyRechargeGold = 10,
-			StoryMatchesPerGang = 6, GangCount = 3, ReloadBotsGold = 5, InviteRewardSilver = 100;
+			StoryMatchesPerGang = 6, GangCount = 5, ReloadBotsGold = 5, InviteRewardSilver = 100;
 		static readonly string[] Skills = { "Speed", "Shooting", "Defense", "Dribbling", "Passing" };
 		static readonly string[] Slots = { "Bottom", "Hair", "Head", "Shoes", "Top" };
 		static readonly (string name, int silver)[] Boosts =
@@ -123,6 +123,8 @@ namespace GameServer
 		public string BaseUrl { get { return "http://localhost:" + Port + "/"; } }
 		/// <summary>Delay before each reply (lets a test make the client time out).</summary>
 		public TimeSpan ReplyDelay = TimeSpan.Zero;
+		/// <summary>When set, the next client.php call is answered with this error, once (lets a test make a call fail).</summary>
+		public WebServiceErrorCodes? FailNextCall;
 		/// <summary>The notice answered by User.getSystemMessage; empty means none.</summary>
 		public string SystemMessageTitle = "", SystemMessageText = "";
 		public IReadOnlyDictionary<string, User> Users { get { return users; } }
@@ -133,6 +135,16 @@ namespace GameServer
 			lock (gate)
 			{
 				paidReceipts.Add(receipt);
+			}
+		}
+
+		/// <summary>The user a social network account is bound to, or null.</summary>
+		public string SocialOwner(int snid, string snuid)
+		{
+			lock (gate)
+			{
+				string owner;
+				return socialOwners.TryGetValue(snid + ":" + snuid, out owner) ? owner : null;
 			}
 		}
 
@@ -218,7 +230,7 @@ namespace GameServer
 				{ "Game.startMatch", StartMatch },
 				{ "Game.insertMatch", InsertMatch },
 				{ "Game.getPlayForCashInfo", c => new JsonObject { ["rewards"] = new JsonObject(new[] { "PlayForCashEasy", "PlayForCashMedium", "PlayForCashHard" }.Select(t => KeyValuePair.Create(t, (JsonNode)new JsonObject { ["Difficulty"] = new JsonArray(Cur("SilverCoins", MatchRewards[t].silver)) }))), ["energycost"] = MatchEnergyCost, ["boosts"] = BoostList() } },
-				{ "Game.getStoryProgress", c => new JsonObject { ["gangid"] = c.Me.Gang, ["match"] = c.Me.StoryMatch, ["totalmatches"] = StoryMatchesPerGang, ["energycost"] = MatchEnergyCost, ["finished"] = c.Me.StoryFinished, ["rewards"] = new JsonArray(Cur("SilverCoins", MatchRewards["RuleTheCity"].silver)), ["boosts"] = BoostList() } },
+				{ "Game.getStoryProgress", c => new JsonObject { ["gangid"] = c.Me.Gang, ["match"] = c.Me.StoryMatch + 1, ["totalmatches"] = StoryMatchesPerGang, ["energycost"] = MatchEnergyCost, ["finished"] = c.Me.StoryFinished, ["rewards"] = new JsonArray(Cur("SilverCoins", MatchRewards["RuleTheCity"].silver)), ["boosts"] = BoostList() } },
 				{ "Game.getStatsLevelInfo", c => new JsonArray(StatLevels.Select(s => (JsonNode)new JsonObject { ["level"] = s.level, ["upgradecost"] = s.gold, ["requiredlevel"] = s.requiredLevel }).ToArray()) },
 				{ "Game.getChallenges", GetChallenges },
 				{ "Game.claimPreviousChallengeReward", ClaimChallengeReward },
@@ -226,7 +238,7 @@ namespace GameServer
 				{ "Bot.getBots", c => new JsonArray(bots.Values.Select(b => (JsonNode)BotJson(b)).ToArray()) },
 				{ "Bot.createUser", CreateBot },
 				{ "Bot.contractBot", ContractBot },
-				{ "Bot.updateStateContractBot", SetBotState },
+				{ "Bot.updateStateContractBot", c => { if (c.Int("state", c.Obj("info")) == 0) { c.Me.Bots.Remove(c.Int("botid", c.Obj("info"))); return new JsonObject(); } return SetBotState(c); } },
 				{ "Bot.updateStateBot", SetBotState },
 				{ "Bot.reloadListToContractBots", c => { Pay(c.Me, "GoldCoins", ReloadBotsGold); return new JsonObject(); } },
 				{ "Bot.upgradeBot", UpgradeBot },
@@ -385,6 +397,12 @@ namespace GameServer
 		{
 			Func<Call, JsonNode> handler;
 			string name = query["c"] + "." + query["f"];
+			if (FailNextCall != null)
+			{
+				WebServiceErrorCodes code = FailNextCall.Value;
+				FailNextCall = null;
+				throw new ServerError(code, "Failed by the test");
+			}
 			if (!handlers.TryGetValue(name, out handler))
 			{
 				throw new ServerError(WebServiceErrorCodes.QueryError, "Unknown call " + name);
@@ -907,7 +925,7 @@ namespace GameServer
 				["total"] = ranked.Count,
 				["users"] = new JsonArray(ranked.Skip(last).Take(20).Select((u, i) => (JsonNode)new JsonObject
 				{
-					["badge"] = u.Badge.ToString(), ["index"] = (last + i + 1).ToString(), ["pvppoints"] = u.Pvp.ToString(), ["teamname"] = u.TeamName, ["UserName"] = u.Name, ["TalvaniaID"] = u.Id
+					["badge"] = u.Badge.ToString(), ["index"] = (last + i).ToString(), ["pvppoints"] = u.Pvp.ToString(), ["teamname"] = u.TeamName, ["UserName"] = u.Name, ["TalvaniaID"] = u.Id
 				}).ToArray())
 			};
 		}
@@ -995,14 +1013,16 @@ namespace GameServer
 			u.StoryMatch++;
 			if (u.StoryMatch >= StoryMatchesPerGang)
 			{
-				u.StoryMatch = 0;
 				u.Gold += 10;
 				if (u.Gang >= GangCount)
 				{
+					// the story stays at its last match (the client ends it at the last gang's last match)
+					u.StoryMatch = StoryMatchesPerGang - 1;
 					u.StoryFinished = true;
 				}
 				else
 				{
+					u.StoryMatch = 0;
 					u.Gang++;
 				}
 			}

@@ -8,7 +8,7 @@ using ServerErrors = server::WebServiceErrorCodes;
 
 namespace MelviNia.Tests
 {
-	/// <summary>Boot set-up shared by the boot and energy tests.</summary>
+	/// <summary>Boot set-up of the boot tests.</summary>
 	static class Boot
 	{
 		/// <summary>Builds the boot scene; setUp runs before the first frame. Returns the scene names the game asks for.</summary>
@@ -27,45 +27,6 @@ namespace MelviNia.Tests
 			List<string> scenes = Start(setUp);
 			Assert.True(Game.StepUntil(() => scenes.Count == 2));
 			return scenes;
-		}
-
-		/// <summary>Boots with the tutorial done, so to the main menu, where no match is started.</summary>
-		public static void ToMainMenu()
-		{
-			Run(() => LocalStorage.SetTutorialCompleted(SequencialTutorialIds.InGame));
-		}
-
-		/// <summary>A fresh AlertMessage with the EZ GUI controls its scene gives it, in place of the boot scene's unwired one.</summary>
-		public static AlertMessage WireAlert()
-		{
-			UnityEngine.Object.DestroyImmediate(AlertMessage.Instance);
-			var root = new GameObject("AlertMessage");
-			root.SetActive(false);
-			root.AddComponent<UIPanel>();
-			AlertMessage alert = root.AddComponent<AlertMessage>();
-			alert.panel = root.GetComponent<UIPanel>();
-			alert.labelTitle = Control<SpriteText>(root);
-			alert.labelDescription = Control<SpriteText>(root);
-			alert.labelFillCost = Control<SpriteText>(root);
-			alert.energyBar = Control<UIProgressBar>(root);
-			alert.btnAccept = Control<UISSSButton>(root);
-			alert.btnDecline = Control<UISSSButton>(root);
-			alert.btnClose = Control<UISSSButton>(root);
-			alert.buyEnergy.buttonDecline.label = "Wait {X} min";
-			root.SetActive(true);
-			return alert;
-		}
-
-		static T Control<T>(GameObject parent) where T : Component
-		{
-			var child = new GameObject(typeof(T).Name);
-			child.transform.parent = parent.transform;
-			return child.AddComponent<T>();
-		}
-
-		public static void Press(UISSSButton button)
-		{
-			button.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP });
 		}
 	}
 
@@ -119,7 +80,7 @@ namespace MelviNia.Tests
 		public void AnUnreachableServerOffersToTryAgain()
 		{
 			List<string> scenes = Boot.Start();
-			AlertMessage alert = Boot.WireAlert();
+			AlertMessage alert = AlertMessage.Instance;
 			int port = Game.Server.Port;
 			Game.Server.Stop();
 			try
@@ -133,7 +94,7 @@ namespace MelviNia.Tests
 			Assert.Same(alert.connectionError, alert.Descriptor);
 			Assert.Empty(scenes);
 
-			Boot.Press(alert.btnAccept);
+			Game.Press(alert.btnAccept);
 			Assert.True(Game.StepUntil(() => scenes.Count == 2));
 			Assert.True(Game.Server.Users.ContainsKey(LocalStorage.LastUsedUserId));
 		}
@@ -141,7 +102,7 @@ namespace MelviNia.Tests
 		[Fact]
 		public void LevelLoaderGoesThroughTheLoadingScreenToTheSceneByName()
 		{
-			Boot.ToMainMenu();
+			Game.StartMainMenu();
 			LevelLoader levels = LevelLoader.Instance;
 			var scenes = new List<string>();
 			FrameLoop.SceneLoadRequested += scenes.Add;

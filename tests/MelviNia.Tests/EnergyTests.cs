@@ -20,7 +20,7 @@ namespace MelviNia.Tests
 		[Fact]
 		public void EnergyRecoversOnTheRealtimeClock()
 		{
-			Boot.ToMainMenu();
+			Game.StartMainMenu();
 			Energy energy = Energy.Instance;
 			energy.UpdateData(Left(5));
 			Seconds(58);
@@ -43,20 +43,20 @@ namespace MelviNia.Tests
 		[Fact]
 		public void ARechargeIsBoughtWithGoldThroughTheServer()
 		{
-			Boot.ToMainMenu();
-			AlertMessage alert = Boot.WireAlert();
-			server::GameServer.User user = Game.Server.Users[GlobalParams.Instance.UserID];
+			server::GameServer.User user = Game.StartMainMenu();
+			AlertMessage alert = AlertMessage.Instance;
+			alert.buyEnergy.buttonDecline.label = "Wait {X} min";
 			int gold = user.Gold, cost = server::GameServer.GameServer.EnergyRechargeGold;
 			Assert.InRange(gold, cost, 2 * cost - 1);
 			Energy.Instance.UpdateData(Left(3));
 			// The play buttons' path: the low-energy alert, then the recharge offer priced by the server.
 			Energy.Instance.ShowLowEnergyMessage();
-			Boot.Press(alert.btnAccept);
+			Game.Press(alert.btnAccept);
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
 			Assert.Same(alert.buyEnergy, alert.Descriptor);
 			Assert.Equal(cost.ToString(), alert.buyEnergy.fillCost);
 			Assert.Equal("Wait 25 min", alert.btnDecline.Text);
-			Boot.Press(alert.btnAccept);
+			Game.Press(alert.btnAccept);
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
 			Assert.Same(alert.energyPurchased, alert.Descriptor);
 			Assert.True(Energy.Instance.IsBarFull);
@@ -64,11 +64,11 @@ namespace MelviNia.Tests
 			Assert.Equal(user.Gold, GlobalParams.Instance.GoldCoins);
 
 			// Not enough gold left: the offer leads to the not-enough-cash alert and nothing is bought.
-			Boot.Press(alert.btnAccept);
+			Game.Press(alert.btnAccept);
 			Energy.Instance.UpdateData(Left(3));
 			Energy.Instance.ShowEnergyRechargePopup();
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
-			Boot.Press(alert.btnAccept);
+			Game.Press(alert.btnAccept);
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
 			Assert.Same(alert.notEnoughCash, alert.Descriptor);
 			Assert.Equal(3, Energy.Instance.Amount);

@@ -38,14 +38,11 @@ namespace MelviNia.Tests
 		/// </summary>
 		static server::GameServer.User StartMatchAgainstCpu()
 		{
-			Game.StartLevel();
-			LocalStorage.SetTutorialCompleted(SequencialTutorialIds.InGame);
-			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
+			server::GameServer.User user = Game.StartMainMenu();
 			MelviNia.Maths.SimpleMath.randomNumber = new System.Random(1);
 			MelviNia.Config.MatchSimulationConfigs config = GlobalParams.Instance.ConfigManager.configs.matchSim;
 			config.PeriodTotalTime = 60000;
 			config.HalfTime = 500;
-			GlobalParams.Instance.ConfigManager.teamIcons.Add(new TeamIcons { Logo = new Texture2D(2, 2) });
 			foreach (string rig in new[] { "Avatars/Male", "Avatars/Female" })
 			{
 				var avatar = (GameObject)Resources.Load(rig);
@@ -60,12 +57,7 @@ namespace MelviNia.Tests
 			Assert.True(FrameLoop.StepUntil(() => Manager != null && !Manager.GuiManager.IsInvoking("StartGui"), 100));
 			Game.Server.ReplyDelay = System.TimeSpan.Zero;
 			Assert.True(Game.StepUntil(() => Manager != null && Manager.IsInGamePlay));
-			return Game.Server.Users[GlobalParams.Instance.UserID];
-		}
-
-		static void Tap(AutoSpriteControlBase control)
-		{
-			control.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP });
+			return user;
 		}
 
 		[Fact]
@@ -88,7 +80,7 @@ namespace MelviNia.Tests
 			Assert.Equal(user.Silver, GlobalParams.Instance.SilverCoins);
 			string next = null;
 			FrameLoop.SceneLoadRequested += name => next = next ?? name;
-			Tap(final.continueBtn);
+			Game.Press(final.continueBtn);
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
 			Assert.Equal(LevelLoader.Instance.loadingScreenScene, next);
 		}
@@ -102,7 +94,7 @@ namespace MelviNia.Tests
 			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 300));
 			FrameLoop.Step();
 
-			Tap(Object.FindObjectOfType<HudGoldenGoalButton>().GetComponentInChildren<UISSSButton>());
+			Game.Press(Object.FindObjectOfType<HudGoldenGoalButton>().GetComponentInChildren<UISSSButton>());
 			Assert.Equal(1, goldenGoal.PurchasedCount);
 			int cost = goldenGoal.PurchaseCost.GoldCoins;
 			Assert.True(cost > 0);
@@ -117,7 +109,7 @@ namespace MelviNia.Tests
 			server::GameServer.User user = StartMatchAgainstCpu();
 			int xp = user.Xp;
 			InGamePanel hud = Manager.GuiManager.InGamePanelManager;
-			Tap(hud.pauseBtn);
+			Game.Press(hud.pauseBtn);
 			int timeLeft = Manager.MatchSim.TimeLeft;
 			FrameLoop.Step(30);
 			Assert.True(hud.gamePlayOptions.IsPauseActive);
@@ -126,7 +118,7 @@ namespace MelviNia.Tests
 
 			string next = null;
 			FrameLoop.SceneLoadRequested += name => next = next ?? name;
-			Tap(hud.gamePlayOptions.quitBtn);
+			Game.Press(hud.gamePlayOptions.quitBtn);
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
 			Assert.Equal(LevelLoader.Instance.loadingScreenScene, next);
 			Assert.Equal(xp, user.Xp);

@@ -1,7 +1,6 @@
 extern alias server;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,16 +14,12 @@ namespace MelviNia.Tests
 	{
 		static server::GameServer.User Me => Game.Server.Users[GlobalParams.Instance.UserID];
 
-		/// <summary>Boots to a loaded main menu with the alert and team badges wired, then records the scenes asked for.</summary>
+		/// <summary>Boots to a loaded main menu, then records the scenes asked for.</summary>
 		static List<string> Menu()
 		{
-			Game.StartLevel();
-			PlayerPrefs.SetInt("TutorialCompleted_InGame", 1);
-			Assert.True(Game.StepUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
+			Game.StartMainMenu();
 			var scenes = new List<string>();
 			FrameLoop.SceneLoadRequested += scenes.Add;
-			Ui.WireAlert();
-			GlobalParams.Instance.ConfigManager.teamIcons = Enumerable.Range(0, 4).Select(_ => new TeamIcons { Logo = new Texture2D(2, 2) }).ToList();
 			return scenes;
 		}
 
@@ -43,7 +38,7 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => daily.IsVisible));
 			Assert.Equal("TODAY", daily.rewardItems[0].day.Text);
 			Assert.Equal("50", daily.rewardItems[0].amount.Text);
-			Ui.Tap(daily.continueBtn);
+			Game.Press(daily.continueBtn);
 			Assert.True(Game.StepUntil(() => !daily.IsVisible));
 			Assert.False(GlobalParams.Instance.HasPendingDailyRewards);
 
@@ -72,21 +67,21 @@ namespace MelviNia.Tests
 			Assert.True(panel.activityGetBtn.gameObject.activeSelf);
 
 			int silver = Me.Silver;
-			Ui.Tap(Ui.Invoker(panel, "OnActivityGetClick"));
+			Game.Press(Ui.Invoker(panel, "OnActivityGetClick"));
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 200));
 			Assert.Contains(1, Me.Claimed);
 			Assert.Equal("ACTIVITY_GOT_SUCCESS", AlertMessage.Instance.Descriptor.label);
 			Assert.False(panel.activityGetBtn.gameObject.activeSelf);
 
 			panel.inviteCodeLabel.EnterText("rival-1", true);
-			Ui.Tap(Ui.Invoker(panel, "OnInviteCodeOverClick"));
+			Game.Press(Ui.Invoker(panel, "OnInviteCodeOverClick"));
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 300));
 			Assert.Equal("TEXT_INPUT_INVITE_CODE_SUCCESS", AlertMessage.Instance.Descriptor.label);
 			Assert.Equal("", panel.inviteCodeLabel.Text);
 
 			// A code used a second time is refused by the server: an error alert, no coins.
 			panel.inviteCodeLabel.EnterText("rival-2", true);
-			Ui.Tap(Ui.Invoker(panel, "OnInviteCodeOverClick"));
+			Game.Press(Ui.Invoker(panel, "OnInviteCodeOverClick"));
 			Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor.label == "TEXT_INPUT_INVITE_CODE_ERROR"));
 			Assert.Equal(silver + 300, Me.Silver);
 		}
@@ -101,15 +96,15 @@ namespace MelviNia.Tests
 			BoostsContent boosts = Ui.Boosts();
 			Ui.Section(city, boosts).Open();
 			Assert.True(Game.StepUntil(() => city.IsVisible));
-			Assert.Equal("MATCHES_PLAYED 2/6", Ui.Get<TalvaniaSpriteText>(city, "matchesPlayedLabel").Text);
+			Assert.Equal("MATCHES_PLAYED 2/6", Game.Get<TalvaniaSpriteText>(city, "matchesPlayedLabel").Text);
 			Assert.False(city.activeTowns[1].IsHidden());
 			Assert.Equal(new[] { true, true, false, false, false }, city.padlocks.Select(p => p.IsHidden()));
 			Assert.Equal("100", city.silverRewardsText.Text);
 
-			Ui.Tap(city.playButton);
+			Game.Press(city.playButton);
 			Assert.True(boosts.IsVisible && !city.IsVisible);
 			Assert.Equal(6, Ui.Items(boosts).Count);
-			Ui.Tap(boosts.playButton);
+			Game.Press(boosts.playButton);
 			MatchInitializationInfo match = LevelLoader.Instance.MatchInitInfo;
 			Assert.Equal((MelviNia.GameSimulation.MatchTypesEnum.RuleTheCity, GangName.Fatales, 3), (match.Type, match.Gang, match.GangMatch));
 			Assert.Equal(LevelLoader.Instance.loadingScreenScene, scenes.Last());
@@ -137,18 +132,18 @@ namespace MelviNia.Tests
 			Menu();
 			PvPContent pvp = Ui.PvP();
 			Ui.Section(pvp, Ui.Boosts()).Open();
-			ItemTeamInfoPvP opponent = Ui.Get<ItemTeamInfoPvP>(pvp, "teamOpponent");
-			Assert.True(Game.StepUntil(() => pvp.IsVisible && Ui.Get<bool>(pvp, "hasBeenLoaded")));
+			ItemTeamInfoPvP opponent = Game.Get<ItemTeamInfoPvP>(pvp, "teamOpponent");
+			Assert.True(Game.StepUntil(() => pvp.IsVisible && Game.Get<bool>(pvp, "hasBeenLoaded")));
 			string first = opponent.TeamInfo.TeamMembers[0].ID;
 			Assert.NotEqual(GlobalParams.Instance.UserID, first);
 
 			// A resume checks the user state again and wires the buttons again.
-			object check = Ui.Get<object>(pvp, "getStateUserService");
+			object check = Game.Get<object>(pvp, "getStateUserService");
 			FrameLoop.Broadcast("OnApplicationPause", false);
-			Assert.True(Game.StepUntil(() => Ui.Get<object>(pvp, "getStateUserService") != check && Ui.Get<ServiceBase>(pvp, "getStateUserService").Info != null));
+			Assert.True(Game.StepUntil(() => Game.Get<object>(pvp, "getStateUserService") != check && Game.Get<ServiceBase>(pvp, "getStateUserService").Info != null));
 
 			int silver = Me.Silver, shown = GlobalParams.Instance.SilverCoins;
-			Ui.Tap(Ui.Get<UISSSButton>(pvp, "findAnotherOpponentButton"));
+			Game.Press(Game.Get<UISSSButton>(pvp, "findAnotherOpponentButton"));
 			Assert.True(Game.StepUntil(() => opponent.HasDataLoadCompleted && opponent.TeamInfo.TeamMembers[0].ID != first));
 			Game.StepUntil(() => false, 20); // room for a second charge to land
 			Assert.Equal(silver - 75, Me.Silver);
@@ -162,32 +157,32 @@ namespace MelviNia.Tests
 			PvPContent pvp = Ui.PvP();
 			BoostsContent boosts = Ui.Boosts();
 			Ui.Section(pvp, boosts).Open();
-			Assert.True(Game.StepUntil(() => pvp.IsVisible && Ui.Get<bool>(pvp, "hasBeenLoaded")));
+			Assert.True(Game.StepUntil(() => pvp.IsVisible && Game.Get<bool>(pvp, "hasBeenLoaded")));
 
-			Ui.Tap(Ui.Get<UISSSButton>(pvp, "leaderboardButton"));
-			UIScrollList rows = Ui.Get<UIScrollList>(Ui.Get<LeaderboardPVP>(pvp, "leaderboard"), "list");
+			Game.Press(Game.Get<UISSSButton>(pvp, "leaderboardButton"));
+			UIScrollList rows = Game.Get<UIScrollList>(Game.Get<LeaderboardPVP>(pvp, "leaderboard"), "list");
 			Assert.True(Game.StepUntil(() => rows.Count > 0));
 			ItemLeaderboardPvP top = ((Component)rows.GetItem(0)).GetComponent<ItemLeaderboardPvP>();
-			Assert.Equal("1.", Ui.Get<SpriteText>(top, "positionLabel").Text);
-			Assert.Equal(Vector3.one, Ui.Get<SimpleSprite>(top, "goldBadge").transform.localScale);
+			Assert.Equal("1.", Game.Get<SpriteText>(top, "positionLabel").Text);
+			Assert.Equal(Vector3.one, Game.Get<SimpleSprite>(top, "goldBadge").transform.localScale);
 
 			GlobalParams.Instance.SilverCoins = 130;
-			Ui.Tap(Ui.Get<UISSSButton>(pvp, "playMatchButton"));
+			Game.Press(Game.Get<UISSSButton>(pvp, "playMatchButton"));
 			Assert.True(boosts.IsVisible);
 			List<UIBoostListItem> items = Ui.Items(boosts);
 			UIBoostListItem removeOpponent = items.Single(i => i.info.name == MelviNia.Data.BoostType.RemoveOpponent);
-			Ui.Tap(removeOpponent.button);
+			Game.Press(removeOpponent.button);
 			Assert.True(items.All(i => i.IsEnabled == (i == removeOpponent)));
-			Ui.Tap(removeOpponent.button);
+			Game.Press(removeOpponent.button);
 			foreach (UIBoostListItem speed in items.Where(i => i.info.name == MelviNia.Data.BoostType.DoubleSpeed || i.info.name == MelviNia.Data.BoostType.DoubleShooting))
 			{
-				Ui.Tap(speed.button);
+				Game.Press(speed.button);
 			}
-			Ui.Tap(boosts.playButton);
+			Game.Press(boosts.playButton);
 			MatchInitializationInfo match = LevelLoader.Instance.MatchInitInfo;
 			Assert.Equal(MelviNia.GameSimulation.MatchTypesEnum.PlayerVsPlayer, match.Type);
 			Assert.Equal(new[] { MelviNia.Data.BoostType.DoubleShooting, MelviNia.Data.BoostType.DoubleSpeed }, match.Boosts.OrderBy(b => b.ToString()));
-			Assert.Equal(Ui.Get<ItemTeamInfoPvP>(pvp, "teamOpponent").TeamInfo.TeamMembers[0].ID, match.OpponentTalvaniaId);
+			Assert.Equal(Game.Get<ItemTeamInfoPvP>(pvp, "teamOpponent").TeamInfo.TeamMembers[0].ID, match.OpponentTalvaniaId);
 			Assert.Equal(LevelLoader.Instance.loadingScreenScene, scenes.Last());
 		}
 
@@ -204,18 +199,18 @@ namespace MelviNia.Tests
 			sound.soundFxSlider.Value = 0.5f;
 			Assert.Equal((0.25f, 0.5f), (LocalStorage.MusicVolumen, GlobalParams.Instance.SoundFXVol));
 
-			Ui.Tap(options.nextButton);
+			Game.Press(options.nextButton);
 			GraphicsOptions graphics = (GraphicsOptions)options.listData[1];
-			Ui.Tap(graphics.lowBtn);
+			Game.Press(graphics.lowBtn);
 			Assert.Equal(0, LocalStorage.GfxQualityLevel);
 			Assert.Equal((20f, 0f), (graphics.lowStroke.width, graphics.highStroke.width));
-			Ui.Tap(graphics.highBtn);
+			Game.Press(graphics.highBtn);
 			Assert.Equal(1, LocalStorage.GfxQualityLevel);
 
-			Ui.Tap(options.nextButton);
+			Game.Press(options.nextButton);
 			try
 			{
-				Ui.Tap(((LanguageSelector)options.listData[2]).spanishBtn);
+				Game.Press(((LanguageSelector)options.listData[2]).spanishBtn);
 				Assert.Equal(LanguageCode.ES, Language.CurrentLanguage());
 				Assert.Equal("ES", LocalStorage.SelectedLanguage);
 				Assert.Equal(LevelLoader.Instance.loadingScreenScene, scenes.Last());
@@ -242,7 +237,7 @@ namespace MelviNia.Tests
 
 			Assert.True(Game.StepUntil(() => UITutorial.Instance != null && UITutorial.Instance.Current != null && UITutorial.Instance.Current.IsVisible));
 			Assert.Equal("Pick your gear", UITutorial.Instance.Current.text.Text);
-			Ui.Tap(UITutorial.Instance.Current.okButton);
+			Game.Press(UITutorial.Instance.Current.okButton);
 			Assert.True(timed.enabled && !UITutorial.Instance.Current.IsVisible);
 			Assert.False(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.Gear));
 
@@ -290,11 +285,6 @@ namespace MelviNia.Tests
 				return Enumerable.Range(0, n).Select(_ => Sprite()).ToArray();
 			}
 
-			public static void Tap(AutoSpriteControlBase control)
-			{
-				control.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP });
-			}
-
 			/// <summary>An EZ GUI button whose press calls the method by name, as the scene sets it.</summary>
 			public static UIButton Invoker(MonoBehaviour target, string method)
 			{
@@ -304,46 +294,9 @@ namespace MelviNia.Tests
 				return b;
 			}
 
-			static FieldInfo Field(System.Type t, string name)
-			{
-				for (; t != null; t = t.BaseType)
-				{
-					FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-					if (f != null)
-					{
-						return f;
-					}
-				}
-				throw new System.MissingFieldException(name);
-			}
-
-			public static void Set(object o, string name, object value)
-			{
-				Field(o.GetType(), name).SetValue(o, value);
-			}
-
-			public static T Get<T>(object o, string name)
-			{
-				return (T)Field(o.GetType(), name).GetValue(o);
-			}
-
 			public static List<UIBoostListItem> Items(BoostsContent boosts)
 			{
-				return Get<List<UIBoostListItem>>(boosts, "items");
-			}
-
-			/// <summary>The boot scene's alert has no UI in code: its labels, buttons and panel.</summary>
-			public static void WireAlert()
-			{
-				AlertMessage a = AlertMessage.Instance;
-				a.panel = Add<UIPanel>();
-				a.labelTitle = Add<SpriteText>();
-				a.labelDescription = Add<SpriteText>();
-				a.btnAccept = Add<UISSSButton>();
-				a.btnDecline = Add<UISSSButton>();
-				a.btnClose = Add<UISSSButton>();
-				a.energyBar = Add<UIProgressBar>();
-				a.labelFillCost = Add<SpriteText>();
+				return Game.Get<List<UIBoostListItem>>(boosts, "items");
 			}
 
 			public static DailyRewardItem DailyCell()
@@ -411,7 +364,7 @@ namespace MelviNia.Tests
 				boosts.itemPrefab = item;
 				UIMatchInformation info = boosts.matchInformation = Add<UIMatchInformation>();
 				info.costLabel = Add<SpriteText>();
-				Set(info, "xpToGainToWinMatch", Add<SpriteText>());
+				Game.Set(info, "xpToGainToWinMatch", Add<SpriteText>());
 				info.reward = Indicator<UICurrencyIndicator>();
 				info.rewardGold = Indicator<UICurrencyIndicator>();
 				info.difficulty = Indicator<UIDifficultyIndicator>();
@@ -443,8 +396,8 @@ namespace MelviNia.Tests
 					}
 				}
 				city.gangsInfo = System.Enum.GetValues(typeof(GangName)).Cast<GangName>().Select(g => new GangInfo { gangName = g, description = g + "_DESCRIPTION" }).ToArray();
-				Set(city, "matchesPlayedLocalizated", "MATCHES_PLAYED");
-				Set(city, "matchesPlayedLabel", Add<TalvaniaSpriteText>());
+				Game.Set(city, "matchesPlayedLocalizated", "MATCHES_PLAYED");
+				Game.Set(city, "matchesPlayedLabel", Add<TalvaniaSpriteText>());
 				city.xpReceived = Add<SpriteText>();
 				city.warningIcon = Sprite();
 				city.warningIcons = new Texture2D[3];
@@ -469,13 +422,13 @@ namespace MelviNia.Tests
 			static ItemTeamInfoPvP Team(bool opponent)
 			{
 				ItemTeamInfoPvP team = Add<ItemTeamInfoPvP>();
-				Set(team, "isOpponent", opponent);
-				Set(team, "badge", Sprite());
-				Set(team, "teamName", Add<SysFontText>());
-				Set(team, "pvpPoints", Add<SpriteText>());
+				Game.Set(team, "isOpponent", opponent);
+				Game.Set(team, "badge", Sprite());
+				Game.Set(team, "teamName", Add<SysFontText>());
+				Game.Set(team, "pvpPoints", Add<SpriteText>());
 				foreach (string bar in new[] { "speed", "defense", "dribbling", "shooting", "passing" })
 				{
-					Set(team, bar, Add<UIProgressBar>());
+					Game.Set(team, bar, Add<UIProgressBar>());
 				}
 				return team;
 			}
@@ -483,33 +436,33 @@ namespace MelviNia.Tests
 			public static PvPContent PvP()
 			{
 				PvPContent pvp = Off<PvPContent>();
-				Set(pvp, "teamPlayer", Team(false));
-				Set(pvp, "teamOpponent", Team(true));
+				Game.Set(pvp, "teamPlayer", Team(false));
+				Game.Set(pvp, "teamOpponent", Team(true));
 				foreach (string button in new[] { "findAnotherOpponentButton", "playMatchButton", "leaderboardButton" })
 				{
-					Set(pvp, button, Add<UISSSButton>());
+					Game.Set(pvp, button, Add<UISSSButton>());
 				}
-				Set(pvp, "mainPanel", Add<UIPanel>());
+				Game.Set(pvp, "mainPanel", Add<UIPanel>());
 				UIPanel board = Add<UIPanel>();
 				board.gameObject.SetActive(false);
-				Set(pvp, "leaderboardPanel", board);
+				Game.Set(pvp, "leaderboardPanel", board);
 				LeaderboardPVP leaderboard = Add<LeaderboardPVP>(board.gameObject);
-				Set(leaderboard, "list", Add<UIScrollList>());
-				Set(leaderboard, "closeLeaderboardButton", Add<UISSSButton>());
+				Game.Set(leaderboard, "list", Add<UIScrollList>());
+				Game.Set(leaderboard, "closeLeaderboardButton", Add<UISSSButton>());
 				GameObject row = FrameLoop.CreateAsset("LeaderboardRow");
 				row.AddComponent<UIListItemContainer>();
 				ItemLeaderboardPvP item = row.AddComponent<ItemLeaderboardPvP>();
 				foreach (string sprite in new[] { "bronzeBadge", "silverBadge", "goldBadge", "badge" })
 				{
-					Set(item, sprite, Sprite(row));
+					Game.Set(item, sprite, Sprite(row));
 				}
-				Set(item, "positionLabel", Add<SpriteText>(row));
-				Set(item, "pointsLabel", Add<SpriteText>(row));
-				Set(item, "teamNameLabel", Add<SysFontText>(row));
-				Set(item, "itemUser", Go("User", row).transform);
-				Set(item, "item", Go("Other", row).transform);
-				Set(leaderboard, "item", item);
-				Set(pvp, "leaderboard", leaderboard);
+				Game.Set(item, "positionLabel", Add<SpriteText>(row));
+				Game.Set(item, "pointsLabel", Add<SpriteText>(row));
+				Game.Set(item, "teamNameLabel", Add<SysFontText>(row));
+				Game.Set(item, "itemUser", Go("User", row).transform);
+				Game.Set(item, "item", Go("Other", row).transform);
+				Game.Set(leaderboard, "item", item);
+				Game.Set(pvp, "leaderboard", leaderboard);
 				return pvp;
 			}
 

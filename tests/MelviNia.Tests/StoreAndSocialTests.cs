@@ -46,7 +46,7 @@ namespace MelviNia.Tests
 
 		/// <summary>
 		/// Boots with a fresh save (a new user) up to the first level, then leaves it for an empty scene so
-		/// that only the persistent managers run, and wires the alert.
+		/// that only the persistent managers run.
 		/// </summary>
 		static void Boot()
 		{
@@ -54,7 +54,6 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.IsInitialized && Application.loadedLevelName != Player.Scenes.StartLevel
 				&& Application.loadedLevelName != LevelLoader.Instance.loadingScreenScene));
 			FrameLoop.LoadScene("Empty");
-			Wire(AlertMessage.Instance, AlertMessage.Instance.gameObject);
 		}
 
 		static IAPProduct Pack(IAPProductID id, CurrencyType type, string price, string description)
@@ -86,11 +85,6 @@ namespace MelviNia.Tests
 		static ItemGetMoreCoins Row(GetMoreCoins shop, int index)
 		{
 			return shop.list.GetItem(index).gameObject.GetComponent<ItemGetMoreCoins>();
-		}
-
-		static void Press(AutoSpriteControlBase control)
-		{
-			control.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP });
 		}
 
 		/// <summary>Connects the editor's Facebook test user through the helper the menus use; true once it reports success.</summary>
@@ -136,7 +130,7 @@ namespace MelviNia.Tests
 			Assert.Equal(IAPProductID.GoldPack2, Row(shop, 1).Product.productIdentifier);
 
 			int gold = GlobalParams.Instance.GoldCoins;
-			Press(Row(shop, 0).button);
+			Game.Press(Row(shop, 0).button);
 			Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == AlertMessage.Instance.purchaseCoinsFailed));
 			Assert.Equal(gold, GlobalParams.Instance.GoldCoins);
 			Assert.Equal(gold, Game.Server.Users[GlobalParams.Instance.UserID].Gold);
@@ -151,7 +145,7 @@ namespace MelviNia.Tests
 			Assert.Equal(CurrencyType.GoldCoins, Row(shop, 0).Product.type);
 
 			int gold = GlobalParams.Instance.GoldCoins;
-			Press(Row(shop, 0).button);
+			Game.Press(Row(shop, 0).button);
 			Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor != null));
 			Assert.Same(AlertMessage.Instance.purchaseCoinsFailed, AlertMessage.Instance.Descriptor);
 			Assert.Equal(gold, GlobalParams.Instance.GoldCoins);
@@ -165,7 +159,7 @@ namespace MelviNia.Tests
 			ItemGetMoreCoins row = Row(shop, 3);
 			Assert.Equal(IAPProductID.SilverPack4, row.Product.productIdentifier);
 			Assert.True(GlobalParams.Instance.GoldCoins < 50);
-			Press(row.button);
+			Game.Press(row.button);
 			Assert.Same(AlertMessage.Instance.notEnoughCash, AlertMessage.Instance.Descriptor);
 		}
 
@@ -203,7 +197,7 @@ namespace MelviNia.Tests
 			string current = GlobalParams.Instance.UserID;
 			DualityDetection popup = DualityPopup();
 			Assert.Equal(first, Game.Server.SocialOwner(1, "m1"));
-			Press(popup.selectedInfoA);
+			Game.Press(popup.selectedInfoA);
 			Assert.True(Game.StepUntil(done));
 			Assert.Equal(current, GlobalParams.Instance.UserID);
 			Assert.Equal(current, Game.Server.SocialOwner(1, "m1"));
@@ -216,7 +210,7 @@ namespace MelviNia.Tests
 			DualityDetection popup = DualityPopup();
 			string requested = null;
 			FrameLoop.SceneLoadRequested += name => requested = requested ?? name;
-			Press(popup.selectedInfoB);
+			Game.Press(popup.selectedInfoB);
 			Assert.True(Game.StepUntil(() => requested != null));
 			Assert.Equal(first, GlobalParams.Instance.UserID);
 			Assert.Equal(first, Game.Server.SocialOwner(1, "m2"));

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using ServerBot = server::GameServer.Bot;
@@ -18,23 +17,6 @@ namespace MelviNia.Tests
 	/// </summary>
 	public class TeamMenuTests
 	{
-		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static FieldInfo Field(Type type, string name)
-		{
-			return type == null ? null : type.GetField(name, Fields | BindingFlags.DeclaredOnly) ?? Field(type.BaseType, name);
-		}
-
-		static object Get(object target, string field)
-		{
-			return Field(target.GetType(), field).GetValue(target);
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			Field(target.GetType(), field).SetValue(target, value);
-		}
-
 		/// <summary>
 		/// A component on a new object (a prefab outside the scene when asked) whose named inspector
 		/// fields get new child objects of their type; it wakes once wired.
@@ -46,7 +28,7 @@ namespace MelviNia.Tests
 			T c = go.AddComponent<T>();
 			foreach (string f in fields)
 			{
-				Set(c, f, Child(Field(typeof(T), f).FieldType, f, go.transform));
+				Game.Set(c, f, Child(Game.Field(typeof(T), f).FieldType, f, go.transform));
 			}
 			if (wire != null)
 			{
@@ -73,43 +55,26 @@ namespace MelviNia.Tests
 			return Enumerable.Range(0, count).Select(i => Make<T>(fields)).ToList();
 		}
 
-		static void Press(UIButton button)
-		{
-			button.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.TAP });
-		}
-
-		/// <summary>Boots to the main menu for a user the seed prepares on the server; wires the alert and the avatar rigs.</summary>
+		/// <summary>Boots to the main menu for a user the seed prepares on the server, with the avatar rigs wired.</summary>
 		static ServerUser MainMenu(Action<ServerUser> seed)
 		{
-			Game.StartLevel();
-			foreach (string rig in new[] { "Avatars/Male", "Avatars/Female" })
+			return Game.StartMainMenu(me =>
 			{
-				GameObject prefab = (GameObject)Resources.Load(rig);
-				if (prefab.GetComponent<Animation>() == null)
+				foreach (string rig in new[] { "Avatars/Male", "Avatars/Female" })
 				{
-					prefab.AddComponent<Animation>();
-					Transform bone = prefab.transform;
-					foreach (string name in "Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Neck/Bip01 Head".Split('/'))
+					GameObject prefab = (GameObject)Resources.Load(rig);
+					if (prefab.GetComponent<Animation>() == null)
 					{
-						bone = Child(typeof(Transform), name, bone).transform;
+						prefab.AddComponent<Animation>();
+						Transform bone = prefab.transform;
+						foreach (string name in "Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Spine2/Bip01 Neck/Bip01 Head".Split('/'))
+						{
+							bone = Child(typeof(Transform), name, bone).transform;
+						}
 					}
 				}
-			}
-			PlayerPrefs.SetInt(LocalStorage.TUTORIAL_COMPLETED_KEY + SequencialTutorialIds.InGame, 1);
-			Assert.True(Game.StepUntil(() => GlobalParams.Instance.IsInitialized));
-			ServerUser me = Game.Server.Users[GlobalParams.Instance.UserID];
-			seed(me);
-			GlobalParams.Instance.GoldCoins = me.Gold;
-			GlobalParams.Instance.SilverCoins = me.Silver;
-			GlobalParams.Instance.UserXP = me.Xp;
-			Assert.True(Game.StepUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
-			AlertMessage alert = AlertMessage.Instance;
-			foreach (string f in new[] { "panel", "labelTitle", "labelDescription", "btnAccept", "btnDecline", "btnClose", "energyBar", "labelFillCost" })
-			{
-				Set(alert, f, Child(Field(typeof(AlertMessage), f).FieldType, f, alert.transform));
-			}
-			typeof(AlertMessage).GetMethod("Awake", Fields).Invoke(alert, null);
-			return me;
+				seed(me);
+			});
 		}
 
 		static void Hire(ServerUser me, int id, bool active)
@@ -133,18 +98,18 @@ namespace MelviNia.Tests
 		{
 			Catalogue();
 			HeaderTeamRoaster header = Make<HeaderTeamRoaster>("description");
-			((List<ThumbnailRoaster>)Get(header, "thumbnails")).AddRange(MakeList<ThumbnailRoaster>(2, "thumbnail", "button"));
+			Game.Get<List<ThumbnailRoaster>>(header, "thumbnails").AddRange(MakeList<ThumbnailRoaster>(2, "thumbnail", "button"));
 			UITeammate mates = Make<UITeammate>("list", "recruitButton");
-			Set(mates, "header", header);
-			Set(mates, "itemPrefab", Build<ItemTeamRoaster>(true, null, "button", "selectButton", "trainButton", "dismissButton", "thumbnail", "botName", "botSpecialty", "labelLevel", "checkIcon"));
+			Game.Set(mates, "header", header);
+			Game.Set(mates, "itemPrefab", Build<ItemTeamRoaster>(true, null, "button", "selectButton", "trainButton", "dismissButton", "thumbnail", "botName", "botSpecialty", "labelLevel", "checkIcon"));
 			TrainPanel train = Make<TrainPanel>(BotPanelFields.Concat(new[] { "speedBarAgree", "defenseBarAgree", "dribbleBarAgree", "shootBarAgree", "passingBarAgree",
 				"labelSpeed", "labelDefense", "labelDribble", "labelShoot", "labelPassing", "costTraining", "upgradeButton", "trainPosition" }).ToArray());
-			RecruitPanel recruit = Build<RecruitPanel>(false, r => ((List<ThumnailInformationBot>)Get(r, "thumbnails")).AddRange(MakeList<ThumnailInformationBot>(6, "selectedBackground", "background", "thumbnail", "selectItem")),
+			RecruitPanel recruit = Build<RecruitPanel>(false, r => Game.Get<List<ThumnailInformationBot>>(r, "thumbnails").AddRange(MakeList<ThumnailInformationBot>(6, "selectedBackground", "background", "thumbnail", "selectItem")),
 				BotPanelFields.Concat(new[] { "recruitCost", "refreshListButton", "recruitButton", "objectPosition" }).ToArray());
 			TeamRoaster tab = Make<TeamRoaster>("mainPanel", "trainPanel", "recruitPanel");
-			Set(tab, "uiTeamMate", mates);
-			Set(tab, "trainController", train);
-			Set(tab, "recruitController", recruit);
+			Game.Set(tab, "uiTeamMate", mates);
+			Game.Set(tab, "trainController", train);
+			Game.Set(tab, "recruitController", recruit);
 			FrameLoop.Step();
 			tab.Load();
 			FrameLoop.Step();
@@ -164,13 +129,13 @@ namespace MelviNia.Tests
 			List<ItemTeamRoaster> rows = Rows();
 			Assert.Equal(new[] { 1, 2, 3 }, rows.Select(r => r.BotBasicInfo.ID));
 
-			Press((UISSSButton)Get(rows[1], "selectButton"));
-			Press((UISSSButton)Get(((List<ThumbnailRoaster>)Get((HeaderTeamRoaster)UnityEngine.Object.FindObjectOfType(typeof(HeaderTeamRoaster)), "thumbnails"))[0], "button"));
+			Game.Press(Game.Get<UISSSButton>(rows[1], "selectButton"));
+			Game.Press(Game.Get<UISSSButton>(Game.Get<List<ThumbnailRoaster>>(UnityEngine.Object.FindObjectOfType(typeof(HeaderTeamRoaster)), "thumbnails")[0], "button"));
 			Assert.True(Game.StepUntil(() => me.Bots[2].Active && !me.Bots[1].Active));
 			Assert.True(Game.StepUntil(() => rows[1].AvatarInformation.isActive && !MainMenuManager.Instance.TeamInfo.GetTeamMemberById(1).isActive));
 
-			Press((UISSSButton)Get(rows[2], "dismissButton"));
-			Press(AlertMessage.Instance.btnAccept);
+			Game.Press(Game.Get<UISSSButton>(rows[2], "dismissButton"));
+			Game.Press(AlertMessage.Instance.btnAccept);
 			Assert.True(Game.StepUntil(() => MainMenuManager.Instance.TeamInfo.GetTeamMemberById(3) == null));
 			Assert.False(me.Bots.ContainsKey(3));
 			Assert.Equal(new[] { 1, 2 }, Rows().Select(r => r.BotBasicInfo.ID));
@@ -178,7 +143,7 @@ namespace MelviNia.Tests
 	
 		static void WaitForCosts(PanelTeamRoaster panel)
 		{
-			Assert.True(Game.StepUntil(() => Get(Get(panel, "getUpgradeCostService"), "upgradeCostList") != null));
+			Assert.True(Game.StepUntil(() => Game.Get<object>(Game.Get<object>(panel, "getUpgradeCostService"), "upgradeCostList") != null));
 		}
 
 		[Fact]
@@ -186,18 +151,18 @@ namespace MelviNia.Tests
 		{
 			ServerUser me = MainMenu(u => { Hire(u, 1, true); u.Gold = 20; });
 			TeamRoaster tab = TeamTab();
-			TrainPanel train = (TrainPanel)Get(tab, "trainController");
+			TrainPanel train = Game.Get<TrainPanel>(tab, "trainController");
 			WaitForCosts(train);
 
-			Press((UISSSButton)Get(Rows()[0], "trainButton"));
+			Game.Press(Game.Get<UISSSButton>(Rows()[0], "trainButton"));
 			Assert.False(tab.IsMainPanel);
-			Assert.Equal("2", ((SpriteText)Get(train, "costTraining")).Text);
-			Press((UISSSButton)Get(train, "upgradeButton"));
+			Assert.Equal("2", Game.Get<SpriteText>(train, "costTraining").Text);
+			Game.Press(Game.Get<UISSSButton>(train, "upgradeButton"));
 			Assert.True(Game.StepUntil(() => MainMenuManager.Instance.TeamInfo.GetTeamMemberById(1).Level.LevelID == 2));
 			Assert.Equal(2, me.Bots[1].Level);
 			Assert.Equal(18, me.Gold);
 			Assert.Equal(18, GlobalParams.Instance.GoldCoins);
-			Assert.Equal("4", ((SpriteText)Get(train, "costTraining")).Text);
+			Assert.Equal("4", Game.Get<SpriteText>(train, "costTraining").Text);
 		}
 
 		[Fact]
@@ -205,18 +170,18 @@ namespace MelviNia.Tests
 		{
 			ServerUser me = MainMenu(u => { Hire(u, 1, true); u.Gold = 20; });
 			TeamRoaster tab = TeamTab();
-			RecruitPanel recruit = (RecruitPanel)Get(tab, "recruitController");
+			RecruitPanel recruit = Game.Get<RecruitPanel>(tab, "recruitController");
 			WaitForCosts(recruit);
 
-			Press((UISSSButton)Get(Get(tab, "uiTeamMate"), "recruitButton"));
-			List<ThumnailInformationBot> offers = (List<ThumnailInformationBot>)Get(recruit, "thumbnails");
+			Game.Press(Game.Get<UISSSButton>(Game.Get<object>(tab, "uiTeamMate"), "recruitButton"));
+			List<ThumnailInformationBot> offers = Game.Get<List<ThumnailInformationBot>>(recruit, "thumbnails");
 			Assert.Equal(6, offers.Select(o => o.BotInfo.ID).Where(id => id != 1).Distinct().Count());
 			ThumnailInformationBot chosen = offers.Last(o => o.BotInfo.ID <= 8);
 			int id = chosen.BotInfo.ID;
 			List<int> others = offers.Select(o => o.BotInfo.ID).Where(o => o != id).ToList();
-			Press((UISSSButton)Get(chosen, "selectItem"));
-			Press((UISSSButton)Get(recruit, "recruitButton"));
-			Press(AlertMessage.Instance.btnAccept);
+			Game.Press(Game.Get<UISSSButton>(chosen, "selectItem"));
+			Game.Press(Game.Get<UISSSButton>(recruit, "recruitButton"));
+			Game.Press(AlertMessage.Instance.btnAccept);
 			Assert.True(Game.StepUntil(() => MainMenuManager.Instance.TeamInfo.GetTeamMemberById(id) != null));
 			Assert.True(Game.StepUntil(() => me.Bots.ContainsKey(id) && me.Bots[id].Active));
 			Assert.Equal(18, me.Gold);
@@ -254,20 +219,20 @@ namespace MelviNia.Tests
 				TeammatesRecruitingLabels row = new TeammatesRecruitingLabels();
 				foreach (string f in new[] { "playerName", "playerBonusLabel", "recruitBtn" })
 				{
-					Set(row, f, Child(Field(typeof(TeammatesRecruitingLabels), f).FieldType, f, c.transform));
+					Game.Set(row, f, Child(Game.Field(typeof(TeammatesRecruitingLabels), f).FieldType, f, c.transform));
 				}
 				c.teammatesInfo.Add(row);
 			}, "list", "coinsRecruitPanel", "playerDescriptionPanel", "panelManager", "playerName", "playerBonusLabel", "inviteFriendsTransform");
 
 			tab.Load();
 			Assert.True(Game.StepUntil(() => tab.IsVisible));
-			Press(tab.teammatesInfo[0].recruitBtn);
+			Game.Press(tab.teammatesInfo[0].recruitBtn);
 			FrameLoop.Step();
 			List<PlayerListItem> rows = Enumerable.Range(0, tab.list.Count).Select(i => ((Component)tab.list.GetItem(i)).GetComponent<PlayerListItem>()).ToList();
 			Assert.Equal(new[] { "Ann", "Bob" }, rows.Take(2).Select(r => r.nameLabel.Text));
-			Press(rows[0].viewButton);
+			Game.Press(rows[0].viewButton);
 			Assert.True(Game.StepUntil(() => MainMenuManager.Instance.Avatars.Preview != null));
-			Press(rows[1].selectButton);
+			Game.Press(rows[1].selectButton);
 			Assert.True(Game.StepUntil(() => me.Mates.Contains(bob)));
 			Assert.DoesNotContain(ann, me.Mates);
 			Assert.False(me.Bots[1].Active);
@@ -285,7 +250,7 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => tab.IsVisible));
 			Assert.Equal("10", speed.costLabel.Text);
 
-			Press(speed.upgradeButton);
+			Game.Press(speed.upgradeButton);
 			Assert.True(Game.StepUntil(() => speed.levelLabel.Text == "2"));
 			Assert.Equal(2, me.Stats["Speed"]);
 			Assert.Equal(2, (int)MainMenuManager.Instance.TeamSkills.speed);
@@ -347,7 +312,7 @@ namespace MelviNia.Tests
 				c.listItem = item;
 				foreach (string f in new[] { "headButton", "topTurnButton", "bottomButton", "shoesButton" })
 				{
-					Set(c, f, Make<UIStateButtonFlex>("left", "center", "right"));
+					Game.Set(c, f, Make<UIStateButtonFlex>("left", "center", "right"));
 				}
 			}, "hairList", "topList", "bottomList", "shoesList", "headPanel", "topPanel", "bottomPanel", "shoesPanel");
 			tab.Load();
@@ -356,15 +321,15 @@ namespace MelviNia.Tests
 			List<GearItem> hair = Enumerable.Range(0, 3).Select(i => ((Component)tab.hairList.GetItem(i)).GetComponent<GearItem>()).ToList();
 			GearItem worn = hair.Single(h => h.Product.isActive), bought = hair.First(h => !h.Product.alreadyBought);
 
-			Press(bought.silverButton);
-			Press(AlertMessage.Instance.btnAccept);
+			Game.Press(bought.silverButton);
+			Game.Press(AlertMessage.Instance.btnAccept);
 			Assert.True(Game.StepUntil(() => !AvatarFactory.Instance.IsCreatingAvatar && MainMenuManager.Instance.Avatars.Captain.AvatarInfo.Products.Hair.ID == bought.Product.productId));
 			Assert.Equal(bought.Product.productId, me.Worn[1]);
 			Assert.Equal(silver - 300, me.Silver);
 			Assert.Equal(me.Silver, GlobalParams.Instance.SilverCoins);
 			Assert.False(worn.Product.isActive);
 
-			Press(worn.wearButton);
+			Game.Press(worn.wearButton);
 			Assert.True(Game.StepUntil(() => !AvatarFactory.Instance.IsCreatingAvatar && MainMenuManager.Instance.Avatars.Captain.AvatarInfo.Products.Hair.ID == oldHair));
 			Assert.Equal(oldHair, me.Worn[1]);
 			Assert.True(worn.Product.isActive);
@@ -374,11 +339,7 @@ namespace MelviNia.Tests
 
 		static TeamBadgeController BadgeTab()
 		{
-			for (int i = 0; i < 3; i++)
-			{
-				GlobalParams.Instance.TeamBadges.Add(new TeamIcons { Logo = new Texture2D(2, 2) });
-			}
-			TeamBadgeController tab = Build<TeamBadgeController>(false, c => Set(c, "item", Build<TeamBadgeItem>(true, null, "logo", "selectedFrame", "teamName")),
+			TeamBadgeController tab = Build<TeamBadgeController>(false, c => Game.Set(c, "item", Build<TeamBadgeItem>(true, null, "logo", "selectedFrame", "teamName")),
 				"list", "teamName", "labelName", "assignBtn", "nextButton", "backButton");
 			tab.Load();
 			return tab;
@@ -389,11 +350,11 @@ namespace MelviNia.Tests
 		{
 			ServerUser me = MainMenu(u => { });
 			TeamBadgeController tab = BadgeTab();
-			UIScrollList badges = (UIScrollList)Get(tab, "list");
+			UIScrollList badges = Game.Get<UIScrollList>(tab, "list");
 			Assert.True(Game.StepUntil(() => !((Component)badges.GetItem(0)).GetComponent<TeamBadgeItem>().selectedFrame.IsHidden()));
-			Press((UISSSButton)Get(tab, "nextButton"));
-			((UITextField)Get(tab, "teamName")).EnterText("Rockets", true);
-			Press((UISSSButton)Get(tab, "assignBtn"));
+			Game.Press(Game.Get<UISSSButton>(tab, "nextButton"));
+			Game.Get<UITextField>(tab, "teamName").EnterText("Rockets", true);
+			Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
 			Assert.True(Game.StepUntil(() => LocalStorage.TeamName == "ROCKETS"));
 			Assert.Equal("Rockets", me.TeamName);
 			Assert.Equal(1, me.Badge);
@@ -405,12 +366,12 @@ namespace MelviNia.Tests
 		{
 			ServerUser me = MainMenu(u => { });
 			TeamBadgeController tab = BadgeTab();
-			UITextField name = (UITextField)Get(tab, "teamName");
+			UITextField name = Game.Get<UITextField>(tab, "teamName");
 			name.EnterText("Fatales", true);
-			Press((UISSSButton)Get(tab, "assignBtn"));
+			Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
 			Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == AlertMessage.Instance.teamNameAlreadyExist));
 			name.EnterText("Bad-Name!", true);
-			Press((UISSSButton)Get(tab, "assignBtn"));
+			Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
 			Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == AlertMessage.Instance.theFormatNameIsInvalid));
 			Assert.Equal("My Team", me.TeamName);
 		}

@@ -56,17 +56,9 @@ namespace MelviNia.Tests
 			FrameLoop.LoadScene("Empty");
 		}
 
-		static IAPProduct Pack(IAPProductID id, CurrencyType type, string price, string description)
-		{
-			return new IAPProduct { productIdentifier = id, type = type, price = price, priceString = price, title = description, description = description, hasTraductionInfo = true };
-		}
-
 		/// <summary>Opens the shop on a tab with the editor's coin packs, as the top bar buttons do, and waits for the list.</summary>
 		static GetMoreCoins OpenShop(CurrencyType tab)
 		{
-			EditorDebugParameters.Instance.coinPacks.AddRange(new[] { Pack(IAPProductID.GoldPack2, CurrencyType.GoldCoins, "12", "120 Gold"),
-				Pack(IAPProductID.SilverPack1, CurrencyType.SilverCoins, "5", "500 Silver"), Pack(IAPProductID.GoldPack1, CurrencyType.GoldCoins, "6", "50 Gold"),
-				Pack(IAPProductID.SilverPack4, CurrencyType.SilverCoins, "50", "6500 Silver") });
 			GameObject prefab = FrameLoop.CreateAsset("ItemGetMoreCoins");
 			ItemGetMoreCoins row = prefab.AddComponent<ItemGetMoreCoins>();
 			Wire(row, prefab);
@@ -167,7 +159,6 @@ namespace MelviNia.Tests
 		public void SilverBoughtWithGoldChangesBothBalances()
 		{
 			Boot();
-			EditorDebugParameters.Instance.coinPacks.Add(Pack(IAPProductID.SilverPack1, CurrencyType.SilverCoins, "5", "500 Silver"));
 			int gold = GlobalParams.Instance.GoldCoins, silver = GlobalParams.Instance.SilverCoins;
 			IAPProductID bought = IAPProductID.ProductCount;
 			IAPManager.Instance.IAPPlatform.PurchaseSuccedded += (id, quantity, platform, receipt) => bought = id;

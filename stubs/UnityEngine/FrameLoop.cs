@@ -49,8 +49,13 @@ namespace UnityEngine
 				Each(now, "Update");
 				Resume(false);
 				RunInvokes();
+				Animation.SendEvents();
 				Each(now, "LateUpdate");
+				GUI.BeginPass();
+				Each(now, "OnGUI");
+				GUI.EndPass();
 				Resume(true);
+				Input.EndFrame();
 				Object[] due = doomed.ToArray();
 				doomed.Clear();
 				foreach (Object o in due) DestroyNow(o);
@@ -83,6 +88,8 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 			QuitRequested = false;
+			Input.Reset();
+			GUI.Reset();
 			sceneRequest = null;
 			SceneLoadRequested = null;
 			Application.loadedLevelName = "";

@@ -38,6 +38,7 @@ namespace UnityEngine
 				Object o = (Object)orig.MemberwiseClone();
 				o.id = ++lastId;
 				o.name = orig.name + "(Clone)";
+				(o as Texture2D)?.OwnPixels();
 				return o;
 			}
 			var map = new Dictionary<Object, Object>();

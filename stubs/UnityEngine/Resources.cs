@@ -1,6 +1,8 @@
-// Part of the stand-in for the Unity engine (UnityEngine): Resources gives a blank placeholder for each asset path (there is no art here).
+// Part of the stand-in for the Unity engine (UnityEngine): Resources gives a text asset the content of the file that ships for its path
+// under data/Resources (as a Resources folder would), and a blank placeholder for any other asset path (there is no art here).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -14,7 +16,7 @@ namespace UnityEngine
 		{
 			string key = type.FullName + ":" + path;
 			if (!loaded.TryGetValue(key, out Object o) || !o)
-				loaded[key] = o = Placeholder(System.IO.Path.GetFileName(path), type);
+				loaded[key] = o = Placeholder(path, type);
 			return o;
 		}
 
@@ -37,11 +39,24 @@ namespace UnityEngine
 
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 
-		internal static Object Placeholder(string name, Type type)
+		// The folder of the text resources that ship with the game's data.
+		public static string Folder = Path.Combine(AppContext.BaseDirectory, "data", "Resources");
+
+		static string Text(string path)
 		{
+			string dir = Path.Combine(Folder, Path.GetDirectoryName(path) ?? "");
+			if (!Directory.Exists(dir)) return "";
+			string[] files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
+			return files.Length > 0 ? File.ReadAllText(files[0]) : "";
+		}
+
+		internal static Object Placeholder(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
 			Object o;
 			if (type == typeof(GameObject) || type == typeof(Object)) o = FrameLoop.CreateAsset(name);
 			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(2, 2);
+			else if (type == typeof(TextAsset)) o = new TextAsset { text = Text(path) };
 			else if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)) o = (Object)Activator.CreateInstance(type, true);
 			else return null;
 			o.name = name;

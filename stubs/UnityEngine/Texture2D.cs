@@ -29,6 +29,7 @@ namespace UnityEngine
 		Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public Color[] GetPixels() => (Color[])pixels.Clone();
+		internal void OwnPixels() => pixels = (Color[])pixels.Clone();
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public Color32[] GetPixels32() => Array.ConvertAll(pixels, c => (Color32)c);
 		public void Apply(bool updateMipmaps) { }

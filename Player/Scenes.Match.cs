@@ -66,6 +66,7 @@ namespace Player
 			((UnityDrivenBySM)powerUps[6]).lowriderPrefab = car;
 
 			BuildMatchGui(scene, Child<MatchGuiManager>(scene, "GuiManager"));
+			WireMatch(scene);
 			scene.SetActive(true);
 		}
 

@@ -51,6 +51,7 @@ namespace Player
 				typeof(MainConfig), typeof(ConfigManager), typeof(GlobalParams), typeof(IAPManager), typeof(SocialNetworkManager),
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
 				typeof(AssetFactory), typeof(AvatarFactory));
+			BuildAvatars(managers.GetComponent<AvatarFactory>());
 			Root("AppStarter", typeof(AppStarter));
 			LevelLoader levels = managers.GetComponent<LevelLoader>();
 			FrameLoop.Scenes = new[] { StartLevel, levels.loadingScreenScene, levels.mainMenuScene, levels.ruleTheCityIntroScene,

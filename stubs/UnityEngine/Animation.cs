@@ -44,6 +44,9 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public float time { get => playing ? (Time.time - startTime) * speed : 0f; set => startTime = Time.time - (speed != 0f ? value / speed : 0f); }
 
+		// Each copy of an Animation plays its own states.
+		internal AnimationState Copy() => (AnimationState)MemberwiseClone();
+
 		internal bool Running => playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length);
 	}
 

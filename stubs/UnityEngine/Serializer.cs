@@ -79,6 +79,8 @@ namespace UnityEngine
 					return null;
 				case Object o:
 					return map.TryGetValue(o, out Object m) ? m : o;
+				case AnimationState s:
+					return s.Copy();
 				case Array a:
 					var n = (Array)a.Clone();
 					for (int i = 0; i < a.Length; i++) n.SetValue(Copy(a.GetValue(i), map, depth), i);

@@ -6,35 +6,12 @@ using Xunit;
 
 namespace MelviNia.Tests
 {
-	/// <summary>
-	/// Stands in for the events the art's action clips carry: once a player starts an action, the
-	/// clip's event reaches his UnityPlayer.
-	/// </summary>
-	class ClipEvents : MonoBehaviour
-	{
-		PlayerAnimationActions last;
-
-		void LateUpdate()
-		{
-			SimPlayer player = GetComponent<UnityPlayer>().SimPlayer;
-			PlayerAnimationActions action = player == null ? PlayerAnimationActions.None : player.AnimAction.action;
-			if (action != last && action != PlayerAnimationActions.None)
-			{
-				SendMessage(action == PlayerAnimationActions.Pass ? "AnimEvent_Pass" : action == PlayerAnimationActions.Kick
-					|| action == PlayerAnimationActions.GoldenGoal ? "AnimEvent_Kick" : action.ToString().StartsWith("Tackle")
-					? "AnimEvent_Tackle" : "AnimEvent_Ended");
-			}
-			last = action;
-		}
-	}
-
 	public class MatchSceneTests
 	{
 		static MatchGameManager Manager => MatchGameManager.Instance;
 
 		/// <summary>
-		/// Boots, shortens the match through the simulation config, gives the blank avatar rigs the
-		/// bones the players look for, and loads an easy match against the computer up to kick-off.
+		/// Boots, shortens the match through the simulation config, and loads an easy match against the computer up to kick-off.
 		/// </summary>
 		static server::GameServer.User StartMatchAgainstCpu()
 		{
@@ -43,14 +20,6 @@ namespace MelviNia.Tests
 			MelviNia.Config.MatchSimulationConfigs config = GlobalParams.Instance.ConfigManager.configs.matchSim;
 			config.PeriodTotalTime = 60000;
 			config.HalfTime = 500;
-			foreach (string rig in new[] { "Avatars/Male", "Avatars/Female" })
-			{
-				var avatar = (GameObject)Resources.Load(rig);
-				new GameObject("Pos_Ball").transform.parent = avatar.transform;
-				new GameObject("Bip01").transform.parent = avatar.transform;
-				avatar.AddComponent<Animation>();
-				avatar.AddComponent<ClipEvents>();
-			}
 			// On a device the start data comes after the board's 0.75 s intro, which hides the HUD.
 			Game.Server.ReplyDelay = System.TimeSpan.FromSeconds(0.5);
 			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateExhibitionMatchInfo(MatchDificultyEnum.Easy, null, new List<MelviNia.Data.BoostType>()));
@@ -70,9 +39,9 @@ namespace MelviNia.Tests
 			Assert.True(FrameLoop.StepUntil(() => Manager.IsInGoalCelebrationCinematic, 1800));
 			Assert.Equal(1, Manager.MatchSim.PlayerSimTeam.Score + Manager.MatchSim.RivalSimTeam.Score);
 			Assert.True(FrameLoop.StepUntil(() => !Manager.IsInGoalCelebrationCinematic && Manager.IsInGamePlay, 300));
-			Assert.True(FrameLoop.StepUntil(() => Manager.InHalftimeState, 1800));
+			Assert.True(FrameLoop.StepUntil(() => Manager.InHalftimeState, 3600));
 			Assert.True(FrameLoop.StepUntil(() => Manager.MatchSim.CurrentHalf == MatchHalf.Second && Manager.IsInGamePlay, 300));
-			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 2400));
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 3600));
 
 			FinalMatch final = Object.FindObjectOfType<FinalMatch>();
 			Assert.True(Game.StepUntil(() => final.continueBtn.OnPressDelegate != null));

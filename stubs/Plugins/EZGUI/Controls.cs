@@ -74,13 +74,14 @@ public abstract class AutoSpriteControlBase : SpriteRoot, IUIObject
 		{
 			return;
 		}
-		UIManager.PointerHit();
 		ptr.targetObj = this;
 		OnPointer(ptr);
 		if (inputDelegate != null)
 		{
 			inputDelegate(ref ptr);
 		}
+		// Once the control has had it, the hit counts for the rest of the frame.
+		UIManager.PointerHit();
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
 		{
 			dragged = false;

@@ -43,6 +43,7 @@ namespace Player
 			hud.getMoreCoins = Filled(Child<GetMoreCoins>(hud.gameObject, "GetMoreCoins"));
 			hud.getMoreCoins.itemGetMoreCoins = Filled(Asset<ItemGetMoreCoins>("ItemGetMoreCoins"));
 			hud.getMoreCoins.itemGetMoreCoins.gameObject.AddComponent<UIListItemContainer>();
+			Child<SpriteText>(hud.getMoreCoins.itemGetMoreCoins.button.gameObject, "Price");
 
 			var popup = Filled(Asset<RewardsPopup>("RewardsPopup"));
 			popup.shine1.gameObject.AddComponent<RotateShine>();

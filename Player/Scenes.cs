@@ -50,7 +50,7 @@ namespace Player
 			GameObject managers = Root("Managers", WireAlert, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
 				typeof(MainConfig), typeof(ConfigManager), typeof(GlobalParams), typeof(IAPManager), typeof(SocialNetworkManager),
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
-				typeof(AssetFactory), typeof(AvatarFactory));
+				typeof(AssetFactory), typeof(AvatarFactory), typeof(AchievementManager), typeof(PlayerPrefSettings), typeof(AudioSource), typeof(UISoundAttributes));
 			BuildAvatars(managers.GetComponent<AvatarFactory>());
 			Root("AppStarter", typeof(AppStarter));
 			LevelLoader levels = managers.GetComponent<LevelLoader>();
@@ -87,7 +87,7 @@ namespace Player
 			return root;
 		}
 
-		/// <summary>The alert's view: its panel, labels, buttons and energy bar.</summary>
+		/// <summary>The alert's view: its panel, labels, buttons and energy bar; the UI sounds' source.</summary>
 		static void WireAlert(GameObject root)
 		{
 			AlertMessage alert = root.GetComponent<AlertMessage>();
@@ -99,6 +99,7 @@ namespace Player
 			alert.btnDecline = Child<UISSSButton>(alert.panel.gameObject, "Decline");
 			alert.btnClose = Child<UISSSButton>(alert.panel.gameObject, "Close");
 			alert.energyBar = Child<UIProgressBar>(alert.panel.gameObject, "EnergyBar");
+			root.GetComponent<UISoundAttributes>().soundSource = root.GetComponent<AudioSource>();
 		}
 
 		public static T Child<T>(GameObject parent, string name) where T : Component

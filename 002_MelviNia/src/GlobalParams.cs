@@ -438,7 +438,7 @@ public class GlobalParams : MonoBehaviour
                 LocalStorage.RuleTheCityDone = 0;
 				// A repetition is added every time true is assigned, even if the city was already
 				// ended.
-				AchievementManager.Instance.GetAchievement(AchievementID.SSS_King_of_Tuffingham).AddRepetition();
+				AchievementManager.Instance.GetAchievement(AchievementID.SSS_King_of_Tuffingham)?.AddRepetition();
 			}
             else
             {

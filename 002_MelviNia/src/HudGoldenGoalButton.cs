@@ -197,12 +197,6 @@ public class HudGoldenGoalButton : MonoBehaviour
     {
         if (playerGoldCoins != GlobalParams.Instance.GoldCoins)
         {
-            if (unityGoldenGoal != null && unityGoldenGoal.PurchaseCost != null)
-            {
-                // Subtracts PurchasedCount times the cost. For example, 2 purchases at 50 coins
-                // remove 100. Re-snapshotting afterwards stops this from repeating every frame.
-                GlobalParams.Instance.GoldCoins -= unityGoldenGoal.PurchasedCount * unityGoldenGoal.PurchaseCost.GoldCoins;
-            }
             playerGoldCoins = GlobalParams.Instance.GoldCoins;
 
             SetNumberOfAvailableGoldenGoals();
@@ -253,8 +247,10 @@ public class HudGoldenGoalButton : MonoBehaviour
 
         if (unityGoldenGoal.PurchaseCost.GoldCoins <= GlobalParams.Instance.GoldCoins)
         {
-            useGoldenGoldService.StartService(this, unityGoldenGoal.PurchaseCost.GoldCoins);
-            ExecuteGoldenGoal();
+            if (ExecuteGoldenGoal())
+            {
+                useGoldenGoldService.StartService(this, unityGoldenGoal.PurchaseCost.GoldCoins);
+            }
         }
         else
         {
@@ -262,7 +258,7 @@ public class HudGoldenGoalButton : MonoBehaviour
         }
     }
 
-    private void ExecuteGoldenGoal()
+    private bool ExecuteGoldenGoal()
     {
         if (MatchGameManager.Instance.PlayerUnityTeam.SimTeam.TryExecutePowerUp(goldenGoal))
         {
@@ -272,7 +268,9 @@ public class HudGoldenGoalButton : MonoBehaviour
             playerGoldCoins = GlobalParams.Instance.GoldCoins;
             SetNumberOfAvailableGoldenGoals();
             SetState(GoldenGoalButtonState.Cooldown);
+            return true;
         }
+        return false;
     }
 
     private void ExecuteGetMoreCoinsToBuy()

@@ -492,7 +492,7 @@ public class MatchGameManager  : SceneManagerBase
         // Needs a margin of at least 10: 12-2 counts, 11-2 does not.
         if (MatchSim.PlayerSimTeam.Score >= MatchSim.RivalSimTeam.Score + 10)
         {
-            AchievementManager.Instance.GetAchievement(AchievementID.SSS_Merciless).AddRepetition();
+            AchievementManager.Instance.GetAchievement(AchievementID.SSS_Merciless)?.AddRepetition();
         }
         
         IsRecordingGame = false;

@@ -61,7 +61,7 @@ public class MatchGuiManager : MonoBehaviour
 		//By sponsors also in MatchGui
 		Hud.GetComponent<UIPanel>().Dismiss();
 
-		// Shows the board and hides the HUD after 0.75 scaled seconds.
+		// Shows the board and hides the HUD after 0.75 scaled seconds, unless the match has started.
 		Invoke(Helpers.NameOf(new System.Action(StartGui)), 0.75f);
     }
 
@@ -208,6 +208,8 @@ public class MatchGuiManager : MonoBehaviour
 	
 	void StartGui ()
     {
+			// Start data that came first has already brought in the HUD.
+			if (MatchGameManager.Instance.GameState == GameManagerStates.Simulating) return;
 			//RALATIVEUI
 			Board.GetComponent<UIPanel>().BringIn();
 			Hud.GetComponent<UIPanel>().Dismiss();

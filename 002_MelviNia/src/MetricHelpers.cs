@@ -30,7 +30,7 @@ public static class MetricHelpers
 	
 	/// <summary>
 	/// Only keys that are present are added, in this fixed order. An empty dictionary leaves the
-	/// event as "Match Played", and only Result = Win gives "Match Played::Result:Win".
+	/// event as "Match Played", and only Result = Win gives "Match Played:Result:Win".
 	/// </summary>
 	private static string MatchDataToGA(Dictionary<string, object> props)
 	{
@@ -41,8 +41,6 @@ public static class MetricHelpers
 		values += CheckIntoTheDictionary(props, "Result");
 		values += CheckIntoTheDictionary(props, "Sponsor Name");
 		values += CheckIntoTheDictionary(props, "Campaign Id");
-		
-		values = values != string.Empty ? ":" + values : values;
 		
 		return values;
 	}

@@ -27,7 +27,7 @@ public class UnityTakenSM : UnityPowerUp
 		this.counterForAchievement++;
 		if (this.counterForAchievement >= 3 && team.SimTeam.Side == TeamSides.PlayerTeam)
 		{
-			AchievementManager.Instance.GetAchievement(AchievementID.SSS_We_Are_Not_Alone).AddRepetition();
+			AchievementManager.Instance.GetAchievement(AchievementID.SSS_We_Are_Not_Alone)?.AddRepetition();
 		}
 	}
 }

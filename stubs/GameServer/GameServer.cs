@@ -63,7 +63,7 @@ namespace GameServer
 	{
 		// ---- tables ----
 		public const int MaxEnergy = 10, RecoverySeconds = 240, MatchEnergyCost = 1, EnergyRechargeGold = 10,
-			StoryMatchesPerGang = 6, GangCount = 5, ReloadBotsGold = 5, InviteRewardSilver = 100;
+			StoryMatchesPerGang = 6, GangCount = 5, ReloadBotsGold = 5, InviteRewardSilver = 100, SpecialPowerUpGold = 2;
 		static readonly string[] Skills = { "Speed", "Shooting", "Defense", "Dribbling", "Passing" };
 		static readonly string[] Slots = { "Bottom", "Hair", "Head", "Shoes", "Top" };
 		static readonly (string name, int silver)[] Boosts =
@@ -989,7 +989,7 @@ namespace GameServer
 				u.EnergyAt = DateTime.UtcNow;
 			}
 			u.Energy -= MatchEnergyCost;
-			JsonObject power = new JsonObject { ["cost"] = new JsonArray(Cur("GoldCoins", 2)), ["cooldown"] = 30 };
+			JsonObject power = new JsonObject { ["cost"] = new JsonArray(Cur("GoldCoins", SpecialPowerUpGold)), ["cooldown"] = 30 };
 			JsonObject reply = new JsonObject
 			{
 				["squad"] = Team(u), ["energy"] = EnergyJson(u),
@@ -1040,6 +1040,9 @@ namespace GameServer
 			{
 				throw new ServerError(WebServiceErrorCodes.QueryError, "Unknown match type " + type);
 			}
+			// the special power-ups bought in the match (the golden goal is paid when used)
+			JsonObject bought = results["specialpowerups"] as JsonObject ?? new JsonObject();
+			Pay(u, "GoldCoins", bought.Sum(p => SpecialPowerUpGold * c.Int(p.Key, bought)));
 			int share = mine > theirs ? 4 : mine == theirs ? 2 : 1;
 			int silver = reward.silver * share / 4, xp = reward.xp * share / 4, gold = 0;
 			int oldLevel = Level(u);

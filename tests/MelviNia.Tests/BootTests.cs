@@ -48,6 +48,17 @@ namespace MelviNia.Tests
 		}
 
 		[Fact]
+		public void BootAppliesTheSavedVolumesAndGraphicsQuality()
+		{
+			Boot.Start(() => LocalStorage.SoundFxVolumen = 0.2f);
+			FrameLoop.Step();
+			Assert.Equal(0.2f, UnityEngine.Object.FindObjectOfType<UISoundAttributes>().soundSource.volume);
+			// Nothing saved yet: the quality off iPhone is 1, and it is saved.
+			Assert.Equal(1, LocalStorage.GfxQualityLevel);
+			Assert.True(PlayerPrefs.HasKey(LocalStorage.QUALITY_SETTINGS_KEY));
+		}
+
+		[Fact]
 		public void ASecondBootFindsTheSameUser()
 		{
 			Boot.Run();

@@ -45,7 +45,6 @@ namespace MelviNia.Tests
 		{
 			server::GameServer.User user = Game.StartMainMenu();
 			AlertMessage alert = AlertMessage.Instance;
-			alert.buyEnergy.buttonDecline.label = "Wait {X} min";
 			int gold = user.Gold, cost = server::GameServer.GameServer.EnergyRechargeGold;
 			Assert.InRange(gold, cost, 2 * cost - 1);
 			Energy.Instance.UpdateData(Left(3));
@@ -55,7 +54,7 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
 			Assert.Same(alert.buyEnergy, alert.Descriptor);
 			Assert.Equal(cost.ToString(), alert.buyEnergy.fillCost);
-			Assert.Equal("Wait 25 min", alert.btnDecline.Text);
+			Assert.Equal(Language.Get("POP_UP_BUY_ENERGY_DECLINE").Replace("{X}", "25"), alert.btnDecline.Text);
 			Game.Press(alert.btnAccept);
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
 			Assert.Same(alert.energyPurchased, alert.Descriptor);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using MelviNia.GameSimulation;
 using UnityEngine;
 using Xunit;
+using System.Linq;
 
 namespace MelviNia.Tests
 {
@@ -11,22 +12,61 @@ namespace MelviNia.Tests
 		static MatchGameManager Manager => MatchGameManager.Instance;
 
 		/// <summary>
-		/// Boots, shortens the match through the simulation config, and loads an easy match against the computer up to kick-off.
+		/// Boots (seed, when given, sets up the server's user), shortens the halves to halfMs of match
+		/// time, and loads an easy match against the computer up to kick-off.
 		/// </summary>
-		static server::GameServer.User StartMatchAgainstCpu()
+		static server::GameServer.User StartMatchAgainstCpu(int halfMs = 60000, System.Action<server::GameServer.User> seed = null)
 		{
-			server::GameServer.User user = Game.StartMainMenu();
+			server::GameServer.User user = Game.StartMainMenu(seed);
 			MelviNia.Maths.SimpleMath.randomNumber = new System.Random(1);
 			MelviNia.Config.MatchSimulationConfigs config = GlobalParams.Instance.ConfigManager.configs.matchSim;
-			config.PeriodTotalTime = 60000;
+			config.PeriodTotalTime = halfMs;
 			config.HalfTime = 500;
-			// On a device the start data comes after the board's 0.75 s intro, which hides the HUD.
-			Game.Server.ReplyDelay = System.TimeSpan.FromSeconds(0.5);
 			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateExhibitionMatchInfo(MatchDificultyEnum.Easy, null, new List<MelviNia.Data.BoostType>()));
-			Assert.True(FrameLoop.StepUntil(() => Manager != null && !Manager.GuiManager.IsInvoking("StartGui"), 100));
-			Game.Server.ReplyDelay = System.TimeSpan.Zero;
 			Assert.True(Game.StepUntil(() => Manager != null && Manager.IsInGamePlay));
 			return user;
+		}
+
+		/// <summary>Plays the match to its end and waits for the report's results on the final board.</summary>
+		static FinalMatch PlayToTheEnd()
+		{
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 7200));
+			FinalMatch final = Object.FindObjectOfType<FinalMatch>();
+			Assert.True(Game.StepUntil(() => final.continueBtn.OnPressDelegate != null));
+			return final;
+		}
+
+		/// <summary>What the game logs as exceptions while run runs.</summary>
+		static string Exceptions(System.Action run)
+		{
+			System.IO.TextWriter error = System.Console.Error;
+			var log = new System.IO.StringWriter();
+			System.Console.SetError(log);
+			try
+			{
+				run();
+			}
+			finally
+			{
+				System.Console.SetError(error);
+			}
+			return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("Exception")));
+		}
+
+		/// <summary>Steps until the user's active player holds the ball, and gives him.</summary>
+		static UnityPlayer ActivePlayerWithBall()
+		{
+			Assert.True(FrameLoop.StepUntil(() => InGameInputManager.Instance.ActivePlayer != null && InGameInputManager.Instance.ActivePlayer.SimPlayer.HasBall, 1800));
+			return InGameInputManager.Instance.ActivePlayer;
+		}
+
+		/// <summary>Presses and releases a key, as a finger on the keyboard does.</summary>
+		static void Tap(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			FrameLoop.Step();
+			Input.SetKey(key, false);
+			FrameLoop.Step();
 		}
 
 		[Fact]
@@ -35,23 +75,124 @@ namespace MelviNia.Tests
 			server::GameServer.User user = StartMatchAgainstCpu();
 			int xp = user.Xp;
 			Assert.Equal(2 * MainConfig.Instance.playersPerTeam, Manager.Players.Count);
+			// The start data came before the board's intro ended: the intro leaves the HUD up.
+			FrameLoop.Step(30);
+			Assert.True(Manager.GuiManager.Hud.activeSelf);
 
-			Assert.True(FrameLoop.StepUntil(() => Manager.IsInGoalCelebrationCinematic, 1800));
+			Assert.True(FrameLoop.StepUntil(() => Manager.IsInGoalCelebrationCinematic, 3600));
 			Assert.Equal(1, Manager.MatchSim.PlayerSimTeam.Score + Manager.MatchSim.RivalSimTeam.Score);
 			Assert.True(FrameLoop.StepUntil(() => !Manager.IsInGoalCelebrationCinematic && Manager.IsInGamePlay, 300));
 			Assert.True(FrameLoop.StepUntil(() => Manager.InHalftimeState, 3600));
 			Assert.True(FrameLoop.StepUntil(() => Manager.MatchSim.CurrentHalf == MatchHalf.Second && Manager.IsInGamePlay, 300));
-			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 3600));
 
-			FinalMatch final = Object.FindObjectOfType<FinalMatch>();
-			Assert.True(Game.StepUntil(() => final.continueBtn.OnPressDelegate != null));
+			FinalMatch final = PlayToTheEnd();
 			Assert.True(user.Xp > xp);
 			Assert.Equal(user.Silver, GlobalParams.Instance.SilverCoins);
+			Assert.Contains(GA.Recorded, e => e.StartsWith("design:Match Played:Match Type:"));
 			string next = null;
 			FrameLoop.SceneLoadRequested += name => next = next ?? name;
 			Game.Press(final.continueBtn);
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
 			Assert.Equal(LevelLoader.Instance.loadingScreenScene, next);
+		}
+
+		[Fact]
+		public void ContinueAfterALevelUpGoesThroughTheRewardToTheMainMenu()
+		{
+			server::GameServer.User user = StartMatchAgainstCpu(5000, u => u.Xp = 25);
+			FinalMatch final = PlayToTheEnd();
+			Assert.Equal(2, GameData.PlayerDataUtilities.ReturnLevel(user.Xp));
+			Game.Press(final.continueBtn);
+			FrameLoop.Step();
+			Assert.True(final.levelUpPanel.gameObject.activeSelf);
+			Game.Press(final.continueBtn);
+			FrameLoop.Step();
+			Game.Press(Object.FindObjectOfType<RewardsPopup>().actionButton);
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
+		}
+
+		[Fact]
+		public void AMatchIsReportedOnceTheStoryIsFinished()
+		{
+			// No achievement on this platform: the finished story has nothing to count.
+			StartMatchAgainstCpu(5000, u => u.StoryFinished = true);
+			PlayToTheEnd();
+			Assert.True(GlobalParams.Instance.RuleTheCityEnded);
+		}
+
+		[Fact]
+		public void KeysMoveShootAndPassWithTheActivePlayer()
+		{
+			StartMatchAgainstCpu();
+			UnityPlayer player = ActivePlayerWithBall();
+			Input.SetKey(KeyCode.RightArrow, true);
+			FrameLoop.Step(2);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Assert.True(player.SimPlayer.BotController.MovementTarget.z - player.SimPlayer.Position.z > 4f);
+
+			Tap(KeyCode.S);
+			Assert.True(FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == PlayerAnimationActions.Pass, 30));
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, 30));
+			Assert.Equal(player.SimPlayer, Manager.GameSim.Ball.LastOwner);
+
+			player = ActivePlayerWithBall();
+			Tap(KeyCode.A);
+			Assert.True(FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == PlayerAnimationActions.Kick, 30));
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, 60));
+			Assert.Equal(player.SimPlayer, Manager.GameSim.Ball.LastOwner);
+		}
+
+		[Fact]
+		public void ASpecialKickShowsItsCameraTakesAndLeavesTheFoot()
+		{
+			StartMatchAgainstCpu();
+			GlobalParams.Instance.ConfigManager.configs.player.specialKickPct = 1f;
+			UnityPlayer player = ActivePlayerWithBall();
+			SpecialKickCamera camera = Manager.CameraManager.SpecialKickCamera;
+			Assert.Empty(Exceptions(() =>
+			{
+				Tap(KeyCode.A);
+				Assert.True(FrameLoop.StepUntil(() => Manager.CameraManager.ActiveCamera == camera && Manager.IsSpecialKickTimePauseFXActive, 60));
+				Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, 120));
+				Assert.True(FrameLoop.StepUntil(() => Manager.CameraManager.ActiveCamera != camera, 120));
+			}));
+			Assert.Equal(player.SimPlayer, Manager.GameSim.Ball.LastOwner);
+		}
+
+		[Fact]
+		public void PinBallLightsTheBallWhileItHoldsIt()
+		{
+			StartMatchAgainstCpu();
+			var pinBall = (UnityPinBallSM)Manager.GetPowerUp(PowerUpType.PinBall);
+			ActivePlayerWithBall();
+			Assert.Empty(Exceptions(() =>
+			{
+				Assert.True(Manager.MatchSim.PlayerSimTeam.TryExecutePowerUp(pinBall.SimPowerUp));
+				FrameLoop.Step(60);
+			}));
+			Assert.True(Game.Get<GameObject>(pinBall, "ballFlareInstance").activeSelf);
+		}
+
+		[Fact]
+		public void ATimeExtendIsOfferedNearTheEndAndChargedOnTheServer()
+		{
+			server::GameServer.User user = StartMatchAgainstCpu(20000);
+			HudTimeExtendButton offer = Object.FindObjectOfType<HudTimeExtendButton>();
+			UIPanel panel = Game.Get<UIPanel>(offer, "panel");
+			int gold = user.Gold, cost = 0, timeLeft = 0;
+			Assert.Empty(Exceptions(() =>
+			{
+				Assert.True(FrameLoop.StepUntil(() => panel.gameObject.activeSelf && Manager.IsSimulationPaused, 3600));
+				cost = Manager.GetPowerUp(PowerUpType.ExtendTime).PurchaseCost.GoldCoins;
+				timeLeft = Manager.MatchSim.TimeLeft;
+				Game.Get<UISSSButton>(offer, "activationButton").OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS });
+			}));
+			Assert.Equal(timeLeft + (int)Manager.MatchSim.Config.specialMoves.timeExtend.extendTime, Manager.MatchSim.TimeLeft);
+			Assert.False(Manager.IsSimulationPaused);
+			Assert.Equal(gold - cost, GlobalParams.Instance.GoldCoins);
+			PlayToTheEnd();
+			Assert.Equal(gold - cost, user.Gold);
+			Assert.Equal(gold - cost, GlobalParams.Instance.GoldCoins);
 		}
 
 		[Fact]
@@ -70,6 +211,43 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => user.Gold == gold - cost));
 			Game.StepUntil(() => false, 30); // the reply and the HUD must not charge it again
 			Assert.Equal(gold - cost, GlobalParams.Instance.GoldCoins);
+			// Nor does a change of the balance elsewhere (a shop purchase).
+			GlobalParams.Instance.GoldCoins += 5;
+			Assert.True(FrameLoop.StepUntil(() => Manager.GuiManager.Hud.activeSelf && Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 3600));
+			FrameLoop.Step();
+			Assert.Equal(gold - cost + 5, GlobalParams.Instance.GoldCoins);
+		}
+
+		[Fact]
+		public void GoldenGoalPressedWhileTheActivePlayerIsMidActionChargesNothing()
+		{
+			server::GameServer.User user = StartMatchAgainstCpu();
+			int gold = user.Gold;
+			UnityPlayer player = ActivePlayerWithBall();
+			Tap(KeyCode.S);
+			Assert.True(FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == PlayerAnimationActions.Pass, 30));
+			Game.Press(Object.FindObjectOfType<HudGoldenGoalButton>().GetComponentInChildren<UISSSButton>());
+			Game.StepUntil(() => false, 30);
+			Assert.Equal(0, Manager.GetPowerUp(PowerUpType.GoldenGoal).PurchasedCount);
+			Assert.Equal(gold, user.Gold);
+			Assert.Equal(gold, GlobalParams.Instance.GoldCoins);
+		}
+
+		[Fact]
+		public void GoldenGoalShortOfGoldOpensTheCoinShop()
+		{
+			server::GameServer.User user = StartMatchAgainstCpu(seed: u => u.Gold = 0);
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 300));
+			FrameLoop.Step();
+			GetMoreCoins shop = Manager.GuiManager.InGamePanelManager.getMoreCoins;
+			Assert.Empty(Exceptions(() =>
+			{
+				Game.Press(Object.FindObjectOfType<HudGoldenGoalButton>().GetComponentInChildren<UISSSButton>());
+				Assert.True(Manager.IsSimulationPaused);
+				Assert.True(Game.StepUntil(() => shop.IsVisible));
+			}));
+			shop.CloseButtonPressed();
+			Assert.False(Manager.IsSimulationPaused);
 		}
 
 		[Fact]

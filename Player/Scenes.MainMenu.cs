@@ -13,7 +13,7 @@ namespace Player
 			Root("MenuData", typeof(MenuData));
 			Root("CreatorBot", typeof(CreatorBot));
 			Root("MainMenuCamera", typeof(MainMenuCameraManager));
-			Root("MainMenuManager", typeof(MainMenuManager));
+			Root("MainMenuManager", WirePlay, typeof(MainMenuManager));
 		}
 	}
 }

@@ -52,6 +52,7 @@ namespace Player
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
 				typeof(AssetFactory), typeof(AvatarFactory));
 			Root("AppStarter", typeof(AppStarter));
+			PlayResources();
 			LevelLoader levels = managers.GetComponent<LevelLoader>();
 			FrameLoop.Scenes = new[] { StartLevel, levels.loadingScreenScene, levels.mainMenuScene, levels.ruleTheCityIntroScene,
 				levels.ruleTheCityWinScene, levels.ruleTheCityLoseScene, levels.piranhasField, levels.fatalesField,

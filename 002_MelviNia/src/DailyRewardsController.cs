@@ -45,6 +45,11 @@ public class DailyRewardsController : MonoBehaviour
 
 	private void OnRewardServiceSucceded()
     {
+		// A reply that grants nothing today (no day, no list) leaves the calendar closed.
+		if (syncDataService.Info.dailyRewardInfo == null || !syncDataService.Info.dailyRewardInfo.hasGrantedReward)
+		{
+			return;
+		}
 		GlobalParams.Instance.DailyRewardData = syncDataService.Info.dailyRewardInfo;
 
         ShowRewards();

@@ -31,7 +31,7 @@ public abstract class IIAPPlatform
 	
 	/// <summary>
 	/// ProductCount means no exchange is running; any other value blocks further silver requests
-	/// until a subclass resets it.
+	/// until the server refuses the exchange or a subclass resets it.
 	/// </summary>
 	protected IAPProductID currentProductInProcessToPurchase = IAPProductID.ProductCount;
 	/// <summary>
@@ -129,7 +129,21 @@ public abstract class IIAPPlatform
 		goldCoinsExchange = new GoldCoinsExchangeService();
 		goldCoinsExchange.SucceededEvent += GaveSilverCoins;
 		goldCoinsExchange.internalErrorHandling = false;
+		goldCoinsExchange.FailedEvent = ExchangeRefused;
 		goldCoinsExchange.StartService(IAPManager.Instance, id, quantity, GetPriceByProductID(id));
+	}
+
+	/// <summary>
+	/// A refused exchange frees the platform for the next one, takes the server's balances again and
+	/// reports the failure, as not enough gold when the server says so.
+	/// </summary>
+	private void ExchangeRefused(WebServiceErrorCodes code, string error)
+	{
+		goldCoinsExchange.SucceededEvent -= GaveSilverCoins;
+		IAPProductID id = currentProductInProcessToPurchase;
+		currentProductInProcessToPurchase = IAPProductID.ProductCount;
+		new UpdateCurrencyService().StartService(IAPManager.Instance);
+		OnPurchaseFailt(id, ID, code == WebServiceErrorCodes.NotEnoughCurrency ? ERROR_NO_ENOUGH_GOLDCOIN : error);
 	}
 	
 	private int GetPriceByProductID(IAPProductID id)

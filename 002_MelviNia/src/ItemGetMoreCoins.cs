@@ -46,13 +46,13 @@ public class ItemGetMoreCoins : MonoBehaviour {
     }
     
     /// <summary>
-    /// The division by differenceNumber is integer division, done before conversion to float. In
-    /// gold mode, 100 coins gives 10 and returns 0. With 250 coins and a price of 20, 20 / 25 * 10
+    /// The division by differenceNumber is integer division, done before conversion to float. For a
+    /// gold row, 100 coins gives 10 and returns 0. With 250 coins and a price of 20, 20 / 25 * 10
     /// gives 8.
     /// </summary>
     private float Discount {
         get {
-            if(GetMoreCoins.Instance.activeCurrency == CurrencyType.GoldCoins)
+            if(product.type == CurrencyType.GoldCoins)
             {
                 this.differenceNumber = 10; 
             }

@@ -294,6 +294,19 @@ namespace Player
 			tutorial.steps.Add(step);
 		}
 
+		/// <summary>The reward popup prefab that the end of a match shows for a level up or a Rule the City reward.</summary>
+		static RewardsPopup RewardsPopupPrefab()
+		{
+			RewardsPopup popup = Controls(Asset<RewardsPopup>("RewardsPopup"));
+			popup.shine1.gameObject.AddComponent<RotateShine>();
+			popup.shine2.gameObject.AddComponent<RotateShine>();
+			popup.getStatusLevelUp = "REWARDS_LEVEL_UP";
+			popup.getGoldcoinsAgainsAmount = "REWARDS_RULE_THE_CITY";
+			popup.getGoldCoinsAmount = "REWARDS_GOLD_AMOUNT";
+			popup.getGoldSilverAmount = "REWARDS_SILVER_AMOUNT";
+			return popup;
+		}
+
 		/// <summary>
 		/// The Resources prefabs of the play side, built with the boot: the Facebook "Duality" popup and
 		/// each gang's "Gang/Team N" opponents, whose skills and members ship in data/OpponentTeams.json.

@@ -98,6 +98,7 @@ namespace Player
 			final.rewards.item.gameObject.AddComponent<UIListItemContainer>();
 			final.rewards.totalAmountLabel = Child<SpriteText>(final.rewards.gameObject, "Total");
 			final.rewards.x2BoostSprite = Child<SimpleSprite>(final.rewards.gameObject, "x2");
+			final.rewardsPopUp = RewardsPopupPrefab();
 
 			GameObject hud = gui.Hud;
 			var panel = Child<InGamePanel>(hud, "InGamePanel");

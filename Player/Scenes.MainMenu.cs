@@ -13,7 +13,10 @@ namespace Player
 			Root("MenuData", typeof(MenuData));
 			Root("CreatorBot", typeof(CreatorBot));
 			Root("MainMenuCamera", typeof(MainMenuCameraManager));
-			Root("MainMenuManager", typeof(MainMenuManager));
+			Root("MainMenuManager", root =>
+			{
+				BuildMainMenuTeam(root.GetComponent<MainMenuManager>());
+			}, typeof(MainMenuManager));
 		}
 	}
 }

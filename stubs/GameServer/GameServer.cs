@@ -63,7 +63,7 @@ namespace GameServer
 	{
 		// ---- tables ----
 		public const int MaxEnergy = 10, RecoverySeconds = 240, MatchEnergyCost = 1, EnergyRechargeGold = 10,
-			StoryMatchesPerGang = 6, GangCount = 5, ReloadBotsGold = 5, InviteRewardSilver = 100;
+			StoryMatchesPerGang = 6, GangCount = 5, ReloadBotsGold = 5, InviteRewardSilver = 100, FieldBots = 3;
 		static readonly string[] Skills = { "Speed", "Shooting", "Defense", "Dribbling", "Passing" };
 		static readonly string[] Slots = { "Bottom", "Hair", "Head", "Shoes", "Top" };
 		static readonly (string name, int silver)[] Boosts =
@@ -172,7 +172,7 @@ namespace GameServer
 
 		public GameServer()
 		{
-			string[] botNames = { "Rex", "Tiko", "Mara", "Bolt", "Nina", "Zed", "Kai", "Luna" };
+			string[] botNames = { "Rex", "Tiko", "Mara", "Bolt", "Nina", "Zed", "Kai", "Luna", "Jax", "Ivy", "Dex", "Oli", "Max", "Sia" };
 			for (int i = 0; i < botNames.Length; i++)
 			{
 				bots[i + 1] = new Bot { Id = i + 1, Name = botNames[i], Specialty = i % 5, Type = i % 4, Gender = i % 3 == 2 ? 2 : 1, Stats = Enumerable.Repeat(1 + i % 3, 5).ToArray() };
@@ -739,6 +739,10 @@ namespace GameServer
 			string id = c.Str("brainzid");
 			bool valid = !string.IsNullOrEmpty(id) && id != "-1";
 			User u = valid ? Find(id) : NewUser(null);
+			for (int bot = 1; !valid && bot <= FieldBots; bot++)
+			{
+				HireBot(u, bot, true);
+			}
 			return Session(u, false);
 		}
 

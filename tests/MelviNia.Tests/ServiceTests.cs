@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using MelviNia.Data;
 using MelviNia.GameSimulation;
 using UnityEngine;
@@ -99,7 +100,7 @@ namespace MelviNia.Tests
 			ServerUser me = Boot();
 			IGetBotsService list = IGetBotsService.CreateService();
 			Succeeds(list, c => list.StartService(c));
-			BotBasicInfo bot = list.botsList[0];
+			BotBasicInfo bot = list.botsList.First(b => !me.Bots.ContainsKey(b.ID));
 			Assert.False(string.IsNullOrEmpty(bot.name));
 			int gold = me.Gold;
 			IContractBot hire = IContractBot.CreateService();

@@ -28,41 +28,10 @@ namespace Player
 			MenuTutorials(root);
 		}
 
-		/// <summary>
-		/// Gives every empty control, text, panel, list or transform field of the component (and of the game's
-		/// serializable values it holds) a child carrying one, named as the field, as the scene's hierarchy does.
-		/// </summary>
-		static T Controls<T>(T component, GameObject parent = null) where T : class
+		/// <summary>The component with its empty leaf view fields filled, as Fill does.</summary>
+		static T Filled<T>(T component) where T : Component
 		{
-			parent = parent ?? (component as Component).gameObject;
-			for (Type type = component.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
-			{
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object value = f.GetValue(component);
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
-					{
-						continue;
-					}
-					if (value == null && !f.FieldType.IsAbstract && (typeof(SpriteRoot).IsAssignableFrom(f.FieldType) || typeof(SpriteText).IsAssignableFrom(f.FieldType)
-						|| typeof(SysFontText).IsAssignableFrom(f.FieldType) || typeof(UIPanelBase).IsAssignableFrom(f.FieldType)
-						|| f.FieldType == typeof(UIScrollList) || f.FieldType == typeof(Transform)))
-					{
-						GameObject child = Node(f.Name, parent);
-						if (typeof(SpriteRoot).IsAssignableFrom(f.FieldType))
-						{
-							child.AddComponent<MeshRenderer>();
-						}
-						Component c = f.FieldType == typeof(Transform) ? child.transform : child.AddComponent(f.FieldType);
-						f.SetValue(component, c);
-						Controls(c);
-					}
-					else if (value != null && !(value is UnityEngine.Object) && f.FieldType.IsClass && f.FieldType.Assembly == typeof(MainMenuManager).Assembly)
-					{
-						Controls(value, parent);
-					}
-				}
-			}
+			Fill(component, component.gameObject);
 			return component;
 		}
 
@@ -117,14 +86,14 @@ namespace Player
 		/// <summary>The boost step before a match: the boost list, its row prefab and the match's cost and rewards.</summary>
 		static BoostsContent Boosts(GameObject root)
 		{
-			BoostsContent boosts = Controls(Hidden<BoostsContent>(root, "Boosts"));
+			BoostsContent boosts = Filled(Hidden<BoostsContent>(root, "Boosts"));
 			UIBoostListItem item = Asset<UIBoostListItem>("BoostItem");
 			item.gameObject.AddComponent<UIListItemContainer>();
 			item.gameObject.AddComponent<UIPanelManager>();
 			item.localizedTitleKeyPrefix = "BOOST_TITLE_";
 			item.localizedTooltipKeyPrefix = "BOOST_TOOLTIP_";
-			boosts.itemPrefab = Controls(item);
-			UIMatchInformation info = Controls(boosts.matchInformation = Child<UIMatchInformation>(boosts.gameObject, "MatchInformation"));
+			boosts.itemPrefab = Filled(item);
+			UIMatchInformation info = Filled(boosts.matchInformation = Child<UIMatchInformation>(boosts.gameObject, "MatchInformation"));
 			info.reward = Indicator<UICurrencyIndicator>(info.gameObject, "Reward");
 			info.rewardGold = Indicator<UICurrencyIndicator>(info.gameObject, "RewardGold");
 			info.difficulty = Indicator<UIDifficultyIndicator>(info.gameObject, "Difficulty");
@@ -145,7 +114,7 @@ namespace Player
 		/// <summary>Rule the City: the five gangs' map, the story progress labels and the rewards.</summary>
 		static RuleTheCityContent City(GameObject root)
 		{
-			RuleTheCityContent city = Controls(Hidden<RuleTheCityContent>(root, "RuleTheCity"));
+			RuleTheCityContent city = Filled(Hidden<RuleTheCityContent>(root, "RuleTheCity"));
 			Wire(city, "matchesPlayedLocalizated", "MATCHES_PLAYED");
 			city.easyTextLocalizated = "DIFFICULTY_EASY";
 			city.mediumTextLocalizated = "DIFFICULTY_MEDIUM";
@@ -167,16 +136,16 @@ namespace Player
 		static PvPContent PvP(GameObject root)
 		{
 			PvPContent pvp = Hidden<PvPContent>(root, "PvP");
-			ItemTeamInfoPvP opponent = Controls(Child<ItemTeamInfoPvP>(pvp.gameObject, "Opponent"));
+			ItemTeamInfoPvP opponent = Filled(Child<ItemTeamInfoPvP>(pvp.gameObject, "Opponent"));
 			Wire(opponent, "isOpponent", true);
-			Wire(pvp, "teamPlayer", Controls(Child<ItemTeamInfoPvP>(pvp.gameObject, "Team")), "teamOpponent", opponent);
+			Wire(pvp, "teamPlayer", Filled(Child<ItemTeamInfoPvP>(pvp.gameObject, "Team")), "teamOpponent", opponent);
 			UIPanel board = Hidden<UIPanel>(pvp.gameObject, "LeaderboardPanel");
-			LeaderboardPVP leaderboard = Controls(board.gameObject.AddComponent<LeaderboardPVP>());
+			LeaderboardPVP leaderboard = Filled(board.gameObject.AddComponent<LeaderboardPVP>());
 			ItemLeaderboardPvP row = Asset<ItemLeaderboardPvP>("ItemLeaderboardPvP");
 			row.gameObject.AddComponent<UIListItemContainer>();
-			Wire(leaderboard, "item", Controls(row));
+			Wire(leaderboard, "item", Filled(row));
 			Wire(pvp, "leaderboardPanel", board, "leaderboard", leaderboard);
-			return Controls(pvp);
+			return Filled(pvp);
 		}
 
 		/// <summary>
@@ -185,11 +154,11 @@ namespace Player
 		/// </summary>
 		static DailyRewardsController DailyRewards(GameObject root)
 		{
-			DailyRewardsController daily = Controls(Child<DailyRewardsController>(root, "DailyRewards"));
+			DailyRewardsController daily = Filled(Child<DailyRewardsController>(root, "DailyRewards"));
 			daily.panel.gameObject.SetActive(false);
 			for (int day = 1; day <= 7; day++)
 			{
-				DailyRewardItem cell = Controls(Child<DailyRewardItem>(daily.panel.gameObject, "Day " + day));
+				DailyRewardItem cell = Filled(Child<DailyRewardItem>(daily.panel.gameObject, "Day " + day));
 				cell.todayKey = "TODAY";
 				cell.yesterdayKey = "YESTERDAY";
 				cell.tomorrowKey = "TOMORROW";
@@ -207,7 +176,7 @@ namespace Player
 			panel.inviteLayer = Node("InviteLayer", go);
 			panel.activityItemList = Child<UIScrollList>(panel.activityLayer, "ActivityList");
 			panel.activityItemDescRoot = Child<UIScrollList>(panel.activityLayer, "DescriptionList");
-			panel.desInfo = Controls(Child<ActivityDescInfo>(panel.activityLayer, "Description"));
+			panel.desInfo = Filled(Child<ActivityDescInfo>(panel.activityLayer, "Description"));
 			panel.desInfo.gameObject.AddComponent<UIListItemContainer>();
 			panel.activityGetBtn = Invoker(panel.activityLayer, "Get", panel, "OnActivityGetClick");
 			panel.inviteCodeLabel = Child<UITextField>(panel.inviteLayer, "InviteCode");
@@ -217,7 +186,7 @@ namespace Player
 			Invoker(go, "Close", panel, "OnCloseClick");
 			GameObject row = Blank("ActivityItem", typeof(UIListItemContainer));
 			Child<UIRadioBtn>(row, "Select");
-			Controls(row.AddComponent<ActivityItem>());
+			Filled(row.AddComponent<ActivityItem>());
 			panel.activityItemPrefab = row;
 			return panel;
 		}
@@ -235,14 +204,14 @@ namespace Player
 			social.logInToFbLabelKey = "SETTINGS_FACEBOOK_LOGIN";
 			social.logoutFromFbLabelKey = "SETTINGS_FACEBOOK_LOGOUT";
 			options.listData = new List<GameOptionsBase>(pages);
-			return Controls(options);
+			return Filled(options);
 		}
 
 		static T Page<T>(GameObject options, int index) where T : GameOptionsBase
 		{
 			UIPanel page = Hidden<UIPanel>(options, typeof(T).Name);
 			page.index = index;
-			T content = Controls(page.gameObject.AddComponent<T>());
+			T content = Filled(page.gameObject.AddComponent<T>());
 			content.label = "SETTINGS_" + typeof(T).Name.ToUpper();
 			return content;
 		}
@@ -254,8 +223,9 @@ namespace Player
 			shop.panel = Hidden<UIPanel>(shop.gameObject, "Panel");
 			ItemGetMoreCoins row = Asset<ItemGetMoreCoins>("ItemGetMoreCoins");
 			row.gameObject.AddComponent<UIListItemContainer>();
-			shop.itemGetMoreCoins = Controls(row);
-			return Controls(shop, shop.panel.gameObject);
+			shop.itemGetMoreCoins = Filled(row);
+			Fill(shop, shop.panel.gameObject);
+			return shop;
 		}
 
 		/// <summary>
@@ -268,7 +238,7 @@ namespace Player
 			var messages = new UITutorialSimpleMessage[2];
 			foreach (TutorialMessageType type in new[] { TutorialMessageType.Simple, TutorialMessageType.Highlight })
 			{
-				messages[(int)type] = Controls(Child<UITutorialSimpleMessage>(ui, type.ToString()));
+				messages[(int)type] = Filled(Child<UITutorialSimpleMessage>(ui, type.ToString()));
 				messages[(int)type].type = type;
 			}
 			ui.AddComponent<UITutorial>().messages = messages;
@@ -297,7 +267,7 @@ namespace Player
 		/// <summary>The reward popup prefab that the end of a match shows for a level up or a Rule the City reward.</summary>
 		static RewardsPopup RewardsPopupPrefab()
 		{
-			RewardsPopup popup = Controls(Asset<RewardsPopup>("RewardsPopup"));
+			RewardsPopup popup = Filled(Asset<RewardsPopup>("RewardsPopup"));
 			popup.shine1.gameObject.AddComponent<RotateShine>();
 			popup.shine2.gameObject.AddComponent<RotateShine>();
 			popup.getStatusLevelUp = "REWARDS_LEVEL_UP";
@@ -313,7 +283,7 @@ namespace Player
 		/// </summary>
 		static void PlayResources()
 		{
-			Controls(((GameObject)Resources.Load("Duality")).AddComponent<DualityDetection>());
+			Filled(((GameObject)Resources.Load("Duality")).AddComponent<DualityDetection>());
 			var data = new OpponentTeams();
 			JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "OpponentTeams.json")), data);
 			foreach (OpponentTeams.Team team in data.teams)

@@ -25,6 +25,17 @@ namespace MelviNia.Tests
 			return scenes;
 		}
 
+		/// <summary>Taps the top bar's button (3 gold, 4 silver, 5 settings, 7 activities) or a home tab.</summary>
+		static void Tap(SpriteRoot button)
+		{
+			Game.Press((AutoSpriteControlBase)button);
+		}
+
+		static SpriteRoot HomeTab(int index)
+		{
+			return Menu.homeSection.NavigationBarButtons[index];
+		}
+
 		/// <summary>A control of the scene found by its object's name under the given root.</summary>
 		static T Find<T>(Component root, string name) where T : Component
 		{
@@ -56,7 +67,7 @@ namespace MelviNia.Tests
 		{
 			Boot();
 			ActivityPanel panel = Menu.activityContent;
-			Menu.activityContent.Load();
+			Tap(Menu.topBar.buttons[7]);
 			Assert.True(Game.StepUntil(() => panel.activityItems.Count == 2));
 			Assert.Equal("Welcome", panel.activityItems[0].titleLabel.Text);
 
@@ -83,7 +94,7 @@ namespace MelviNia.Tests
 			Me.Gang = 2;
 			Me.StoryMatch = 2;
 			RuleTheCityContent city = Menu.ruleTheCityContent;
-			Menu.ruleTheCitySection.Open();
+			Tap(HomeTab(Menu.homeSection.RuleTheCity));
 			Assert.True(Game.StepUntil(() => city.IsVisible));
 			Assert.Equal("MATCHES_PLAYED 2/6", Game.Get<TalvaniaSpriteText>(city, "matchesPlayedLabel").Text);
 			Assert.Equal(new[] { true, true, false, false, false }, city.padlocks.Select(p => p.IsHidden()));
@@ -97,11 +108,23 @@ namespace MelviNia.Tests
 			Assert.Equal(LevelLoader.Instance.loadingScreenScene, scenes.Last());
 		}
 
+		[Fact]
+		public void RuleTheCityOverOnceTheLastGangIsBeaten()
+		{
+			Boot();
+			Me.Gang = 5;
+			Me.StoryMatch = 5;
+			Me.StoryFinished = true;
+			Tap(HomeTab(Menu.homeSection.RuleTheCity));
+			Assert.True(Game.StepUntil(() => GlobalParams.Instance.RuleTheCityEnded));
+			Assert.False(Menu.ruleTheCityContent.IsVisible);
+		}
+
 		/// <summary>Opens the head-to-head section and waits until both teams are shown.</summary>
 		static PvPContent OpenPvP()
 		{
 			PvPContent pvp = Menu.rivalsSection.tabsInformation[0].contentObject.GetComponent<PvPContent>();
-			Menu.rivalsSection.Open();
+			Tap(HomeTab(Menu.homeSection.Rivals));
 			Assert.True(Game.StepUntil(() => pvp.IsVisible && Game.Get<bool>(pvp, "hasBeenLoaded")));
 			return pvp;
 		}
@@ -171,7 +194,7 @@ namespace MelviNia.Tests
 		{
 			Boot();
 			GameOptions options = Menu.settingsContent;
-			options.Load();
+			Tap(Menu.topBar.buttons[5]);
 			SoundOptions sound = (SoundOptions)options.listData[0];
 			FrameLoop.Step();
 			sound.musicSlider.Value = 0.25f;
@@ -191,7 +214,7 @@ namespace MelviNia.Tests
 				Application.persistentDataPath = save;
 				Assert.True(Game.StepUntil(() => Menu != null && Menu.HasInitialized));
 				options = Menu.settingsContent;
-				options.Load();
+				Tap(Menu.topBar.buttons[5]);
 				FrameLoop.Step();
 				sound = (SoundOptions)options.listData[0];
 				Assert.Equal((0.25f, 0.5f), (sound.musicSlider.Value, sound.soundFxSlider.Value));
@@ -204,6 +227,26 @@ namespace MelviNia.Tests
 			{
 				Language.SwitchLanguage(LanguageCode.EN);
 			}
+		}
+
+		[Fact]
+		public void TheRuleTheCityTutorialRunsOnEnteringTheMenuToItsRecordedEnd()
+		{
+			List<string> scenes = Boot();
+			Assert.True(Game.StepUntil(() => UITutorial.Instance != null && UITutorial.Instance.Current != null && UITutorial.Instance.Current.IsVisible));
+			Assert.Equal("TUTORIAL_RULE_THE_CITY_1", UITutorial.Instance.Current.text.Text);
+			Assert.True(Game.StepUntil(() => UITutorial.Instance.Hightlight.IsVisible));
+
+			Tap(HomeTab(Menu.homeSection.RuleTheCity));
+			Assert.True(Game.StepUntil(() => UITutorial.Instance.Current.text.Text == "TUTORIAL_RULE_THE_CITY_2"));
+			Assert.False(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.RuleTheCity));
+			Game.Press(UITutorial.Instance.Current.okButton);
+			Assert.True(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.RuleTheCity));
+			Assert.Equal(LevelLoader.Instance.loadingScreenScene, scenes.Last());
+
+			// The menu it restarts into runs the next tutorial, not this one again.
+			Assert.True(Game.StepUntil(() => UITutorial.Instance != null && UITutorial.Instance.Current != null && UITutorial.Instance.Current.IsVisible));
+			Assert.Equal("TUTORIAL_GEAR", UITutorial.Instance.Current.text.Text);
 		}
 	}
 }

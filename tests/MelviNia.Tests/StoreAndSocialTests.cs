@@ -19,8 +19,7 @@ namespace MelviNia.Tests
 		static GetMoreCoins OpenShop(CurrencyType tab)
 		{
 			GetMoreCoins shop = MainMenuManager.Instance.getMoreCoins;
-			shop.activeCurrency = tab;
-			shop.Load();
+			Game.Press((AutoSpriteControlBase)MainMenuManager.Instance.topBar.buttons[tab == CurrencyType.GoldCoins ? 3 : 4]);
 			Assert.True(Game.StepUntil(() => shop.IsVisible));
 			return shop;
 		}
@@ -97,7 +96,7 @@ namespace MelviNia.Tests
 		{
 			EditorDebugParameters.Instance.ConnectionParameters.User = user;
 			GameOptions options = MainMenuManager.Instance.settingsContent;
-			options.Load();
+			Game.Press((AutoSpriteControlBase)MainMenuManager.Instance.topBar.buttons[5]);
 			Game.Press(options.nextButton);
 			Game.Press(options.nextButton);
 			var social = (SocialConnectionOptions)options.listData[2];

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using MelviNia.GameSimulation;
 using UnityEngine;
 
@@ -63,22 +62,13 @@ namespace Player
 			return sprites;
 		}
 
-		/// <summary>A play mode's section: its header with the back button, a one-tab bar, the mode content first.</summary>
+		/// <summary>A play mode's section (header and a one-tab bar, as the home's other sections) with the mode content first.</summary>
 		static PlayModeSectionBase PlaySection(GameObject root, string name, UISectionContentBase content, BoostsContent boosts)
 		{
-			PlayModeSectionBase section = Hidden<PlayModeSectionBase>(root, name + "Section");
-			GameObject header = Blank("Header");
-			Child<UISSSButton>(Node("Left", header), "Back");
-			Child<TalvaniaSpriteText>(Node("Right", header), "Title");
-			section.headerPrefab = header;
-			GameObject bar = Blank("TabBar");
-			bar.AddComponent<UINavigationBar>().buttons = new SpriteRoot[] { Child<UISSSButton>(bar, "Tab") };
-			section.navigationBarPrefab = bar;
+			PlayModeSectionBase section = Section<PlayModeSectionBase>(root, name + "Section", 1);
+			section.gameObject.SetActive(false);
 			section.boostContent = boosts;
-			section.tabsInformation = new List<SectionTabInformation>
-			{
-				new SectionTabInformation { contentObject = content.gameObject, buttonInformation = new NavigationButtonInformation { label = name.ToUpper() } }
-			};
+			Tab(section, name.ToUpper(), content);
 			content.transform.parent = section.transform;
 			return section;
 		}

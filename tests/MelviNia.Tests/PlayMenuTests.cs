@@ -163,6 +163,8 @@ namespace MelviNia.Tests
 			{
 				Game.Press(speed.button);
 			}
+			FrameLoop.Step();
+			Assert.Equal("30", Menu.topBar.silverCoinsText.Text); // the boosts' price set aside
 			Game.Press(boosts.playButton);
 			MatchInitializationInfo match = LevelLoader.Instance.MatchInitInfo;
 			Assert.Equal(MelviNia.GameSimulation.MatchTypesEnum.PlayerVsPlayer, match.Type);

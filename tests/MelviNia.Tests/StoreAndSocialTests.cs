@@ -51,7 +51,7 @@ namespace MelviNia.Tests
 		}
 
 		[Fact]
-		public void AGoldPackBoughtFromTheSilverTabIsStillRegisteredWithTheServer()
+		public void AGoldRowOnTheSilverTabKeepsItsGoldBadgeAndIsStillRegisteredWithTheServer()
 		{
 			Game.StartMainMenu();
 			GetMoreCoins shop = OpenShop(CurrencyType.SilverCoins);

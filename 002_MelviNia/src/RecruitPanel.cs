@@ -177,10 +177,12 @@ public class RecruitPanel : PanelTeamRoaster
 
 	private void ManageNewBotContracted()
 	{
-		// The bot is looked up by the ID the contract service returns, then added to the team and
-		// removed from the list of bots to contract.
+		// The bot is looked up by the ID the contract service returns, then added to the team's
+		// bench and removed from the list of bots to contract.
 		BotBasicInfo infoByID = CreatorBot.Instance.GetInfoByID(this.contractService.currentBot.ID);
-		MainMenuManager.Instance.TeamInfo.AddTeamMember(infoByID.ToAvatarInformation());
+		AvatarInformation member = infoByID.ToAvatarInformation();
+		member.isActive = false;
+		MainMenuManager.Instance.TeamInfo.AddTeamMember(member);
 		CreatorBot.Instance.RemoveBotToContract(infoByID);
 	}
 

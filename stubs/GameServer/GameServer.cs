@@ -238,7 +238,7 @@ namespace GameServer
 				{ "Bot.getBots", c => new JsonArray(bots.Values.Select(b => (JsonNode)BotJson(b)).ToArray()) },
 				{ "Bot.createUser", CreateBot },
 				{ "Bot.contractBot", ContractBot },
-				{ "Bot.updateStateContractBot", c => { if (c.Int("state", c.Obj("info")) == 0) { c.Me.Bots.Remove(c.Int("botid", c.Obj("info"))); return new JsonObject(); } return SetBotState(c); } },
+				{ "Bot.updateStateContractBot", c => { if (c.Int("state", c.Obj("info")) == 0) { c.Me.Bots.Remove(c.Int("botid", c.Obj("info"))); } return new JsonObject(); } },
 				{ "Bot.updateStateBot", SetBotState },
 				{ "Bot.reloadListToContractBots", c => { Pay(c.Me, "GoldCoins", ReloadBotsGold); return new JsonObject(); } },
 				{ "Bot.upgradeBot", UpgradeBot },

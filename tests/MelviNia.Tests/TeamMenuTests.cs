@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using ServerBot = server::GameServer.Bot;
 using ServerUser = server::GameServer.User;
 
 namespace MelviNia.Tests
@@ -59,6 +60,94 @@ namespace MelviNia.Tests
 			Game.Press(Back(UnityEngine.Object.FindObjectOfType<UpgradeController>().transform.parent.GetComponent<UISection>()));
 			Assert.True(Menu.homeSection.IsVisible);
 			Assert.Equal(MainMenuSections.None, Menu.CurrentSection);
+		}
+
+		static void Hire(ServerUser me, int id)
+		{
+			me.Bots[id] = new ServerBot { Id = id, Name = "Bot" + id };
+		}
+
+		/// <summary>Opens the Team tab from the top bar, as a new user whose bench the seed fills, once its costs are in.</summary>
+		static TeamRoaster TeamTab(Action<ServerUser> seed, out ServerUser me)
+		{
+			me = Game.StartMainMenu(seed);
+			Game.Press(Button(Menu.topBar.buttons, 2));
+			TeamRoaster tab = Shown<TeamRoaster>();
+			Assert.True(Game.StepUntil(() => CostsIn(Game.Get<TrainPanel>(tab, "trainController")) && CostsIn(Game.Get<RecruitPanel>(tab, "recruitController"))));
+			return tab;
+		}
+
+		static bool CostsIn(PanelTeamRoaster panel)
+		{
+			object service = Game.Get<object>(panel, "getUpgradeCostService");
+			return service != null && Game.Get<object>(service, "upgradeCostList") != null;
+		}
+
+		static List<ItemTeamRoaster> Rows()
+		{
+			return UnityEngine.Object.FindObjectsOfType(typeof(ItemTeamRoaster)).Cast<ItemTeamRoaster>().OrderBy(r => r.BotBasicInfo.ID).ToList();
+		}
+
+		[Fact]
+		public void RosterSwapsABenchedBotOntoTheFieldAndDismissesAnother()
+		{
+			TeamTab(u => { Hire(u, 4); Hire(u, 5); }, out ServerUser me);
+			List<ItemTeamRoaster> rows = Rows();
+			Assert.Equal(new[] { 1, 2, 3, 4, 5 }, rows.Select(r => r.BotBasicInfo.ID));
+
+			Game.Press(Game.Get<UISSSButton>(rows[3], "selectButton"));
+			var header = UnityEngine.Object.FindObjectOfType<HeaderTeamRoaster>();
+			Game.Press(Game.Get<UISSSButton>(Game.Get<List<ThumbnailRoaster>>(header, "thumbnails")[0], "button"));
+			Assert.True(Game.StepUntil(() => me.Bots[4].Active && !me.Bots[1].Active));
+			Assert.True(Game.StepUntil(() => rows[3].AvatarInformation.isActive && !Menu.TeamInfo.GetTeamMemberById(1).isActive));
+			Assert.True(Game.StepUntil(() => Menu.Avatars.GetTeamMate(0).AvatarInfo.ID == "4"));
+
+			Game.Press(Game.Get<UISSSButton>(rows[4], "dismissButton"));
+			Game.Press(AlertMessage.Instance.btnAccept);
+			Assert.True(Game.StepUntil(() => Menu.TeamInfo.GetTeamMemberById(5) == null));
+			Assert.False(me.Bots.ContainsKey(5));
+			Assert.Equal(new[] { 1, 2, 3, 4 }, Rows().Select(r => r.BotBasicInfo.ID));
+		}
+
+		[Fact]
+		public void TrainingUpgradesABotForGold()
+		{
+			TeamRoaster tab = TeamTab(u => u.Gold = 20, out ServerUser me);
+			TrainPanel train = Game.Get<TrainPanel>(tab, "trainController");
+			Game.Press(Game.Get<UISSSButton>(Rows()[0], "trainButton"));
+			Assert.False(tab.IsMainPanel);
+			Assert.Equal("2", Game.Get<SpriteText>(train, "costTraining").Text);
+			Game.Press(Game.Get<UISSSButton>(train, "upgradeButton"));
+			Assert.True(Game.StepUntil(() => Menu.TeamInfo.GetTeamMemberById(1).Level.LevelID == 2));
+			Assert.Equal((2, 18, 18), (me.Bots[1].Level, me.Gold, GlobalParams.Instance.GoldCoins));
+			Assert.Equal("4", Game.Get<SpriteText>(train, "costTraining").Text);
+			Game.Press(Back(Menu.teamSection));
+			Assert.True(tab.IsMainPanel);
+			Assert.True(Menu.teamSection.IsVisible);
+		}
+
+		[Fact]
+		public void ARecruitedOfferJoinsTheBenchWhenTheFieldIsFull()
+		{
+			TeamRoaster tab = TeamTab(u => u.Gold = 20, out ServerUser me);
+			RecruitPanel recruit = Game.Get<RecruitPanel>(tab, "recruitController");
+			Game.Press(Game.Get<UISSSButton>(Game.Get<UITeammate>(tab, "uiTeamMate"), "recruitButton"));
+			List<ThumnailInformationBot> offers = Game.Get<List<ThumnailInformationBot>>(recruit, "thumbnails");
+			Assert.Equal(6, offers.Select(o => o.BotInfo.ID).Where(id => id > 3).Distinct().Count());
+			ThumnailInformationBot chosen = offers[2];
+			int id = chosen.BotInfo.ID;
+			List<int> others = offers.Select(o => o.BotInfo.ID).Where(o => o != id).ToList();
+			Game.Press(Game.Get<UISSSButton>(chosen, "selectItem"));
+			Game.Press(Game.Get<UISSSButton>(recruit, "recruitButton"));
+			Game.Press(AlertMessage.Instance.btnAccept);
+			Assert.True(Game.StepUntil(() => Menu.TeamInfo.GetTeamMemberById(id) != null && me.Bots.ContainsKey(id)));
+			FrameLoop.Step(5);
+			Assert.False(me.Bots[id].Active);
+			Assert.False(Menu.TeamInfo.GetTeamMemberById(id).isActive);
+			Assert.Equal(3, me.Bots.Values.Count(b => b.Active));
+			Assert.Equal((18, 18), (me.Gold, GlobalParams.Instance.GoldCoins));
+			Assert.Equal(others, offers.Take(5).Select(o => o.BotInfo.ID));
+			Assert.DoesNotContain(offers[5].BotInfo.ID, others.Append(id).Append(1).Append(2).Append(3));
 		}
 	}
 }

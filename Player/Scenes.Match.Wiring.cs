@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -8,7 +7,7 @@ namespace Player
 		/// <summary>
 		/// The match scene's parts that the code reads besides those BuildMatch wires: EZ GUI's
 		/// manager with the UI camera, the input controllers, the PinBall and special kick art, the
-		/// HUD's time extend offer and coin shop, and the final board's rewards popup.
+		/// HUD's time extend offer and coin shop.
 		/// </summary>
 		static void WireMatch(GameObject scene)
 		{
@@ -40,50 +39,12 @@ namespace Player
 
 			var hud = In<InGamePanel>(scene);
 			Filled(Child<HudTimeExtendButton>(hud.gameObject, "TimeExtend"));
-			hud.getMoreCoins = Filled(Child<GetMoreCoins>(hud.gameObject, "GetMoreCoins"));
-			hud.getMoreCoins.itemGetMoreCoins = Filled(Asset<ItemGetMoreCoins>("ItemGetMoreCoins"));
-			hud.getMoreCoins.itemGetMoreCoins.gameObject.AddComponent<UIListItemContainer>();
-			Child<SpriteText>(hud.getMoreCoins.itemGetMoreCoins.button.gameObject, "Price");
-
-			var popup = Filled(Asset<RewardsPopup>("RewardsPopup"));
-			popup.shine1.gameObject.AddComponent<RotateShine>();
-			popup.shine2.gameObject.AddComponent<RotateShine>();
-			In<FinalMatch>(scene).rewardsPopUp = popup;
+			hud.getMoreCoins = CoinShop(hud.gameObject);
 		}
 
 		static T In<T>(GameObject scene) where T : Component
 		{
 			return scene.GetComponentsInChildren<T>(true)[0];
-		}
-
-		/// <summary>
-		/// Gives each empty view field of a component (EZ GUI's controls, labels, sprites and panels,
-		/// and transforms) a blank child of its type, as the prefab holds them.
-		/// </summary>
-		static T Filled<T>(T component) where T : Component
-		{
-			foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (f.FieldType == typeof(Transform) || IsEzGui(f.FieldType))
-					&& !f.FieldType.IsAbstract && !(Object)f.GetValue(component))
-				{
-					GameObject node = Node(f.Name, component.gameObject);
-					f.SetValue(component, f.FieldType == typeof(Transform) ? node.transform : node.AddComponent(f.FieldType));
-				}
-			}
-			return component;
-		}
-
-		static bool IsEzGui(System.Type type)
-		{
-			for (; type != null; type = type.BaseType)
-			{
-				if (type.Assembly == typeof(UIPanel).Assembly)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 	}
 }

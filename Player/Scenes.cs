@@ -53,6 +53,7 @@ namespace Player
 				typeof(AssetFactory), typeof(AvatarFactory), typeof(AchievementManager), typeof(PlayerPrefSettings), typeof(AudioSource), typeof(UISoundAttributes));
 			BuildAvatars(managers.GetComponent<AvatarFactory>());
 			Root("AppStarter", typeof(AppStarter));
+			PlayResources();
 			LevelLoader levels = managers.GetComponent<LevelLoader>();
 			FrameLoop.Scenes = new[] { StartLevel, levels.loadingScreenScene, levels.mainMenuScene, levels.ruleTheCityIntroScene,
 				levels.ruleTheCityWinScene, levels.ruleTheCityLoseScene, levels.piranhasField, levels.fatalesField,

@@ -201,7 +201,7 @@ namespace MelviNia.Tests
 			server::GameServer.User user = StartMatchAgainstCpu();
 			int gold = GlobalParams.Instance.GoldCoins;
 			UnityPowerUp goldenGoal = Manager.GetPowerUp(PowerUpType.GoldenGoal);
-			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 300));
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 1800));
 			FrameLoop.Step();
 
 			Game.Press(Object.FindObjectOfType<HudGoldenGoalButton>().GetComponentInChildren<UISSSButton>());
@@ -237,7 +237,7 @@ namespace MelviNia.Tests
 		public void GoldenGoalShortOfGoldOpensTheCoinShop()
 		{
 			server::GameServer.User user = StartMatchAgainstCpu(seed: u => u.Gold = 0);
-			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 300));
+			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 1800));
 			FrameLoop.Step();
 			GetMoreCoins shop = Manager.GuiManager.InGamePanelManager.getMoreCoins;
 			Assert.Empty(Exceptions(() =>

@@ -45,7 +45,12 @@ namespace Player
 		/// <summary>An EZ GUI button that calls the method by name when tapped, as the scene sets it.</summary>
 		static UIButton Invoker(GameObject parent, string name, MonoBehaviour target, string method)
 		{
-			UIButton b = Child<UIButton>(parent, name);
+			return Invoker<UIButton>(parent, name, target, method);
+		}
+
+		static T Invoker<T>(GameObject parent, string name, MonoBehaviour target, string method) where T : InvokingControl
+		{
+			T b = Child<T>(parent, name);
 			b.scriptWithMethodToInvoke = target;
 			b.methodToInvoke = method;
 			return b;
@@ -171,12 +176,11 @@ namespace Player
 			panel.activityGetBtn = Invoker(panel.activityLayer, "Get", panel, "OnActivityGetClick");
 			panel.inviteCodeLabel = Child<UITextField>(panel.inviteLayer, "InviteCode");
 			Invoker(panel.inviteLayer, "Send", panel, "OnInviteCodeOverClick");
-			panel.activityBtn = Child<UIRadioBtn>(go, "ActivityTab");
-			panel.inviteBtn = Child<UIRadioBtn>(go, "InviteTab");
+			panel.activityBtn = Invoker<UIRadioBtn>(go, "ActivityTab", panel, "OnActivityClick");
+			panel.inviteBtn = Invoker<UIRadioBtn>(go, "InviteTab", panel, "OnInviteClick");
 			Invoker(go, "Close", panel, "OnCloseClick");
 			GameObject row = Blank("ActivityItem", typeof(UIListItemContainer));
-			Child<UIRadioBtn>(row, "Select");
-			Filled(row.AddComponent<ActivityItem>());
+			Invoker<UIRadioBtn>(row, "Select", Filled(row.AddComponent<ActivityItem>()), "OnActivityItemClick");
 			panel.activityItemPrefab = row;
 			return panel;
 		}

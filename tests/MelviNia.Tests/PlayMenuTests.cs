@@ -76,7 +76,16 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 200));
 			Assert.Equal("ACTIVITY_GOT_SUCCESS", AlertMessage.Instance.Descriptor.label);
 			Assert.False(panel.activityGetBtn.gameObject.activeSelf);
+			int gold = Me.Gold;
+			Game.Press(panel.activityItems[1].GetComponentInChildren<UIRadioBtn>());
+			FrameLoop.Step();
+			Game.Press(Find<UIButton>(panel, "Get"));
+			Assert.True(Game.StepUntil(() => GlobalParams.Instance.GoldCoins == gold + 5));
+			Assert.Equal(gold + 5, Me.Gold);
 
+			Game.Press(panel.inviteBtn);
+			FrameLoop.Step();
+			Assert.True(panel.inviteLayer.activeSelf && !panel.activityLayer.activeSelf);
 			panel.inviteCodeLabel.EnterText("rival-1", true);
 			Game.Press(Find<UIButton>(panel, "Send"));
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 300));

@@ -1,4 +1,4 @@
-// Stand-in for EZ GUI's controls: buttons, toggles, radio buttons, tabs, progress bars, sliders, text fields.
+// Stand-in for EZ GUI's controls: buttons and radio buttons that call a method by name, toggles, tabs, progress bars, sliders, text fields.
 // Pointer input reaches a control through OnInput (the stand-in engine has no touch input to raycast).
 using System.Collections.Generic;
 using UnityEngine;
@@ -111,23 +111,35 @@ public abstract class AutoSpriteControlBase : SpriteRoot, IUIObject
 	}
 }
 
-public class UIButton : AutoSpriteControlBase
+/// <summary>A control that calls a method by name on a script when it gets the chosen pointer event.</summary>
+public abstract class InvokingControl : AutoSpriteControlBase
 {
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
 
-	protected override void OnPointer(POINTER_INFO ptr)
+	protected bool InvokeOn(POINTER_INFO ptr)
 	{
 		if (ptr.evt != whenToInvoke)
 		{
-			return;
+			return false;
 		}
 		if (scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
 		{
 			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 		}
-		ValueChanged();
+		return true;
+	}
+}
+
+public class UIButton : InvokingControl
+{
+	protected override void OnPointer(POINTER_INFO ptr)
+	{
+		if (InvokeOn(ptr))
+		{
+			ValueChanged();
+		}
 	}
 }
 
@@ -165,7 +177,7 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 	}
 }
 
-public class UIRadioBtn : AutoSpriteControlBase
+public class UIRadioBtn : InvokingControl
 {
 	static readonly List<UIRadioBtn> all = new List<UIRadioBtn>();
 
@@ -209,6 +221,7 @@ public class UIRadioBtn : AutoSpriteControlBase
 		{
 			Value = true;
 		}
+		InvokeOn(ptr);
 	}
 }
 

@@ -47,7 +47,7 @@ namespace Player
 
 		static void BuildStartLevel()
 		{
-			GameObject managers = Root("Managers", WireAlert, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
+			GameObject managers = Root("Managers", root => { WireAlert(root); WireMarketBridge(root); }, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
 				typeof(MainConfig), typeof(ConfigManager), typeof(GlobalParams), typeof(IAPManager), typeof(SocialNetworkManager),
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
 				typeof(AssetFactory), typeof(AvatarFactory));
@@ -80,6 +80,7 @@ namespace Player
 				{
 					JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
 				}
+				ApplyBuildValues(c);
 			}
 			wire?.Invoke(root);
 			root.SetActive(true);

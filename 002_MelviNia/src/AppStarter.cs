@@ -33,6 +33,7 @@ public class AppStarter : MonoBehaviour
     #region global vars :=
     private StartState state = StartState.None;
     private bool hadTalvaniaId = false;
+    private ChineseNetworksManager chineseNetworksManager;
     #endregion
 
     #region services :=
@@ -84,6 +85,11 @@ public class AppStarter : MonoBehaviour
         //Everything starts here
         PlayVideo();
 
+        if (GlobalParams.Instance.IsBuildForChinese)
+        {
+            chineseNetworksManager = new ChineseNetworksManager(this);
+        }
+
         SetMetrics();
 
         Application.targetFrameRate = targetFrameRate;
@@ -130,11 +136,12 @@ public class AppStarter : MonoBehaviour
 
     void StartSession()
     {
-        // On Android and iOS this returns with the state unchanged unless the network flag is set
-        // and a valid last user id exists. Update then calls it again the next frame.
+        // On Android and iOS, and while a Chinese platform's account is being bound, this returns with
+        // the state unchanged unless the network flag is set and a valid last user id exists. Update
+        // then calls it again the next frame.
         if (!ChineseNetworksManager.isConnectChineseNetwork || !Helpers.IsValidId(LocalStorage.LastUsedUserId))
         {
-            if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+            if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer || isAuthChinesePlatform)
             {
                 return;
             }

@@ -61,7 +61,10 @@ public class UCPlatform : ChinesePlatformBase {
 	
 	// Use this for initialization
 	void Start () {
-		
+		IsUserLogin = false;
+		// 0: the SDK's own login view.
+		InitSDK(name, isDebug, cpid, gameid, serverid, servername, enablePayHistory, enableLogout, logLevel, 0, orientation);
+		Invoke("DelayLogin", 2);
 	}
 	
 	

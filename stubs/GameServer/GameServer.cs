@@ -750,6 +750,13 @@ namespace GameServer
 		{
 			string key = c.Int("snid") + ":" + c.Str("snuid");
 			string owner;
+			if (!users.ContainsKey(c.Str("brainzid") ?? ""))
+			{
+				// A store account's sign-in before any session (a new device): its user, or a new one bound to it.
+				User u = socialOwners.TryGetValue(key, out owner) && users.ContainsKey(owner) ? users[owner] : NewUser(null);
+				socialOwners[key] = u.Id;
+				return Session(u, false);
+			}
 			if (!socialOwners.TryGetValue(key, out owner) || owner == c.Me.Id || !users.ContainsKey(owner))
 			{
 				socialOwners[key] = c.Me.Id;

@@ -1,7 +1,7 @@
 // Stand-in for the UC game SDK's Unity bridge (UCGameSdk, UCConfig). The SDK answers by sending a JSON message
 // {"callbackType":…,"code":…,"data":…} to OnUCGameSdkCallback on the game object named at init.
-// Login is closed by the user (code -600) and every payment is cancelled (code -500, "unpaid"), unless a
-// test has called UCGameSdk.SetNextPayPaid.
+// Login succeeds as the device's UC user, whose session id the SDK keeps in the save (one per save); every
+// payment is cancelled (code -500, "unpaid") unless a test has called UCGameSdk.SetNextPayPaid.
 using System.Collections;
 using UnityEngine;
 
@@ -12,7 +12,7 @@ public static class UCConfig
 
 public static class UCGameSdk
 {
-	static string receiver;
+	static string receiver, sid = "";
 	static bool payPaid;
 
 	/// <summary>For tests only: the next payment succeeds.</summary>
@@ -43,12 +43,14 @@ public static class UCGameSdk
 
 	public static void login(bool enableGameAccount, string gameUserName)
 	{
-		Answer("Login", -600, "login UI closed");
+		sid = PlayerPrefs.GetString("UCGameSdk.sid", System.Guid.NewGuid().ToString("N"));
+		PlayerPrefs.SetString("UCGameSdk.sid", sid);
+		Answer("Login", 0, "login ok");
 	}
 
 	public static string getSid()
 	{
-		return "";
+		return sid;
 	}
 
 	public static void submitExtendData(string type, string data)

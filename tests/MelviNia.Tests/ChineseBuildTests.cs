@@ -1,0 +1,42 @@
+extern alias server;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace MelviNia.Tests
+{
+	public class ChineseBuildTests
+	{
+		[Fact]
+		public void UcBuildSignsInThroughUcBindsTheAccountAndLeavesPaymentsUnpaid()
+		{
+			Player.Scenes.BuildVariant = "UC";
+			try
+			{
+				// A new save signs in through the UC SDK; the account's user is bound to it on the server.
+				int before = Game.Server.Users.Count;
+				server::GameServer.User user = Game.StartMainMenu();
+				Assert.Equal(before + 1, Game.Server.Users.Count);
+				Assert.True(GlobalParams.Instance.IsBuildForChinese);
+				Assert.IsType<UCStorePlatform>(IAPManager.Instance.IAPPlatform);
+				Assert.True(UCPlatform.Instance.IsUserLogin);
+				Assert.Equal(user.Id, Game.Server.SocialOwner((int)Helpers.GetPlatform(), "sdk-" + UCGameSdk.getSid()));
+				Assert.Equal(user.Token, LocalStorage.ServerToken);
+
+				// A second start of the save signs in as the same UC user and finds the same user.
+				string save = Application.persistentDataPath, sid = UCGameSdk.getSid();
+				int users = Game.Server.Users.Count;
+				List<string> scenes = Boot.Run(() => Application.persistentDataPath = save);
+				Assert.Equal(new[] { "LoadingScreen", "FrontEnd" }, scenes);
+				Assert.Equal(sid, UCGameSdk.getSid());
+				Assert.Equal(user.Id, GlobalParams.Instance.UserID);
+				Assert.Equal(users, Game.Server.Users.Count);
+			}
+			finally
+			{
+				Player.Scenes.BuildVariant = null;
+				Language.SwitchLanguage(LanguageCode.EN);
+			}
+		}
+	}
+}

@@ -366,6 +366,13 @@ namespace GameServer
 						}
 						reply = new JsonObject { ["naid"] = u.NaId, ["access_token"] = Guid.NewGuid().ToString("N") };
 					}
+					else if (path.StartsWith("Webgameassets/") && path.EndsWith(".zeroasset"))
+					{
+						// A product's asset bundle: blank (the engine stand-in reads no bundle content).
+						string name = path.Substring("Webgameassets/".Length, path.Length - "Webgameassets/".Length - ".zeroasset".Length);
+						status = name == "Head_custom" || Products.Any(p => p.type + "_" + p.id == name) ? 200 : 404;
+						return "";
+					}
 					else if (path == "user/purchase")
 					{
 						reply = new JsonObject { ["complete"] = paidReceipts.Contains(Get(form, "receipt") ?? "") };
@@ -615,7 +622,8 @@ namespace GameServer
 
 		static JsonObject Asset(string name)
 		{
-			return new JsonObject { ["assetbundleurl"] = "Webgameassets/" + name + ".zeroasset", ["version"] = 1 };
+			// Relative to the bundle folder (Webgameassets/) that the client puts before it.
+			return new JsonObject { ["assetbundleurl"] = name + ".zeroasset", ["version"] = 1 };
 		}
 
 		/// <summary>Grants the next daily reward once a day; the reply lists the rewards only on the day it is granted.</summary>

@@ -74,7 +74,8 @@ public class CampaignManager : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("app", bundle );
 		form.AddField("user", GlobalParams.Instance.UserID);
-		WWW www = new WWW("/campaigns.php", form);
+		string campaignsURL = GlobalParams.Instance.CampaignsURL;
+		WWW www = new WWW(campaignsURL + "/campaigns.php", form);
 		yield return www;
 		
 		if(null == www.error)
@@ -111,7 +112,7 @@ public class CampaignManager : MonoBehaviour {
 				if(!File.Exists(campaignPath))
 					Directory.CreateDirectory(campaignPath);
 				
-				www = new WWW("/campaigns/" + campaign["name"] + "/" + campaign["tracker"]);
+				www = new WWW(campaignsURL + "/campaigns/" + campaign["name"] + "/" + campaign["tracker"]);
 				yield return www;
 				
 				if(null == www.error)
@@ -160,7 +161,7 @@ public class CampaignManager : MonoBehaviour {
 										if(!File.Exists(campaignPath + "/" + tracker["tracker-image"] ))
 										{
 											UnityLogger.LogS("Downloading Campaign Tracker Image: " + campaign["name"], MelviNia.Config.SupressedLogConfigKey.Campaigns);
-											string trackerUrl = "/campaigns/" + campaign["name"] + "/" + tracker["tracker-image"];
+											string trackerUrl = campaignsURL + "/campaigns/" + campaign["name"] + "/" + tracker["tracker-image"];
 											
 											www = new WWW(trackerUrl);
 											yield return www;
@@ -191,7 +192,7 @@ public class CampaignManager : MonoBehaviour {
 										if(!File.Exists(campaignPath + "/" + tracker["tracker-map"] ))
 										{
 											UnityLogger.LogS("Downloading Campaign Tracker Map: " + campaign["name"], MelviNia.Config.SupressedLogConfigKey.Campaigns);
-											string trackerUrl = "/campaigns/" + campaign["name"] + "/" + tracker["tracker-map"];
+											string trackerUrl = campaignsURL + "/campaigns/" + campaign["name"] + "/" + tracker["tracker-map"];
 											
 											www = new WWW(trackerUrl);
 											yield return www;
@@ -226,7 +227,7 @@ public class CampaignManager : MonoBehaviour {
 								{
 									UnityLogger.LogS("Downloading Campaign Logo Texture: " + campaign["name"], MelviNia.Config.SupressedLogConfigKey.Campaigns);
 									
-									www = new WWW("/campaigns/" + campaign["name"] + "/" + campaign["logo_texture"]);
+									www = new WWW(campaignsURL + "/campaigns/" + campaign["name"] + "/" + campaign["logo_texture"]);
 									yield return www;
 									if(null == www.error)
             						{
@@ -347,7 +348,7 @@ public class CampaignManager : MonoBehaviour {
 	/// </summary>
 	public IEnumerator RedeemCurrency(System.Object tracker = null)
 	{
-		string campaignsURL = string.Empty;
+		string campaignsURL = GlobalParams.Instance.CampaignsURL;
 		
 		Hashtable campaignHashtable = (Hashtable)campaigns[currentCampaign];
 

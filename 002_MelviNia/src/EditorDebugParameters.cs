@@ -14,6 +14,7 @@ public class EditorDebugParameters : MonoBehaviour
 	{
 		public string DomainPath = "http://localhost:8888/";
 		public string ServiceDomainPath = "http://localhost:8888/";
+		public string CampaignsPath = "http://localhost:8888";
 		public ServerType Domain = ServerType.Testing;
 		public RuntimePlatform EditorPlatform = RuntimePlatform.OSXEditor;
 		public bool isInternetAvailable = true;

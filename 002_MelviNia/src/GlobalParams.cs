@@ -188,6 +188,17 @@ public class GlobalParams : MonoBehaviour
     }
 
     /// <summary>
+    /// The brand campaigns' server currently used.
+    /// </summary>
+    public string CampaignsURL
+    {
+        get
+        {
+            return serverConfiguration.GetCampaignsURL(MobileBuiltServer);
+        }
+    }
+
+    /// <summary>
     /// The server domain currently used.
     /// </summary>
     public string ServiceDomain

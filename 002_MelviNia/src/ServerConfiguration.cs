@@ -63,6 +63,18 @@ public class ServerConfiguration {
 		}
 	}
 
+	/// <summary>
+	/// The brand campaigns' server, with no trailing slash. The editor takes it from the debug
+	/// parameters.
+	/// </summary>
+	public string GetCampaignsURL( ServerType mobileBuiltServer ) {
+		if ( Application.isEditor ) {
+			return EditorDebugParameters.Instance.ConnectionParameters.CampaignsPath;
+		} else {
+			return GetCampaingsURLForMobiles( mobileBuiltServer );
+		}
+	}
+
 	public string GetAssetBundleFolder() {
 		if ( Application.isEditor ) {
 			return GetAssetBundleFolderForEditor();

@@ -373,6 +373,10 @@ namespace GameServer
 						status = name == "Head_custom" || Products.Any(p => p.type + "_" + p.id == name) ? 200 : 404;
 						return "";
 					}
+					else if (path == "campaigns.php" || path == "redeem.php" || path.StartsWith("campaigns/"))
+					{
+						return CampaignAnswer(path, form, ref status);
+					}
 					else if (path == "user/purchase")
 					{
 						reply = new JsonObject { ["complete"] = paidReceipts.Contains(Get(form, "receipt") ?? "") };
@@ -618,6 +622,50 @@ namespace GameServer
 		static JsonArray BoostList()
 		{
 			return new JsonArray(Boosts.Select(b => (JsonNode)new JsonObject { ["name"] = b.name, ["cost"] = Cur("SilverCoins", b.silver) }).ToArray());
+		}
+
+		// ---- brand campaigns (the campaigns server): the list, each campaign's tracker and logo, redeem.php ----
+		static readonly (int id, string name, string label, string currency, int amount)[] Campaigns =
+		{
+			(1, "SodaPop", "Soda Pop", "GoldCoins", 10), (2, "RunShoes", "Run Shoes", "SilverCoins", 300)
+		};
+		const int CampaignCooldownSeconds = 86400;
+		readonly HashSet<string> redeemedCampaigns = new HashSet<string>();
+
+		/// <summary>A campaign's coins are granted once per user and campaign; the tracker names the logo as its one reference image.</summary>
+		string CampaignAnswer(string path, Dictionary<string, string> form, ref int status)
+		{
+			if (path == "campaigns.php")
+			{
+				return new JsonArray(Campaigns.Select(c => (JsonNode)new JsonObject { ["id"] = c.id, ["name"] = c.name, ["label"] = c.label, ["cameraLabel"] = "Scan the " + c.label + " logo", ["tracker"] = "tracker.xml", ["logo_texture"] = "logo.png", ["currency"] = c.currency, ["redemption_amount"] = c.amount, ["redemption_cooldown"] = CampaignCooldownSeconds, ["notification"] = c.label + " has free coins for you" }).ToArray()).ToJsonString();
+			}
+			if (path == "redeem.php")
+			{
+				User u;
+				var campaign = Campaigns.FirstOrDefault(c => c.id.ToString() == Get(form, "campaign"));
+				if (campaign.name == null || !users.TryGetValue(Get(form, "user") ?? "", out u) || !redeemedCampaigns.Add(u.Id + ":" + campaign.id))
+				{
+					return new JsonObject { ["Result"] = "0" }.ToJsonString();
+				}
+				if (campaign.currency == "GoldCoins")
+				{
+					u.Gold += campaign.amount;
+				}
+				else
+				{
+					u.Silver += campaign.amount;
+				}
+				return new JsonObject { ["Result"] = "1", ["Receipt"] = Guid.NewGuid().ToString("N") }.ToJsonString();
+			}
+			string[] parts = path.Split('/');
+			if (parts.Length == 3 && Campaigns.Any(c => c.name == parts[1]) && parts[2] == "tracker.xml")
+			{
+				return "<?xml version=\"1.0\"?><TrackingData><Sensors><Sensor><SensorCOS><SensorCosID>" + parts[1] + "</SensorCosID><Parameters>"
+					+ "<ReferenceImage widthMM=\"100\" heightMM=\"100\">logo.png</ReferenceImage></Parameters></SensorCOS></Sensor></Sensors></TrackingData>";
+			}
+			// The logo: a blank image.
+			status = parts.Length == 3 && Campaigns.Any(c => c.name == parts[1]) && parts[2] == "logo.png" ? 200 : 404;
+			return "";
 		}
 
 		static JsonObject Asset(string name)

@@ -247,6 +247,7 @@ public class GetMoreCoins : PopUpMessage
         this.secondCoinIndex = 0;
         // Clear the list for reuse
         this.list.ClearList(true);
+        InitializeCampaignItems();
         List<IAPProduct> products = IAPManager.Instance.IAPPlatform.Products;
 
         if(activeCurrency == CurrencyType.GoldCoins)
@@ -325,6 +326,45 @@ public class GetMoreCoins : PopUpMessage
         }
 
         return itemsAdded;
+    }
+
+    /// <summary>
+    /// Adds a row at the top for each brand campaign whose tracker has loaded.
+    /// </summary>
+    private void InitializeCampaignItems()
+    {
+        if (CampaignManager.Instance == null || CampaignManager.Instance.campaigns == null)
+        {
+            return;
+        }
+
+        for (int i = 0; i < CampaignManager.Instance.campaigns.Count; i++)
+        {
+            if (((Hashtable)CampaignManager.Instance.campaigns[i]).ContainsKey("loaded"))
+            {
+                ItemGetMoreCoinsCampaign item = Instantiate(itemGetMoreCoinsCampaign) as ItemGetMoreCoinsCampaign;
+                item.OnCampaignItem = OnCampaign;
+                item.CampaignIndex = i;
+                this.list.AddItem(item.GetComponent<UIListItemContainer>());
+            }
+        }
+    }
+
+    /// <summary>
+    /// A campaign row's tap opens the camera on that campaign; a redemption refreshes the row's
+    /// cooldown and the balance.
+    /// </summary>
+    private void OnCampaign(int campaignIndex, ItemGetMoreCoinsCampaign item)
+    {
+        this.CurrentCampaign = item;
+        CampaignManager.Instance.OnScanComplete = OnCampaignRedeemed;
+        CampaignManager.Instance.ActivateAR(campaignIndex);
+    }
+
+    private void OnCampaignRedeemed(string receipt)
+    {
+        this.CurrentCampaign.UpdateCampaignData();
+        new UpdateCurrencyService().StartService(this);
     }
 
     /// <summary>

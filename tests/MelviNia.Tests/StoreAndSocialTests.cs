@@ -25,9 +25,15 @@ namespace MelviNia.Tests
 			return shop;
 		}
 
+		/// <summary>The shop's pack rows (below the campaign rows).</summary>
+		static ItemGetMoreCoins[] Packs(GetMoreCoins shop)
+		{
+			return Enumerable.Range(0, shop.list.Count).Select(i => shop.list.GetItem(i).gameObject.GetComponent<ItemGetMoreCoins>()).Where(r => r != null).ToArray();
+		}
+
 		static ItemGetMoreCoins Row(GetMoreCoins shop, IAPProductID id)
 		{
-			return Enumerable.Range(0, shop.list.Count).Select(i => shop.list.GetItem(i).gameObject.GetComponent<ItemGetMoreCoins>()).Single(r => r.Product.productIdentifier == id);
+			return Packs(shop).Single(r => r.Product.productIdentifier == id);
 		}
 
 		[Fact]
@@ -36,7 +42,7 @@ namespace MelviNia.Tests
 			Game.StartMainMenu();
 			GetMoreCoins shop = OpenShop(CurrencyType.SilverCoins);
 			Assert.IsType<EditorIAPPlatform>(IAPManager.Instance.IAPPlatform);
-			Assert.Equal(4, shop.list.Count);
+			Assert.Equal(4, Packs(shop).Length);
 			int gold = GlobalParams.Instance.GoldCoins, silver = GlobalParams.Instance.SilverCoins;
 			Game.Press(Row(shop, IAPProductID.SilverPack1).button);
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 500));
@@ -45,7 +51,7 @@ namespace MelviNia.Tests
 			Game.Press(shop.closeButton);
 
 			shop = OpenShop(CurrencyType.GoldCoins);
-			Assert.Equal(new[] { IAPProductID.GoldPack1, IAPProductID.GoldPack2 }, Enumerable.Range(0, shop.list.Count).Select(i => shop.list.GetItem(i).gameObject.GetComponent<ItemGetMoreCoins>().Product.productIdentifier));
+			Assert.Equal(new[] { IAPProductID.GoldPack1, IAPProductID.GoldPack2 }, Packs(shop).Select(r => r.Product.productIdentifier));
 			Game.Press(Row(shop, IAPProductID.GoldPack1).button);
 			Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == AlertMessage.Instance.purchaseCoinsFailed));
 			Assert.Equal((gold - 5, gold - 5), (GlobalParams.Instance.GoldCoins, Me.Gold));

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		/// <summary>
+		/// The brand campaigns: CampaignManager with its camera overlay (label and close button), the holder
+		/// of the trackers and the menu camera it turns back on; and the coin shop's campaign row prefab.
+		/// </summary>
+		static void BuildCampaigns()
+		{
+			Root("CampaignManager", root =>
+			{
+				CampaignManager campaigns = root.GetComponent<CampaignManager>();
+				campaigns.content = Node("Content", root);
+				campaigns.label = Child<SpriteText>(campaigns.content, "Label");
+				campaigns.closeButton = Child<UIButtonMash>(campaigns.content, "Close");
+				campaigns.TrackersGameObject = Node("Trackers", root);
+				campaigns.MainCamera = MainMenuCameraManager.Instance.gameObject;
+			}, typeof(CampaignManager));
+			MainMenuManager.Instance.getMoreCoins.itemGetMoreCoinsCampaign = Controls(Asset<ItemGetMoreCoinsCampaign>("ItemGetMoreCoinsCampaign"));
+		}
+	}
+}

@@ -32,6 +32,7 @@ public class PackInformation : BaseContainer
 			product.productIdentifier = (IAPProductID)(int)id;
 			product.title = pack.name;
 			product.description = ((double)Helpers.ReturnHashtableValue(table, "packamount", 0d)).ToString();
+			product.hasTraductionInfo = true;
 			product.price = pack.cost.Count > 0 ? pack.cost[0].amount.ToString() : "0";
 			product.priceString = product.price;
 			product.type = packCurrency;

@@ -1,5 +1,6 @@
 extern alias server;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,23 @@ namespace MelviNia.Tests
 				Assert.Equal(sid, UCGameSdk.getSid());
 				Assert.Equal(user.Id, GlobalParams.Instance.UserID);
 				Assert.Equal(users, Game.Server.Users.Count);
+
+				// A UC payment is cancelled by the SDK: nothing is granted. One the SDK takes polls the balance,
+				// which the server (not notified by UC) leaves as it is.
+				Assert.True(Game.StepUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
+				GetMoreCoins shop = MainMenuManager.Instance.getMoreCoins;
+				shop.Load();
+				Assert.True(Game.StepUntil(() => shop.IsVisible));
+				ItemGetMoreCoins pack = Enumerable.Range(0, shop.list.Count).Select(i => shop.list.GetItem(i).gameObject.GetComponent<ItemGetMoreCoins>()).First(r => r != null);
+				int gold = GlobalParams.Instance.GoldCoins;
+				Game.Press(pack.button);
+				Assert.True(Game.StepUntil(() => shop.CurrentProduct == null));
+				Assert.Equal((gold, gold), (GlobalParams.Instance.GoldCoins, user.Gold));
+				UCGameSdk.SetNextPayPaid();
+				Game.Press(pack.button);
+				Assert.True(Game.StepUntil(() => PlayerPrefs.HasKey("CoinCount")));
+				Assert.True(Game.StepUntil(() => Game.Get<int>(UCPlatform.Instance, "i_repeatRefreshCount") == 0 && !PlayerPrefs.HasKey("CoinCount")));
+				Assert.Equal((gold, gold), (GlobalParams.Instance.GoldCoins, user.Gold));
 			}
 			finally
 			{

@@ -19,7 +19,7 @@ namespace Player
 				campaigns.TrackersGameObject = Node("Trackers", root);
 				campaigns.MainCamera = MainMenuCameraManager.Instance.gameObject;
 			}, typeof(CampaignManager));
-			MainMenuManager.Instance.getMoreCoins.itemGetMoreCoinsCampaign = Controls(Asset<ItemGetMoreCoinsCampaign>("ItemGetMoreCoinsCampaign"));
+			MainMenuManager.Instance.getMoreCoins.itemGetMoreCoinsCampaign = Filled(Asset<ItemGetMoreCoinsCampaign>("ItemGetMoreCoinsCampaign"));
 		}
 	}
 }

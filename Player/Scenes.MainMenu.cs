@@ -13,7 +13,11 @@ namespace Player
 			Root("MenuData", typeof(MenuData));
 			Root("CreatorBot", typeof(CreatorBot));
 			Root("MainMenuCamera", typeof(MainMenuCameraManager));
-			Root("MainMenuManager", WirePlay, typeof(MainMenuManager));
+			Root("MainMenuManager", root =>
+			{
+				WirePlay(root);
+				BuildMainMenuTeam(root.GetComponent<MainMenuManager>());
+			}, typeof(MainMenuManager));
 			BuildCampaigns();
 		}
 	}

@@ -6,7 +6,8 @@ namespace Player
 	{
 		/// <summary>
 		/// The brand campaigns: CampaignManager with its camera overlay (label and close button), the holder
-		/// of the trackers and the menu camera it turns back on; and the coin shop's campaign row prefab.
+		/// of the trackers and the menu camera it turns back on; the menu's contents holder that the overlay hides;
+		/// and the coin shop's campaign row prefab.
 		/// </summary>
 		static void BuildCampaigns()
 		{
@@ -19,7 +20,9 @@ namespace Player
 				campaigns.TrackersGameObject = Node("Trackers", root);
 				campaigns.MainCamera = MainMenuCameraManager.Instance.gameObject;
 			}, typeof(CampaignManager));
-			MainMenuManager.Instance.getMoreCoins.itemGetMoreCoinsCampaign = Filled(Asset<ItemGetMoreCoinsCampaign>("ItemGetMoreCoinsCampaign"));
+			MainMenuManager menu = MainMenuManager.Instance;
+			menu.contentContainer = menu.contentContainer ?? Node("Contents", menu.gameObject);
+			menu.getMoreCoins.itemGetMoreCoinsCampaign = Filled(Asset<ItemGetMoreCoinsCampaign>("ItemGetMoreCoinsCampaign"));
 		}
 	}
 }

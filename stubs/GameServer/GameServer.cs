@@ -812,8 +812,16 @@ namespace GameServer
 			string owner;
 			if (!users.ContainsKey(c.Str("brainzid") ?? ""))
 			{
-				// A store account's sign-in before any session (a new device): its user, or a new one bound to it.
-				User u = socialOwners.TryGetValue(key, out owner) && users.ContainsKey(owner) ? users[owner] : NewUser(null);
+				// A store account's sign-in before any session (a new device): its user, or a new one (with its field team) bound to it.
+				User u;
+				if (!socialOwners.TryGetValue(key, out owner) || !users.TryGetValue(owner, out u))
+				{
+					u = NewUser(null);
+					for (int bot = 1; bot <= FieldBots; bot++)
+					{
+						HireBot(u, bot, true);
+					}
+				}
 				socialOwners[key] = u.Id;
 				return Session(u, false);
 			}

@@ -23,6 +23,7 @@ namespace MelviNia.Tests
 				Assert.True(UCPlatform.Instance.IsUserLogin);
 				Assert.Equal(user.Id, Game.Server.SocialOwner((int)Helpers.GetPlatform(), "sdk-" + UCGameSdk.getSid()));
 				Assert.Equal(user.Token, LocalStorage.ServerToken);
+				Assert.NotEmpty(user.Bots);
 
 				// A second start of the save signs in as the same UC user and finds the same user.
 				string save = Application.persistentDataPath, sid = UCGameSdk.getSid();

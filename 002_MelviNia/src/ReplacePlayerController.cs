@@ -82,6 +82,8 @@ public class ReplacePlayerController : PanelInformation
 
     private List<FriendsInformation> friends;
 
+    private AvatarInformation recruitOnPreview;
+
     private void Awake()
     {
         // The invite button is created under inviteFriendsTransform at its local origin. Pressing
@@ -381,8 +383,8 @@ public class ReplacePlayerController : PanelInformation
     }
 
     /// <summary>
-    /// Highlights the chosen row, shows it as the preview unless it is already viewed, then asks
-    /// the service to swap the teammate in ReplacedTeamMateIndex for the row's player.
+    /// Highlights the chosen row and asks the service to swap the teammate in ReplacedTeamMateIndex
+    /// for the row's player, once the row's player is the preview that the reply promotes.
     /// </summary>
     private void ReplacePlayer(IRivalsScrollItem _info)
     {
@@ -390,6 +392,7 @@ public class ReplacePlayerController : PanelInformation
         AvatarInformation rowAvatarInfo = ((FriendsInformation)selectedElement.ItemData).avatarInfo;
         if (CurrentViewingElement != selectedElement)
         {
+            recruitOnPreview = rowAvatarInfo;
             RefreshPreviewAvatar(rowAvatarInfo);
         }
 
@@ -405,9 +408,27 @@ public class ReplacePlayerController : PanelInformation
             CurrentViewingElement.SetActiveViewingElement(true);
         }
 
+        if (recruitOnPreview == null)
+        {
+            Recruit(rowAvatarInfo);
+        }
+    }
+
+    private void Recruit(AvatarInformation rowAvatarInfo)
+    {
         replacePlayerService.SucceededEvent += OnUpdateTeamSucceed;
         string teammateID = MainMenuManager.Instance.Avatars.GetTeamMate(ReplacedTeamMateIndex).AvatarInfo.ID;
         replacePlayerService.StartService(this, teammateID, rowAvatarInfo.ID);
+    }
+
+    protected override void OnPreviewAvatarCreated(AvatarInformation _avt, GameObject _avatarObj)
+    {
+        base.OnPreviewAvatarCreated(_avt, _avatarObj);
+        if (recruitOnPreview == _avt)
+        {
+            recruitOnPreview = null;
+            Recruit(_avt);
+        }
     }
 
     /// <summary>

@@ -637,13 +637,13 @@ namespace GameServer
 			return daily;
 		}
 
-		JsonObject Session(User u, bool duality)
+		JsonObject Session(User u, bool duality, bool newToken = true)
 		{
 			JsonObject daily = Daily(u);
 			return new JsonObject
 			{
 				["xp"] = u.Xp, ["currency"] = Wallet(u), ["gang"] = u.Gang, ["energy"] = EnergyJson(u), ["pendingchallenges"] = u.PendingClaims.Count,
-				["dailyreward"] = daily, ["brainzid"] = u.Id, ["duality"] = duality, ["version"] = "", ["servertoken"] = NewToken(u),
+				["dailyreward"] = daily, ["brainzid"] = u.Id, ["duality"] = duality, ["version"] = "", ["servertoken"] = newToken ? NewToken(u) : u.Token,
 				["playername"] = u.Name, ["isTutorialComplete"] = u.Tutorial
 			};
 		}
@@ -747,8 +747,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Links the account to the caller when nobody owns it. Owned by another user: a caller with no
-		/// progress becomes that user, otherwise the reply asks to resolve the duality.
+		/// Links the account to the caller, who keeps its token, when nobody owns it. Owned by another user:
+		/// a caller with no progress becomes that user, otherwise the reply asks to resolve the duality.
 		/// </summary>
 		JsonNode SetSocialNetworkId(Call c)
 		{
@@ -757,7 +757,7 @@ namespace GameServer
 			if (!socialOwners.TryGetValue(key, out owner) || owner == c.Me.Id || !users.ContainsKey(owner))
 			{
 				socialOwners[key] = c.Me.Id;
-				return Session(c.Me, false);
+				return Session(c.Me, false, false);
 			}
 			return Session(users[owner], c.Me.Xp > 0);
 		}

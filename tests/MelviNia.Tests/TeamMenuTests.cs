@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using ServerBot = server::GameServer.Bot;
@@ -32,6 +34,7 @@ namespace MelviNia.Tests
 		static T Shown<T>() where T : UISectionContentBase
 		{
 			Assert.True(Game.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null && UnityEngine.Object.FindObjectOfType<T>().IsVisible));
+			FrameLoop.Step();
 			return UnityEngine.Object.FindObjectOfType<T>();
 		}
 
@@ -148,6 +151,46 @@ namespace MelviNia.Tests
 			Assert.Equal((18, 18), (me.Gold, GlobalParams.Instance.GoldCoins));
 			Assert.Equal(others, offers.Take(5).Select(o => o.BotInfo.ID));
 			Assert.DoesNotContain(offers[5].BotInfo.ID, others.Append(id).Append(1).Append(2).Append(3));
+		}
+
+		/// <summary>Another player of the game, signed in with the Facebook id of one of the editor's friends; gives the server's id of the player.</summary>
+		static string FacebookPlayer(string facebookId)
+		{
+			using (HttpClient http = new HttpClient())
+			{
+				Func<string, string, string, JsonNode> call = (f, p, token) => JsonNode.Parse(http.GetStringAsync(Game.Server.BaseUrl
+					+ "backend/services/client.php?c=User&f=" + f + "&p=" + Uri.EscapeDataString(p) + "&t=" + token).Result);
+				JsonNode session = call("startSession", "{\"brainzid\":\"-1\"}", "");
+				string id = (string)session["brainzid"];
+				call("setSocialNetworkId", "{\"brainzid\":\"" + id + "\",\"snid\":1,\"snuid\":\"" + facebookId + "\"}", (string)session["servertoken"]);
+				return id;
+			}
+		}
+
+		[Fact]
+		public void AFacebookConnectFromTheFriendsTabKeepsTheTokenAndRecruitsThePressedFriendNotTheViewedOne()
+		{
+			ServerUser me = Game.StartMainMenu();
+			string ann = FacebookPlayer("200000001"), bob = FacebookPlayer("200000002");
+			Game.Press(Button(Menu.topBar.buttons, 2));
+			Shown<TeamRoaster>();
+			Game.Press(Button(Menu.teamSection.NavigationBarButtons, 1));
+			Assert.Equal(AlertMessage.Instance.facebookRequieredConnectionMsg, AlertMessage.Instance.Descriptor);
+			Game.Press(AlertMessage.Instance.btnAccept);
+			ReplacePlayerController tab = Shown<ReplacePlayerController>();
+			Assert.Equal(GlobalParams.Instance.UserID, Game.Server.SocialOwner(1, SocialNetworkManager.Instance.Facebook.UserData.id));
+
+			Game.Press(tab.teammatesInfo[0].recruitBtn);
+			FrameLoop.Step();
+			List<PlayerListItem> rows = Enumerable.Range(0, tab.list.Count).Select(i => ((Component)tab.list.GetItem(i)).GetComponent<PlayerListItem>()).ToList();
+			Assert.Equal(new[] { "Ann", "Bob" }, rows.Take(2).Select(r => r.nameLabel.Text));
+			Game.Press(rows[0].viewButton);
+			Assert.True(Game.StepUntil(() => Menu.Avatars.Preview != null));
+			Game.Press(rows[1].selectButton);
+			Assert.True(Game.StepUntil(() => me.Mates.Contains(bob) && Menu.Avatars.Preview == null));
+			Assert.DoesNotContain(ann, me.Mates);
+			Assert.False(me.Bots[1].Active);
+			Assert.Equal(bob, Menu.Avatars.GetTeamMate(0).AvatarInfo.ID);
 		}
 	}
 }

@@ -61,11 +61,6 @@ public class LooksController : PanelInformation
 		base.Initialize ();
 
 		MetricHelpers.TrackPageView("Build");
-
-		float positionY = MainMenuCameraManager.Instance.myPlayerCameraData.position.y;
-		// Keeps the player camera's height and pulls back to 3.25, wider than the gear zooms, to
-		// frame the whole body.
-		MainMenuCameraManager.Instance.SetCustomCameraPosition(positionY, 3.25f);
 	}
 
 	private void OnExit()
@@ -151,6 +146,10 @@ public class LooksController : PanelInformation
 	protected override void SetupPreviewAvatar()
 	{
 		MainMenuManager.Instance.Avatars.Preview.SetupForSection(MainMenuManager.Instance.MenuData.captainPosition);
+		float positionY = MainMenuCameraManager.Instance.myPlayerCameraData.position.y;
+		// Keeps the player camera's height and pulls back to 3.25, wider than the gear zooms, to
+		// frame the whole body.
+		MainMenuCameraManager.Instance.SetCustomCameraPosition(positionY, 3.25f);
 			// Runs on every preview setup, resetting the sliders to the captain's stored size.
 			SetInitialData ();
 	}

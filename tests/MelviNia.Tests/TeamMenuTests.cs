@@ -192,5 +192,80 @@ namespace MelviNia.Tests
 			Assert.False(me.Bots[1].Active);
 			Assert.Equal(bob, Menu.Avatars.GetTeamMate(0).AvatarInfo.ID);
 		}
+
+		/// <summary>Opens a tab of the Team section, the roster first.</summary>
+		static T TeamSectionTab<T>(int tab) where T : UISectionContentBase
+		{
+			Game.Press(Button(Menu.topBar.buttons, 2));
+			Shown<TeamRoaster>();
+			Game.Press(Button(Menu.teamSection.NavigationBarButtons, tab));
+			return Shown<T>();
+		}
+
+		[Fact]
+		public void TeamNameAndBadgeAreSavedAndATakenOrMalformedNameIsRefused()
+		{
+			ServerUser me = Game.StartMainMenu();
+			TeamBadgeController tab = TeamSectionTab<TeamBadgeController>(2);
+			UIScrollList badges = Game.Get<UIScrollList>(tab, "list");
+			Assert.True(Game.StepUntil(() => !((Component)badges.GetItem(0)).GetComponent<TeamBadgeItem>().selectedFrame.IsHidden()));
+			UITextField name = Game.Get<UITextField>(tab, "teamName");
+			foreach ((string text, MessageDescriptor alert) in new[] { ("Fatales", AlertMessage.Instance.teamNameAlreadyExist), ("Bad-Name!", AlertMessage.Instance.theFormatNameIsInvalid) })
+			{
+				name.EnterText(text, true);
+				Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
+				Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == alert));
+				Game.Press(AlertMessage.Instance.btnAccept);
+			}
+			Assert.Equal("My Team", me.TeamName);
+
+			Game.Press(Game.Get<UISSSButton>(tab, "nextButton"));
+			name.EnterText("Rockets", true);
+			Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
+			Assert.True(Game.StepUntil(() => LocalStorage.TeamName == "ROCKETS"));
+			Assert.Equal(("Rockets", 1, 1), (me.TeamName, me.Badge, GlobalParams.Instance.TeamFlagIndex));
+		}
+
+		/// <summary>Opens a tab of the Captain section from home, the upgrade tab first.</summary>
+		static T CaptainTab<T>(int tab) where T : UISectionContentBase
+		{
+			Game.Press(Button(Menu.homeSection.NavigationBarButtons, Menu.homeSection.Capitan));
+			UpgradeController upgrade = Shown<UpgradeController>();
+			if (tab == 0)
+			{
+				return (T)(UISectionContentBase)upgrade;
+			}
+			Game.Press(Button(upgrade.transform.parent.GetComponent<UISection>().NavigationBarButtons, tab));
+			return Shown<T>();
+		}
+
+		[Fact]
+		public void UpgradingAStatSpendsGoldAndRaisesTheTeamSkill()
+		{
+			ServerUser me = Game.StartMainMenu(u => { u.Xp = 100; u.Gold = 25; });
+			UpgradeController tab = CaptainTab<UpgradeController>(0);
+			UIUpgradeControl speed = tab.controls.Single(c => c.skill == MelviNia.Data.SkillType.Speed);
+			Assert.Equal("10", speed.costLabel.Text);
+			Game.Press(speed.upgradeButton);
+			Assert.True(Game.StepUntil(() => speed.levelLabel.Text == "2"));
+			Assert.Equal((2, 2, 15), (me.Stats["Speed"], (int)Menu.TeamSkills.speed, GlobalParams.Instance.GoldCoins));
+			Assert.Equal("15", speed.costLabel.Text);
+		}
+
+		[Fact]
+		public void LooksOpenedAfterAnotherCaptainTabReshapesThePreviewAndSavesOnLeaving()
+		{
+			ServerUser me = Game.StartMainMenu();
+			LooksController tab = CaptainTab<LooksController>(1);
+			Assert.True(Game.StepUntil(() => Menu.Avatars.Preview != null && !AvatarFactory.Instance.IsCreatingAvatar));
+			Assert.Equal(0.75f, tab.heightSlider.Value);
+			tab.heightSlider.Value = 0.5f;
+			tab.weightSlider.Value = 0.25f;
+			Assert.Equal(Vector3.one, Menu.Avatars.Preview.transform.localScale);
+
+			Game.Press(Button(tab.transform.parent.GetComponent<UISection>().NavigationBarButtons, 0));
+			Assert.True(Game.StepUntil(() => !tab.IsVisible && me.Height == 0.5));
+			Assert.Equal((0.5f, 0.25), (Menu.Avatars.Captain.AvatarInfo.Size.Height, me.Width));
+		}
 	}
 }

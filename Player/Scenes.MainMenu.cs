@@ -15,6 +15,7 @@ namespace Player
 			Root("MainMenuCamera", typeof(MainMenuCameraManager));
 			Root("MainMenuManager", root =>
 			{
+				WirePlay(root);
 				BuildMainMenuTeam(root.GetComponent<MainMenuManager>());
 			}, typeof(MainMenuManager));
 		}

@@ -41,8 +41,20 @@ namespace MelviNia.Tests
 		[Fact]
 		public void ANewUsersHomeShowsTheTeamAndTheTopBarAndHomeTabsOpenTheirSections()
 		{
-			ServerUser me = Game.StartMainMenu();
-			Assert.True(Game.StepUntil(() => Menu.homeSection.IsVisible));
+			var errors = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(errors);
+			ServerUser me;
+			try
+			{
+				me = Game.StartMainMenu();
+				Assert.True(Game.StepUntil(() => Menu.homeSection.IsVisible));
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.DoesNotContain("Exception", errors.ToString());
 			Assert.Equal(3, me.Bots.Values.Count(b => b.Active));
 			Assert.Equal(3, Menu.Avatars.TeamMateCount);
 			Assert.Equal(new[] { "ME_HOME_LABEL", "BOT_HOME_LABEL", "BOT_HOME_LABEL", "BOT_HOME_LABEL" }, Menu.homeNames.playerNames.Select(n => n.name.Text));
@@ -266,6 +278,30 @@ namespace MelviNia.Tests
 			Game.Press(Button(tab.transform.parent.GetComponent<UISection>().NavigationBarButtons, 0));
 			Assert.True(Game.StepUntil(() => !tab.IsVisible && me.Height == 0.5));
 			Assert.Equal((0.5f, 0.25), (Menu.Avatars.Captain.AvatarInfo.Size.Height, me.Width));
+		}
+
+		[Fact]
+		public void ClothesAreBoughtWithSilverAndTheOldOnesWornAgain()
+		{
+			ServerUser me = Game.StartMainMenu(u => u.Xp = 1000);
+			int silver = me.Silver, oldHair = me.Worn[1];
+			ClothesController tab = CaptainTab<ClothesController>(2);
+			Assert.True(Game.StepUntil(() => tab.hairList.Count == 3 && Menu.Avatars.Preview != null));
+			FrameLoop.Step();
+			List<GearItem> hair = Enumerable.Range(0, 3).Select(i => ((Component)tab.hairList.GetItem(i)).GetComponent<GearItem>()).ToList();
+			GearItem worn = hair.Single(h => h.Product.isActive), bought = hair.First(h => !h.Product.alreadyBought);
+
+			Game.Press(bought.silverButton);
+			Game.Press(AlertMessage.Instance.btnAccept);
+			Assert.True(Game.StepUntil(() => !AvatarFactory.Instance.IsCreatingAvatar && Menu.Avatars.Captain.AvatarInfo.Products.Hair.ID == bought.Product.productId));
+			Assert.Equal((bought.Product.productId, silver - 300, me.Silver), (me.Worn[1], me.Silver, GlobalParams.Instance.SilverCoins));
+			Assert.False(worn.Product.isActive);
+
+			Game.Press(worn.wearButton);
+			Assert.True(Game.StepUntil(() => !AvatarFactory.Instance.IsCreatingAvatar && Menu.Avatars.Captain.AvatarInfo.Products.Hair.ID == oldHair));
+			Assert.Equal((oldHair, silver - 300), (me.Worn[1], me.Silver));
+			Assert.True(worn.Product.isActive);
+			Assert.False(bought.Product.isActive);
 		}
 	}
 }

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 using ServerBot = server::GameServer.Bot;
@@ -32,14 +34,27 @@ namespace MelviNia.Tests
 		static T Shown<T>() where T : UISectionContentBase
 		{
 			Assert.True(Game.StepUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null && UnityEngine.Object.FindObjectOfType<T>().IsVisible));
+			FrameLoop.Step();
 			return UnityEngine.Object.FindObjectOfType<T>();
 		}
 
 		[Fact]
 		public void ANewUsersHomeShowsTheTeamAndTheTopBarAndHomeTabsOpenTheirSections()
 		{
-			ServerUser me = Game.StartMainMenu();
-			Assert.True(Game.StepUntil(() => Menu.homeSection.IsVisible));
+			var errors = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(errors);
+			ServerUser me;
+			try
+			{
+				me = Game.StartMainMenu();
+				Assert.True(Game.StepUntil(() => Menu.homeSection.IsVisible));
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.DoesNotContain("Exception", errors.ToString());
 			Assert.Equal(3, me.Bots.Values.Count(b => b.Active));
 			Assert.Equal(3, Menu.Avatars.TeamMateCount);
 			Assert.Equal(new[] { "ME_HOME_LABEL", "BOT_HOME_LABEL", "BOT_HOME_LABEL", "BOT_HOME_LABEL" }, Menu.homeNames.playerNames.Select(n => n.name.Text));
@@ -148,6 +163,145 @@ namespace MelviNia.Tests
 			Assert.Equal((18, 18), (me.Gold, GlobalParams.Instance.GoldCoins));
 			Assert.Equal(others, offers.Take(5).Select(o => o.BotInfo.ID));
 			Assert.DoesNotContain(offers[5].BotInfo.ID, others.Append(id).Append(1).Append(2).Append(3));
+		}
+
+		/// <summary>Another player of the game, signed in with the Facebook id of one of the editor's friends; gives the server's id of the player.</summary>
+		static string FacebookPlayer(string facebookId)
+		{
+			using (HttpClient http = new HttpClient())
+			{
+				Func<string, string, string, JsonNode> call = (f, p, token) => JsonNode.Parse(http.GetStringAsync(Game.Server.BaseUrl
+					+ "backend/services/client.php?c=User&f=" + f + "&p=" + Uri.EscapeDataString(p) + "&t=" + token).Result);
+				JsonNode session = call("startSession", "{\"brainzid\":\"-1\"}", "");
+				string id = (string)session["brainzid"];
+				call("setSocialNetworkId", "{\"brainzid\":\"" + id + "\",\"snid\":1,\"snuid\":\"" + facebookId + "\"}", (string)session["servertoken"]);
+				return id;
+			}
+		}
+
+		[Fact]
+		public void AFacebookConnectFromTheFriendsTabKeepsTheTokenAndRecruitsThePressedFriendNotTheViewedOne()
+		{
+			ServerUser me = Game.StartMainMenu();
+			string ann = FacebookPlayer("200000001"), bob = FacebookPlayer("200000002");
+			Game.Press(Button(Menu.topBar.buttons, 2));
+			Shown<TeamRoaster>();
+			Game.Press(Button(Menu.teamSection.NavigationBarButtons, 1));
+			Assert.Equal(AlertMessage.Instance.facebookRequieredConnectionMsg, AlertMessage.Instance.Descriptor);
+			Game.Press(AlertMessage.Instance.btnAccept);
+			ReplacePlayerController tab = Shown<ReplacePlayerController>();
+			Assert.Equal(GlobalParams.Instance.UserID, Game.Server.SocialOwner(1, SocialNetworkManager.Instance.Facebook.UserData.id));
+
+			Game.Press(tab.teammatesInfo[0].recruitBtn);
+			FrameLoop.Step();
+			List<PlayerListItem> rows = Enumerable.Range(0, tab.list.Count).Select(i => ((Component)tab.list.GetItem(i)).GetComponent<PlayerListItem>()).ToList();
+			Assert.Equal(new[] { "Ann", "Bob" }, rows.Take(2).Select(r => r.nameLabel.Text));
+			Game.Press(rows[0].viewButton);
+			Assert.True(Game.StepUntil(() => Menu.Avatars.Preview != null));
+			Game.Press(rows[1].selectButton);
+			Assert.True(Game.StepUntil(() => me.Mates.Contains(bob) && Menu.Avatars.Preview == null));
+			Assert.DoesNotContain(ann, me.Mates);
+			Assert.False(me.Bots[1].Active);
+			Assert.Equal(bob, Menu.Avatars.GetTeamMate(0).AvatarInfo.ID);
+		}
+
+		/// <summary>Opens a tab of the Team section, the roster first.</summary>
+		static T TeamSectionTab<T>(int tab) where T : UISectionContentBase
+		{
+			Game.Press(Button(Menu.topBar.buttons, 2));
+			Shown<TeamRoaster>();
+			Game.Press(Button(Menu.teamSection.NavigationBarButtons, tab));
+			return Shown<T>();
+		}
+
+		[Fact]
+		public void TeamNameAndBadgeAreSavedAndATakenOrMalformedNameIsRefused()
+		{
+			ServerUser me = Game.StartMainMenu();
+			TeamBadgeController tab = TeamSectionTab<TeamBadgeController>(2);
+			UIScrollList badges = Game.Get<UIScrollList>(tab, "list");
+			Assert.True(Game.StepUntil(() => !((Component)badges.GetItem(0)).GetComponent<TeamBadgeItem>().selectedFrame.IsHidden()));
+			UITextField name = Game.Get<UITextField>(tab, "teamName");
+			foreach ((string text, MessageDescriptor alert) in new[] { ("Fatales", AlertMessage.Instance.teamNameAlreadyExist), ("Bad-Name!", AlertMessage.Instance.theFormatNameIsInvalid) })
+			{
+				name.EnterText(text, true);
+				Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
+				Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == alert));
+				Game.Press(AlertMessage.Instance.btnAccept);
+			}
+			Assert.Equal("My Team", me.TeamName);
+
+			Game.Press(Game.Get<UISSSButton>(tab, "nextButton"));
+			name.EnterText("Rockets", true);
+			Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
+			Assert.True(Game.StepUntil(() => LocalStorage.TeamName == "ROCKETS"));
+			Assert.Equal(("Rockets", 1, 1), (me.TeamName, me.Badge, GlobalParams.Instance.TeamFlagIndex));
+		}
+
+		/// <summary>Opens a tab of the Captain section from home, the upgrade tab first.</summary>
+		static T CaptainTab<T>(int tab) where T : UISectionContentBase
+		{
+			Game.Press(Button(Menu.homeSection.NavigationBarButtons, Menu.homeSection.Capitan));
+			UpgradeController upgrade = Shown<UpgradeController>();
+			if (tab == 0)
+			{
+				return (T)(UISectionContentBase)upgrade;
+			}
+			Game.Press(Button(upgrade.transform.parent.GetComponent<UISection>().NavigationBarButtons, tab));
+			return Shown<T>();
+		}
+
+		[Fact]
+		public void UpgradingAStatSpendsGoldAndRaisesTheTeamSkill()
+		{
+			ServerUser me = Game.StartMainMenu(u => { u.Xp = 100; u.Gold = 25; });
+			UpgradeController tab = CaptainTab<UpgradeController>(0);
+			UIUpgradeControl speed = tab.controls.Single(c => c.skill == MelviNia.Data.SkillType.Speed);
+			Assert.Equal("10", speed.costLabel.Text);
+			Game.Press(speed.upgradeButton);
+			Assert.True(Game.StepUntil(() => speed.levelLabel.Text == "2"));
+			Assert.Equal((2, 2, 15), (me.Stats["Speed"], (int)Menu.TeamSkills.speed, GlobalParams.Instance.GoldCoins));
+			Assert.Equal("15", speed.costLabel.Text);
+		}
+
+		[Fact]
+		public void LooksOpenedAfterAnotherCaptainTabReshapesThePreviewAndSavesOnLeaving()
+		{
+			ServerUser me = Game.StartMainMenu();
+			LooksController tab = CaptainTab<LooksController>(1);
+			Assert.True(Game.StepUntil(() => Menu.Avatars.Preview != null && !AvatarFactory.Instance.IsCreatingAvatar));
+			Assert.Equal(0.75f, tab.heightSlider.Value);
+			tab.heightSlider.Value = 0.5f;
+			tab.weightSlider.Value = 0.25f;
+			Assert.Equal(Vector3.one, Menu.Avatars.Preview.transform.localScale);
+
+			Game.Press(Button(tab.transform.parent.GetComponent<UISection>().NavigationBarButtons, 0));
+			Assert.True(Game.StepUntil(() => !tab.IsVisible && me.Height == 0.5));
+			Assert.Equal((0.5f, 0.25), (Menu.Avatars.Captain.AvatarInfo.Size.Height, me.Width));
+		}
+
+		[Fact]
+		public void ClothesAreBoughtWithSilverAndTheOldOnesWornAgain()
+		{
+			ServerUser me = Game.StartMainMenu(u => u.Xp = 1000);
+			int silver = me.Silver, oldHair = me.Worn[1];
+			ClothesController tab = CaptainTab<ClothesController>(2);
+			Assert.True(Game.StepUntil(() => tab.hairList.Count == 3 && Menu.Avatars.Preview != null));
+			FrameLoop.Step();
+			List<GearItem> hair = Enumerable.Range(0, 3).Select(i => ((Component)tab.hairList.GetItem(i)).GetComponent<GearItem>()).ToList();
+			GearItem worn = hair.Single(h => h.Product.isActive), bought = hair.First(h => !h.Product.alreadyBought);
+
+			Game.Press(bought.silverButton);
+			Game.Press(AlertMessage.Instance.btnAccept);
+			Assert.True(Game.StepUntil(() => !AvatarFactory.Instance.IsCreatingAvatar && Menu.Avatars.Captain.AvatarInfo.Products.Hair.ID == bought.Product.productId));
+			Assert.Equal((bought.Product.productId, silver - 300, me.Silver), (me.Worn[1], me.Silver, GlobalParams.Instance.SilverCoins));
+			Assert.False(worn.Product.isActive);
+
+			Game.Press(worn.wearButton);
+			Assert.True(Game.StepUntil(() => !AvatarFactory.Instance.IsCreatingAvatar && Menu.Avatars.Captain.AvatarInfo.Products.Hair.ID == oldHair));
+			Assert.Equal((oldHair, silver - 300), (me.Worn[1], me.Silver));
+			Assert.True(worn.Product.isActive);
+			Assert.False(bought.Product.isActive);
 		}
 	}
 }

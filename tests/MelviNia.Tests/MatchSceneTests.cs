@@ -69,6 +69,30 @@ namespace MelviNia.Tests
 			FrameLoop.Step();
 		}
 
+		/// <summary>
+		/// Taps the key for the active player with the ball until he starts the action (a rival may take
+		/// the ball first), and gives him.
+		/// </summary>
+		static UnityPlayer Starts(KeyCode key, PlayerAnimationActions action)
+		{
+			for (int tries = 0; tries < 5; tries++)
+			{
+				UnityPlayer player = ActivePlayerWithBall();
+				Tap(key);
+				if (FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == action, 30))
+				{
+					return player;
+				}
+			}
+			throw new Xunit.Sdk.XunitException("The active player never started " + action);
+		}
+
+		/// <summary>Whether the ball leaves the player's foot (rather than being taken from it).</summary>
+		static bool LeavesTheFoot(UnityPlayer player, int frames)
+		{
+			return FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, frames) && Manager.GameSim.Ball.LastOwner == player.SimPlayer;
+		}
+
 		[Fact]
 		public void MatchAgainstCpuPlaysGoalHalfTimeAndEndThenReportsAndRewards()
 		{
@@ -121,25 +145,26 @@ namespace MelviNia.Tests
 		}
 
 		[Fact]
-		public void KeysMoveShootAndPassWithTheActivePlayer()
+		public void KeysAndTheStickMoveAndKeysPassAndShootWithTheActivePlayer()
 		{
 			StartMatchAgainstCpu();
-			UnityPlayer player = ActivePlayerWithBall();
+			ActivePlayerWithBall();
 			Input.SetKey(KeyCode.RightArrow, true);
 			FrameLoop.Step(2);
 			Input.SetKey(KeyCode.RightArrow, false);
-			Assert.True(player.SimPlayer.BotController.MovementTarget.z - player.SimPlayer.Position.z > 4f);
+			SimPlayer player = InGameInputManager.Instance.ActivePlayer.SimPlayer;
+			Assert.True(player.BotController.MovementTarget.z - player.Position.z > 4f);
+			// A finger down on the screen's lower left takes the stick; drawn upwards it sends the player up the screen.
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(256f, 144f), phase = TouchPhase.Began });
+			FrameLoop.Step();
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(256f, 244f), phase = TouchPhase.Moved });
+			FrameLoop.Step();
+			Input.SetTouches();
+			player = InGameInputManager.Instance.ActivePlayer.SimPlayer;
+			Assert.True(player.Position.x - player.BotController.MovementTarget.x > 4f);
 
-			Tap(KeyCode.S);
-			Assert.True(FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == PlayerAnimationActions.Pass, 30));
-			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, 30));
-			Assert.Equal(player.SimPlayer, Manager.GameSim.Ball.LastOwner);
-
-			player = ActivePlayerWithBall();
-			Tap(KeyCode.A);
-			Assert.True(FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == PlayerAnimationActions.Kick, 30));
-			Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, 60));
-			Assert.Equal(player.SimPlayer, Manager.GameSim.Ball.LastOwner);
+			Assert.True(LeavesTheFoot(Starts(KeyCode.S, PlayerAnimationActions.Pass), 30));
+			Assert.True(LeavesTheFoot(Starts(KeyCode.A, PlayerAnimationActions.Kick), 60));
 		}
 
 		[Fact]
@@ -147,16 +172,14 @@ namespace MelviNia.Tests
 		{
 			StartMatchAgainstCpu();
 			GlobalParams.Instance.ConfigManager.configs.player.specialKickPct = 1f;
-			UnityPlayer player = ActivePlayerWithBall();
 			SpecialKickCamera camera = Manager.CameraManager.SpecialKickCamera;
 			Assert.Empty(Exceptions(() =>
 			{
-				Tap(KeyCode.A);
+				UnityPlayer player = Starts(KeyCode.A, PlayerAnimationActions.Kick);
 				Assert.True(FrameLoop.StepUntil(() => Manager.CameraManager.ActiveCamera == camera && Manager.IsSpecialKickTimePauseFXActive, 60));
-				Assert.True(FrameLoop.StepUntil(() => Manager.GameSim.Ball.Owner != player.SimPlayer, 120));
+				Assert.True(LeavesTheFoot(player, 120));
 				Assert.True(FrameLoop.StepUntil(() => Manager.CameraManager.ActiveCamera != camera, 120));
 			}));
-			Assert.Equal(player.SimPlayer, Manager.GameSim.Ball.LastOwner);
 		}
 
 		[Fact]
@@ -223,9 +246,7 @@ namespace MelviNia.Tests
 		{
 			server::GameServer.User user = StartMatchAgainstCpu();
 			int gold = user.Gold;
-			UnityPlayer player = ActivePlayerWithBall();
-			Tap(KeyCode.S);
-			Assert.True(FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == PlayerAnimationActions.Pass, 30));
+			Starts(KeyCode.S, PlayerAnimationActions.Pass);
 			Game.Press(Object.FindObjectOfType<HudGoldenGoalButton>().GetComponentInChildren<UISSSButton>());
 			Game.StepUntil(() => false, 30);
 			Assert.Equal(0, Manager.GetPowerUp(PowerUpType.GoldenGoal).PurchasedCount);

@@ -77,13 +77,9 @@ public class AvatarInformation : BaseContainer
     /// <param name="data">The data object with all needed changes.</param>
     public void ChangeFace( AvatarFaceChangeData data )
     {
-        // The head bundle is always replaced, but the face URL is only replaced by a non-empty
-        // one.
+        // The head bundle is always replaced; an empty face URL (a reset) leaves no custom face.
         this.Products.Head.asset = data.headAssetBundle;
-        if ( data.faceUrl != string.Empty && data.faceUrl != null )
-        {
-            this.FaceURL = data.faceUrl;
-        }
+        this.FaceURL = string.IsNullOrEmpty( data.faceUrl ) ? null : data.faceUrl;
 
         // The skin color is always overwritten, even when the face URL is kept.
         this.skinColor = data.skinColor;

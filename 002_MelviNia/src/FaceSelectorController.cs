@@ -192,8 +192,7 @@ public class FaceSelectorController : PanelInformation
 	
 	private void OnResetCustomFaceServiceSucceeded()
 	{
-		// The flag is cleared and ChangeFace applied before HasCustomFace is read, so the check
-		// depends on the captain's FaceURL.
+		// The reset button follows the rebuilt captain's FaceURL (OnCaptainAvatarCreated).
 		hasSetCustomFace = false;
 
         resetCustomFaceService.SucceededEvent -= OnResetCustomFaceServiceSucceeded;
@@ -202,16 +201,13 @@ public class FaceSelectorController : PanelInformation
 
 		result.ChangeFace(resetCustomFaceService.changeData);
 
-		if (HasCustomFace)
-		{
-			resetCustomFaceButton.OnPressDelegate = OnResetCustonFacePressed;
-		}
-		else
-		{
-			resetCustomFaceButton.OnPressDelegate = null;
-		}
-		
 		RefreshCaptainAvatar(result);
+	}
+
+	protected override void OnCaptainAvatarCreated(AvatarInformation _avt, GameObject _avatarObj)
+	{
+		base.OnCaptainAvatarCreated(_avt, _avatarObj);
+		OnSectionInitialized();
 	}
     
 	public void SetCustomFace(Texture2D faceTexture, Color skinColor)

@@ -303,5 +303,18 @@ namespace MelviNia.Tests
 			Assert.True(worn.Product.isActive);
 			Assert.False(bought.Product.isActive);
 		}
+
+		[Fact]
+		public void ResettingTheCustomFaceClearsItOnBothSidesAndTurnsTheResetButtonOff()
+		{
+			ServerUser me = Game.StartMainMenu(u => { u.Skin = new[] { 1.0, 0.8, 0.6 }; u.FaceUrl = Game.Server.BaseUrl + "faces/" + u.Id + ".png"; });
+			FaceSelectorController tab = CaptainTab<FaceSelectorController>(3);
+			Assert.True(Game.StepUntil(() => Menu.Avatars.Preview != null));
+			Assert.True(tab.resetCustomFaceButton.controlIsEnabled);
+
+			Game.Press(tab.resetCustomFaceButton);
+			Assert.True(Game.StepUntil(() => me.FaceUrl == null && Menu.Avatars.Captain.AvatarInfo.FaceURL == null && !tab.resetCustomFaceButton.controlIsEnabled));
+			Assert.Null(tab.resetCustomFaceButton.OnPressDelegate);
+		}
 	}
 }

@@ -66,7 +66,7 @@ namespace MelviNia.Tests
 			// Not enough gold left: the offer leads to the not-enough-cash alert and nothing is bought.
 			Game.Press(alert.btnAccept);
 			Energy.Instance.UpdateData(Left(3));
-			Energy.Instance.ShowEnergyRechargePopup();
+			Game.Press((UISSSButton)MainMenuManager.Instance.topBar.buttons[0]); // the top bar's energy counter
 			Assert.True(Game.StepUntil(() => alert.IsVisible));
 			Game.Press(alert.btnAccept);
 			Assert.True(Game.StepUntil(() => alert.IsVisible));

@@ -76,7 +76,7 @@ namespace MelviNia.Tests
 			panel.inviteCodeLabel.EnterText("rival-1", true);
 			Game.Press(Ui.Invoker(panel, "OnInviteCodeOverClick"));
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 300));
-			Assert.Equal("TEXT_INPUT_INVITE_CODE_SUCCESS", AlertMessage.Instance.Descriptor.label);
+			Assert.Equal("Invite code accepted! You got: Silver:100", AlertMessage.Instance.Descriptor.label);
 			Assert.Equal("", panel.inviteCodeLabel.Text);
 
 			// A code used a second time is refused by the server: an error alert, no coins.

@@ -8,7 +8,8 @@ namespace Player
 	/// <summary>
 	/// Does the Unity player's part: builds the boot scene, hands each scene the game asks for to
 	/// Scenes, and runs the frame loop until the game quits or the frame count given as the first
-	/// argument runs out. The second argument, or UNITY_PERSISTENT_DATA_PATH, is the save folder.
+	/// argument runs out. The second argument, or UNITY_PERSISTENT_DATA_PATH, is the save folder. A third
+	/// argument names a scene to open after the boot scene's managers (ServiceTest: the service test bench).
 	/// </summary>
 	public static class Program
 	{
@@ -17,7 +18,7 @@ namespace Player
 			int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
 			Application.persistentDataPath = args.Length > 1 ? args[1]
 				: Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Environment.CurrentDirectory, "PlayerData");
-			Scenes.Start();
+			Scenes.Start(args.Length > 2 ? args[2] : null);
 			for (int i = 0; i < frames && !FrameLoop.QuitRequested; i++)
 			{
 				FrameLoop.Step();

@@ -14,6 +14,7 @@ namespace Player
 			Root("CreatorBot", typeof(CreatorBot));
 			Root("MainMenuCamera", typeof(MainMenuCameraManager));
 			Root("MainMenuManager", typeof(MainMenuManager));
+			BuildMainMenuCheats();
 		}
 	}
 }

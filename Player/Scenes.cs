@@ -12,11 +12,15 @@ namespace Player
 	{
 		public const string StartLevel = "StartLevel";
 
-		/// <summary>Builds the boot scene and builds every scene the game asks for from then on.</summary>
-		public static void Start()
+		/// <summary>Builds the boot scene (then scene, if given, after its managers) and every scene the game asks for from then on.</summary>
+		public static void Start(string scene = null)
 		{
 			FrameLoop.SceneLoadRequested += name => FrameLoop.LoadScene(name, () => Build(name));
 			FrameLoop.LoadScene(StartLevel, () => Build(StartLevel));
+			if (scene != null)
+			{
+				FrameLoop.LoadScene(scene, () => Build(scene));
+			}
 		}
 
 		public static void Build(string name)
@@ -38,6 +42,10 @@ namespace Player
 				|| name == levels.consField || name == levels.prosField)
 			{
 				BuildMatch();
+			}
+			else if (name == ServiceTest)
+			{
+				BuildServiceTest();
 			}
 			else
 			{

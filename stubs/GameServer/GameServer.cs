@@ -138,6 +138,15 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>A test's own call: a user with the id given, as a developer's account on the game's server (the service test bench signs in as "m1").</summary>
+		public User AddUser(string id)
+		{
+			lock (gate)
+			{
+				return NewUser(id);
+			}
+		}
+
 		/// <summary>The user a social network account is bound to, or null.</summary>
 		public string SocialOwner(int snid, string snuid)
 		{

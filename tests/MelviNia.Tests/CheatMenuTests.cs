@@ -1,0 +1,60 @@
+extern alias server;
+using UnityEngine;
+using Xunit;
+
+namespace MelviNia.Tests
+{
+	public class CheatMenuTests
+	{
+		/// <summary>Presses and lets go of the cheat key: the menu opens when the key comes up.</summary>
+		static void PressKey(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			FrameLoop.Step();
+			Input.SetKey(key, false);
+			FrameLoop.Step();
+		}
+
+		[Fact]
+		public void TheServiceTestBenchStartsASessionAndAsksForTheStatsLevelInfo()
+		{
+			Game.StartLevel(Player.Scenes.ServiceTest);
+			ServiceTestManager bench = Object.FindObjectOfType<ServiceTestManager>();
+			FrameLoop.Step();
+			Assert.Contains("StartSession", GUI.Drawn);
+
+			// The bench signs in as the developer's account "m1".
+			server::GameServer.User m1 = Game.Server.AddUser("m1");
+			GUI.Click("StartSession");
+			Assert.True(Game.StepUntil(() => GlobalParams.Instance.IsInitialized));
+			Assert.Equal(("m1", m1.Token), (GlobalParams.Instance.UserID, LocalStorage.ServerToken));
+
+			GUI.Click("StatsLevelInfo");
+			GetStatsLevelInfoService stats = Game.Get<GetStatsLevelInfoService>(bench, "statsLevelInfo");
+			Assert.True(Game.StepUntil(() => stats.Info != null));
+			StatsLevelInfo first = ((StatsLevelInfoList)stats.Info).statsInfoList[0];
+			Assert.Equal((1, 5), (first.level, first.upgradeCost.amount));
+		}
+
+		[Fact]
+		public void TheMainMenuCheatsAddXpAndResetTheUser()
+		{
+			server::GameServer.User user = Game.StartMainMenu();
+			MainMenuCheatManager cheats = Object.FindObjectOfType<MainMenuCheatManager>();
+			PressKey(KeyCode.C);
+			Assert.True(cheats.IsCheatDialogActive);
+
+			int xp = user.Xp;
+			GUI.Click("Add XP");
+			Assert.True(Game.StepUntil(() => GlobalParams.Instance.UserXP == xp + 25));
+			Assert.Equal(xp + 25, user.Xp);
+			Assert.False(cheats.IsCheatDialogActive);
+
+			PressKey(KeyCode.C);
+			GUI.Click("Reset user");
+			Assert.True(Game.StepUntil(() => !Game.Server.Users.ContainsKey(user.Id) && GlobalParams.Instance.UserID != user.Id
+				&& MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
+			Assert.True(Game.Server.Users.ContainsKey(GlobalParams.Instance.UserID));
+		}
+	}
+}

@@ -48,7 +48,7 @@ namespace MelviNia.Tests
 			Boot();
 			DailyRewardsController daily = Menu.dailyRewards;
 			Assert.True(Game.StepUntil(() => daily.IsVisible));
-			Assert.Equal(("TODAY", "50"), (daily.rewardItems[0].day.Text, daily.rewardItems[0].amount.Text));
+			Assert.Equal(("Today", "50"), (daily.rewardItems[0].day.Text, daily.rewardItems[0].amount.Text));
 			Assert.Equal(550, Me.Silver);
 			Game.Press(daily.continueBtn);
 			Assert.True(Game.StepUntil(() => !daily.IsVisible));
@@ -96,7 +96,7 @@ namespace MelviNia.Tests
 			RuleTheCityContent city = Menu.ruleTheCityContent;
 			Tap(HomeTab(Menu.homeSection.RuleTheCity));
 			Assert.True(Game.StepUntil(() => city.IsVisible));
-			Assert.Equal("MATCHES_PLAYED 2/6", Game.Get<TalvaniaSpriteText>(city, "matchesPlayedLabel").Text);
+			Assert.Equal("MATCHES PLAYED 2/6", Game.Get<TalvaniaSpriteText>(city, "matchesPlayedLabel").Text);
 			Assert.Equal(new[] { true, true, false, false, false }, city.padlocks.Select(p => p.IsHidden()));
 			Assert.Equal("100", city.silverRewardsText.Text);
 

@@ -115,7 +115,7 @@ namespace MelviNia.Tests
 		{
 			Game.StartMainMenu();
 			SocialConnectionOptions social = ConnectFacebook(UserIds.m1);
-			Assert.True(Game.StepUntil(() => social.logoutFromFbLabel.Text == "SETTINGS_FACEBOOK_LOGOUT"));
+			Assert.True(Game.StepUntil(() => social.logoutFromFbLabel.Text == "Log out of Facebook"));
 			string first = GlobalParams.Instance.UserID;
 			Assert.Equal(first, Game.Server.SocialOwner(1, "m1"));
 
@@ -125,7 +125,7 @@ namespace MelviNia.Tests
 			DualityDetection duality = Duality();
 			Assert.Equal(Game.Server.Users[first].Silver.ToString(), duality.infoB.silverCoins.Text);
 			Game.Press(duality.selectedInfoA);
-			Assert.True(Game.StepUntil(() => social.logoutFromFbLabel.Text == "SETTINGS_FACEBOOK_LOGOUT"));
+			Assert.True(Game.StepUntil(() => social.logoutFromFbLabel.Text == "Log out of Facebook"));
 			Assert.Equal((second, second), (GlobalParams.Instance.UserID, Game.Server.SocialOwner(1, "m1")));
 
 			// A third keeps the account's user: the game switches to it and loads the menu again.

@@ -1,4 +1,5 @@
 extern alias server;
+using MelviNia.GameSimulation;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,35 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => !Game.Server.Users.ContainsKey(user.Id) && GlobalParams.Instance.UserID != user.Id
 				&& MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
 			Assert.True(Game.Server.Users.ContainsKey(GlobalParams.Instance.UserID));
+		}
+
+		[Fact]
+		public void TheMatchCheatsScoreAGoalForEachSideAndEndTheMatchNow()
+		{
+			Game.StartMainMenu();
+			MelviNia.Maths.SimpleMath.randomNumber = new System.Random(1);
+			PressKey(KeyCode.C);
+			GUI.Click("Play in piranhas");
+			Assert.True(Game.StepUntil(() => MatchGameManager.Instance != null && MatchGameManager.Instance.IsInGamePlay));
+			MatchGameManager match = MatchGameManager.Instance;
+
+			SimTeam player = match.PlayerUnityTeam.SimTeam, rival = match.RivalUnityTeam.SimTeam;
+			(int, int) score = (player.Score, rival.Score);
+			// A click takes effect in the next frame's OnGUI.
+			PressKey(KeyCode.C);
+			GUI.Click("Score Goal Player");
+			FrameLoop.Step();
+			Assert.Equal((score.Item1 + 1, score.Item2), (player.Score, rival.Score));
+			// A goal, and the end of the match, count only in play: each waits for the kick-off after the celebration.
+			Assert.True(Game.StepUntil(() => match.MatchSim.InGameState == InGameStates.Match));
+			PressKey(KeyCode.C);
+			GUI.Click("Score Goal Rival");
+			FrameLoop.Step();
+			Assert.Equal((score.Item1 + 1, score.Item2 + 1), (player.Score, rival.Score));
+			Assert.True(Game.StepUntil(() => match.MatchSim.InGameState == InGameStates.Match));
+			PressKey(KeyCode.C);
+			GUI.Click("End match now");
+			Assert.True(Game.StepUntil(() => match.GameSim.GameState == BasicStates.End));
 		}
 	}
 }

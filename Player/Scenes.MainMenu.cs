@@ -18,6 +18,7 @@ namespace Player
 				WirePlay(root);
 				BuildMainMenuTeam(root.GetComponent<MainMenuManager>());
 			}, typeof(MainMenuManager));
+			BuildCampaigns();
 			BuildMainMenuCheats();
 		}
 	}

@@ -19,6 +19,7 @@ namespace Player
 				BuildMainMenuTeam(root.GetComponent<MainMenuManager>());
 			}, typeof(MainMenuManager));
 			BuildCampaigns();
+			BuildMainMenuCheats();
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace MelviNia.Tests
 			Assert.DoesNotContain("Exception", errors.ToString());
 			Assert.Equal(3, me.Bots.Values.Count(b => b.Active));
 			Assert.Equal(3, Menu.Avatars.TeamMateCount);
-			Assert.Equal(new[] { "ME_HOME_LABEL", "BOT_HOME_LABEL", "BOT_HOME_LABEL", "BOT_HOME_LABEL" }, Menu.homeNames.playerNames.Select(n => n.name.Text));
+			Assert.Equal(new[] { "Me", "Bot", "Bot", "Bot" }, Menu.homeNames.playerNames.Select(n => n.name.Text));
 			Assert.Equal(Menu.MenuData.homePlayerPositions[3].localPosition, Menu.Avatars.GetTeamMate(2).transform.localPosition);
 			Assert.Equal(me.Gold.ToString(), Menu.topBar.goldCoinsText.Text);
 

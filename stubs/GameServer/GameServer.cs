@@ -1,5 +1,6 @@
 // Stand-in for the game's server. A small HTTP server that answers the client's web-service calls
-// (backend…/services/client.php?c=…&f=…&p=…, user/register, user/purchase, <version>_servers.json)
+// (backend…/services/client.php?c=…&f=…&p=…, user/register, user/purchase, <version>_servers.json; the editor's test photos
+// as PNG images)
 // with the JSON each service parses, worked out from state kept in memory. Errors are answered with
 // HTTP 200 and {"error":{"code":…,"message":…}}, codes from the game's own WebServiceErrorCodes.
 // It verifies no store receipt: a purchase is paid only if a test called MarkReceiptPaid.
@@ -46,6 +47,7 @@ namespace GameServer
 	public class User
 	{
 		public string Id, Token, Name = "", TeamName = "My Team", Gender = "male", FaceUrl;
+		public byte[] Face; // the custom face, as uploaded (PNG)
 		public int Xp, Gold = 10, Silver = 500, Energy = 10, Badge, Gang = 1, StoryMatch, Pvp, DailyDay, NaId;
 		public double Height = 0.75, Width = 0.75;
 		public double[] Skin;
@@ -310,18 +312,20 @@ namespace GameServer
 			}
 			int status = 200;
 			string body;
+			byte[] image = null;
 			try
 			{
-				body = Answer(context.Request, ref status);
+				image = Image(context.Request.Url.AbsolutePath.Trim('/'));
+				body = image != null ? "" : Answer(context.Request, ref status);
 			}
 			catch (Exception e)
 			{
 				status = 500;
 				body = e.Message;
 			}
-			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			byte[] bytes = image ?? Encoding.UTF8.GetBytes(body);
 			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
+			context.Response.ContentType = image != null ? "image/png" : "application/json; charset=utf-8";
 			context.Response.ContentLength64 = bytes.Length;
 			try
 			{
@@ -331,6 +335,53 @@ namespace GameServer
 			catch (Exception)
 			{
 			}
+		}
+
+		// ---- the editor's test photos (photos/<name>.png) ----
+		/// <summary>
+		/// A test photo is a portrait of one skin tone (from its name) with dark marks for the eyes, at 30% and 70% across
+		/// and 60% up, and the mouth, in the middle 30% up. Null when the path names no photo.
+		/// </summary>
+		static byte[] Image(string path)
+		{
+			if (!path.StartsWith("photos/") || !path.EndsWith(".png"))
+			{
+				return null;
+			}
+			int w = 96, h = 128, tone = path.Sum(c => c) % 5 * 10;
+			var raw = new System.IO.MemoryStream();
+			using (var z = new System.IO.Compression.ZLibStream(raw, System.IO.Compression.CompressionLevel.Fastest, true))
+			{
+				for (int y = h - 1; y >= 0; y--)
+				{
+					z.WriteByte(0);
+					for (int x = 0; x < w; x++)
+					{
+						bool mark = Math.Abs(y - h * 6 / 10) < 4 && (Math.Abs(x - w * 3 / 10) < 4 || Math.Abs(x - w * 7 / 10) < 4) || Math.Abs(y - h * 3 / 10) < 3 && Math.Abs(x - w / 2) < 8;
+						z.Write(mark ? new byte[] { 40, 20, 20 } : new[] { (byte)(200 + tone), (byte)(150 + tone), (byte)(120 + tone) });
+					}
+				}
+			}
+			var png = new System.IO.MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			byte[] header = { 0, 0, 0, (byte)w, 0, 0, 0, (byte)h, 8, 2, 0, 0, 0 };
+			foreach ((string type, byte[] data) in new[] { ("IHDR", header), ("IDAT", raw.ToArray()), ("IEND", new byte[0]) })
+			{
+				byte[] chunk = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+				uint crc = 0xFFFFFFFF;
+				foreach (byte b in chunk)
+				{
+					crc ^= b;
+					for (int k = 0; k < 8; k++)
+					{
+						crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+					}
+				}
+				png.Write(BitConverter.GetBytes(data.Length).Reverse().ToArray());
+				png.Write(chunk);
+				png.Write(BitConverter.GetBytes(~crc).Reverse().ToArray());
+			}
+			return png.ToArray();
 		}
 
 		static Dictionary<string, string> ParseQuery(string text)
@@ -356,6 +407,16 @@ namespace GameServer
 				{
 					form = ParseQuery(reader.ReadToEnd());
 				}
+			}
+			else if (request.HasEntityBody && (request.ContentType ?? "").StartsWith("multipart/form-data"))
+			{
+				// An upload: the file part's bytes, up to the next boundary, go on as the field "file" in base64.
+				var upload = new System.IO.MemoryStream();
+				request.InputStream.CopyTo(upload);
+				string text = Encoding.Latin1.GetString(upload.ToArray());
+				int start = text.IndexOf("\r\n\r\n", Math.Max(0, text.IndexOf("filename"))) + 4;
+				int end = text.IndexOf("\r\n--" + request.ContentType.Split("boundary=")[1].Trim('"'), start);
+				form["file"] = Convert.ToBase64String(upload.ToArray(), start, Math.Max(0, end - start));
 			}
 			JsonNode reply;
 			lock (gate)
@@ -952,6 +1013,7 @@ namespace GameServer
 			JsonObject color = c.P["skincolor"] as JsonObject;
 			u.Skin = color == null ? null : new[] { "R", "G", "B" }.Select(k => c.Num(k, color)).ToArray();
 			u.FaceUrl = color == null ? null : BaseUrl + "faces/" + u.Id + ".png";
+			u.Face = color == null ? null : Convert.FromBase64String(c.Str("file") ?? "");
 			return new JsonObject { ["skinurl"] = u.FaceUrl ?? "", ["head"] = Asset(color == null ? "Head_" + u.Worn[2] : "Head_custom") };
 		}
 

@@ -316,5 +316,49 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => me.FaceUrl == null && Menu.Avatars.Captain.AvatarInfo.FaceURL == null && !tab.resetCustomFaceButton.controlIsEnabled));
 			Assert.Null(tab.resetCustomFaceButton.OnPressDelegate);
 		}
+
+		/// <summary>Drags a face marker to the point of the photo given (0..1 from its lower left), as a finger does.</summary>
+		static void Drag(UIButton marker, FaceImageModifier modifier, float x, float y)
+		{
+			FrameLoop.Step();
+			marker.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS });
+			marker.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.DRAG });
+			marker.transform.localPosition = new Vector3((x - 0.5f) * modifier.selectedImage.width, (y - 0.5f) * modifier.selectedImage.height, 0f);
+			marker.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.RELEASE });
+		}
+
+		[Fact]
+		public void ACustomFaceFromAFacebookPhotoIsUploadedAndWornWhileTheHeadTemplateStaysBlank()
+		{
+			ServerUser me = Game.StartMainMenu();
+			FaceSelectorController tab = CaptainTab<FaceSelectorController>(3);
+			FaceImageSelector selector = tab.imageSelector;
+			FaceImageModifier modifier = tab.imageModifier;
+			Color[] template = modifier.maleBaseTemplate.texture.GetPixels();
+			EditorDebugParameters.Instance.ConnectionParameters.User = UserIds.Juanes; // a Facebook account that no other test binds
+			Game.Press(tab.socialNetworkImagesButton);
+			Game.Press(AlertMessage.Instance.btnAccept);
+			Assert.True(Game.StepUntil(() => selector.scrollList.Count == 1));
+			Game.Press(((Component)selector.scrollList.GetItem(0)).GetComponent<FaceAlbumItem>().actionButton);
+			Assert.True(Game.StepUntil(() => selector.scrollList.Count == 2 && ((Component)selector.scrollList.GetItem(1)).GetComponent<FacePhotoItem>() != null));
+			Game.Press(selector.nextButton);
+			FrameLoop.Step(40);
+			Game.Press(((Component)selector.scrollList.GetItem(1)).GetComponent<FacePhotoItem>().actionButton);
+			Assert.True(Game.StepUntil(() => modifier.SelectedImage != null));
+
+			Drag(modifier.leftEye, modifier, 0.3f, 0.6f);
+			Drag(modifier.rightEye, modifier, 0.7f, 0.6f);
+			Drag(modifier.mouth, modifier, 0.5f, 0.3f);
+			Game.Press(modifier.applyImageModifier);
+			Assert.True(Game.StepUntil(() => me.Face != null && Menu.Avatars.Captain.AvatarInfo.FaceURL == me.FaceUrl));
+			var uploaded = new Texture2D(2, 2);
+			uploaded.LoadImage(me.Face);
+			var face = (Texture2D)tab.finalFaceTexture.renderer.material.mainTexture;
+			Assert.Equal(face.GetPixels32(), uploaded.GetPixels32());
+			Color cheek = face.GetPixelBilinear(0.5f, 0.45f);
+			Assert.Equal(new[] { cheek.r, cheek.g, cheek.b }, me.Skin.Select(c => (float)c), (a, b) => Math.Abs(a - b) < 0.01f);
+			Assert.True(tab.resetCustomFaceButton.controlIsEnabled);
+			Assert.Equal(template, modifier.maleBaseTemplate.texture.GetPixels());
+		}
 	}
 }

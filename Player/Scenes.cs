@@ -38,6 +38,12 @@ namespace Player
 				|| name == levels.consField || name == levels.prosField)
 			{
 				BuildMatch();
+				BuildTutorialPrefabs();
+				WireUnlockPopup();
+			}
+			else if (name == levels.ruleTheCityIntroScene || name == levels.ruleTheCityWinScene || name == levels.ruleTheCityLoseScene)
+			{
+				BuildCinematic(name);
 			}
 			else
 			{

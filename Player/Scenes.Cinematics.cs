@@ -1,0 +1,59 @@
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		/// <summary>
+		/// A Rule the City cinematic ("RuleTheCityIntro", "RuleTheCityWin", "RuleTheCityLose"): the texts
+		/// and the tap that moves on (CinematicsGUI, and in the intro ContinueToMatch), then the camera rig
+		/// whose clip and the music GangCinematic starts. The gang's players are art the repository lacks,
+		/// so the cinematic starts at once; the GUI wakes first to hear it.
+		/// </summary>
+		static void BuildCinematic(string name)
+		{
+			LevelLoader levels = LevelLoader.Instance;
+			RuleTheCityCinematicType type = name == levels.ruleTheCityIntroScene ? RuleTheCityCinematicType.Intro
+				: name == levels.ruleTheCityWinScene ? RuleTheCityCinematicType.PlayerWins : RuleTheCityCinematicType.PlayerLoses;
+			Root("CinematicsGUI", root =>
+			{
+				var gui = root.GetComponent<CinematicsGUI>();
+				gui.transBtn = Child<UIButton>(root, "TapToContinue");
+				gui.tapContinueLbl = Child<SpriteText>(root, "TapToContinueLabel");
+				gui.MatchTxt = Child<TalvaniaSpriteText>(root, "MatchText");
+				gui.line1 = Child<SimpleSprite>(root, "Line1");
+				gui.line2 = Child<SimpleSprite>(root, "Line2");
+				gui.logo = Child<SimpleSprite>(root, "Logo");
+			}, typeof(CinematicsGUI));
+			if (type == RuleTheCityCinematicType.Intro)
+			{
+				Root("ContinueToMatch", root => root.GetComponent<ContinueToMatch>().transBtn = Child<UIButton>(root, "Screen"), typeof(ContinueToMatch));
+			}
+			Root("Camera Rig", root => Child<Camera>(root, "Main Camera"), typeof(Animation)).animation.clip = new AnimationClip { name = "cinematic_camera" };
+			Root("GangCinematic", root =>
+			{
+				var cinematic = root.GetComponent<GangCinematic>();
+				cinematic.type = type;
+				cinematic.audioSource = root.audio;
+				cinematic.audioSource.clip = new AudioClip { name = "cinematic_music" };
+			}, typeof(AudioSource), typeof(GangCinematic));
+		}
+
+		/// <summary>The unlock popup that a story match's final board brings in before its results.</summary>
+		static void WireUnlockPopup()
+		{
+			var popup = Asset<UnlockPopup>("UnlockPopup");
+			popup.list = Child<UIScrollList>(popup.gameObject, "List");
+			popup.continueButton = Child<UISSSButton>(popup.gameObject, "Continue");
+			popup.item = Asset<UnlockItem>("UnlockItem");
+			GameObject item = popup.item.gameObject;
+			popup.item.buttonGold = Child<UIPanel>(item, "Gold");
+			popup.item.buttonSilver = Child<UIPanel>(item, "Silver");
+			popup.item.buttonGoldLabel = Child<SpriteText>(item, "GoldLabel");
+			popup.item.buttonSilverLabel = Child<SpriteText>(item, "SilverLabel");
+			popup.item.iconCheck = Child<SimpleSprite>(item, "Check");
+			popup.item.thumbnail = Child<SimpleSprite>(item, "Thumbnail");
+			Object.FindObjectOfType<FinalMatch>().unlockPopup = popup;
+		}
+	}
+}

@@ -1,0 +1,119 @@
+extern alias server;
+using System.Collections;
+using System.Collections.Generic;
+using MelviNia.GameSimulation;
+using UnityEngine;
+using Xunit;
+
+namespace MelviNia.Tests
+{
+	/// <summary>
+	/// The scenes the start program builds around a match: a new save's in-game tutorial, and the Rule the
+	/// City cinematics before and after a story match.
+	/// </summary>
+	public class TutorialAndStoryTests
+	{
+		static MatchGameManager Manager => MatchGameManager.Instance;
+
+		/// <summary>Shortens the matches through the simulation config.</summary>
+		static void ShortMatches()
+		{
+			MelviNia.Config.MatchSimulationConfigs config = GlobalParams.Instance.ConfigManager.configs.matchSim;
+			config.PeriodTotalTime = 3000;
+			config.HalfTime = 500;
+			foreach (string rig in new[] { "Avatars/Male", "Avatars/Female" })
+			{
+				var avatar = (GameObject)Resources.Load(rig);
+				new GameObject("Pos_Ball").transform.parent = avatar.transform;
+				new GameObject("Bip01").transform.parent = avatar.transform;
+				avatar.AddComponent<Animation>();
+				avatar.AddComponent<ClipEvents>();
+			}
+		}
+
+		/// <summary>
+		/// Taps a control during the next frame, as EZ GUI does from its Update: a scene that the tap asks
+		/// for loads once that frame ends.
+		/// </summary>
+		static void Tap(AutoSpriteControlBase control)
+		{
+			control.StartCoroutine(Press(control));
+			FrameLoop.Step();
+		}
+
+		static IEnumerator Press(AutoSpriteControlBase control)
+		{
+			yield return null;
+			Game.Press(control);
+		}
+
+		[Fact]
+		public void ANewSavePlaysTheTutorialMatchToTheMenuAndThenBootsToTheMenu()
+		{
+			List<string> scenes = Boot.Start();
+			ShortMatches();
+			UITutorialSimpleMessage Box() => UITutorial.Instance != null && UITutorial.Instance.Current != null
+				&& UITutorial.Instance.Current.IsVisible ? UITutorial.Instance.Current : null;
+			// The tips come once the user has an active player, one after the other as OK is tapped.
+			for (int tip = 0; tip < 3; tip++)
+			{
+				Assert.True(Game.StepUntil(() => Box() != null));
+				Assert.True(Manager.MatchSim.PlayerSimTeam.TeamController.ActivePlayer != null);
+				Tap(Box().okButton);
+			}
+			Assert.Null(Box());
+			Assert.True(Game.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 6000));
+			Assert.False(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.InGame));
+
+			// At the final whistle the end of the tutorial takes the board's place; its OK goes to the menu.
+			Assert.True(Game.StepUntil(() => Box() != null));
+			Tap(Box().okButton);
+			Assert.True(Game.StepUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
+			Assert.Equal(new[] { "LoadingScreen", "PiranhasField", "LoadingScreen", "FrontEnd" }, scenes);
+			Assert.True(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.InGame));
+			Assert.True(Game.Server.Users[GlobalParams.Instance.UserID].Tutorial);
+
+			string saveFolder = Application.persistentDataPath;
+			Assert.Equal(new[] { "LoadingScreen", "FrontEnd" }, Boot.Run(() => Application.persistentDataPath = saveFolder));
+		}
+
+		[Fact]
+		public void StoryMatchGoesThroughTheIntroTheMatchAndTheResultSceneBackToTheMenu()
+		{
+			Game.StartMainMenu();
+			ShortMatches();
+			var team = ((GameObject)Resources.Load("Piranhas/Team 1")).AddComponent<OpponentTeam>();
+			team.stats = new TeamSkills(20);
+			team.teamMembers = new List<OpponentDataInformation>();
+			for (int i = 0; i < MainConfig.Instance.playersPerTeam; i++)
+			{
+				var m = Player.Scenes.Child<OpponentDataInformation>(team.gameObject, "M" + i);
+				m.playerData = new OpponentInformation { Name = "P" + i, Gender = GenderType.Male };
+				team.teamMembers.Add(m);
+			}
+			var scenes = new List<string>();
+			FrameLoop.SceneLoadRequested += scenes.Add;
+			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateRuleTheCityMatchInfo(GangName.Piranhas, 1, MatchDificultyEnum.Easy, 100, null, null, new List<MelviNia.Data.BoostType>()));
+			Assert.True(Game.StepUntil(() => GangCinematic.Instance != null && GangCinematic.Instance.IsContinueAllowed));
+			Assert.Equal("RTC_PIRANHAS_INTRO_1", Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
+			Tap(Object.FindObjectOfType<ContinueToMatch>().transBtn);
+			Assert.True(Game.StepUntil(() => Manager != null && Manager.IsInGamePlay));
+			Assert.True(Game.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 6000));
+			FinalMatch final = Object.FindObjectOfType<FinalMatch>();
+			Assert.True(Game.StepUntil(() => final.continueBtn.OnPressDelegate != null));
+			bool won = Manager.MatchResult == MatchResult.PlayerWins;
+			Tap(final.continueBtn);
+
+			// The win or the lose scene, whose tap goes back to the menu, at Rule the City.
+			Assert.True(Game.StepUntil(() => GangCinematic.Instance != null && GangCinematic.Instance.IsContinueAllowed));
+			Assert.Equal((won ? "RTC_PIRANHAS_WON_1" : "RTC_PIRANHAS_LOST_1"), Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
+			Tap(Object.FindObjectOfType<CinematicsGUI>().transBtn);
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
+			LevelLoader levels = LevelLoader.Instance;
+			Assert.Equal(new[] { levels.loadingScreenScene, levels.ruleTheCityIntroScene, levels.loadingScreenScene, levels.piranhasField,
+				levels.loadingScreenScene, won ? levels.ruleTheCityWinScene : levels.ruleTheCityLoseScene, levels.loadingScreenScene,
+				levels.mainMenuScene }, scenes);
+			Assert.Equal(MainMenuSections.RuleTheCity, levels.MenuInitInfo.LoadMenuSection);
+		}
+	}
+}

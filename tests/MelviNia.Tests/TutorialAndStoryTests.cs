@@ -21,14 +21,6 @@ namespace MelviNia.Tests
 			MelviNia.Config.MatchSimulationConfigs config = GlobalParams.Instance.ConfigManager.configs.matchSim;
 			config.PeriodTotalTime = 3000;
 			config.HalfTime = 500;
-			foreach (string rig in new[] { "Avatars/Male", "Avatars/Female" })
-			{
-				var avatar = (GameObject)Resources.Load(rig);
-				new GameObject("Pos_Ball").transform.parent = avatar.transform;
-				new GameObject("Bip01").transform.parent = avatar.transform;
-				avatar.AddComponent<Animation>();
-				avatar.AddComponent<ClipEvents>();
-			}
 		}
 
 		/// <summary>

@@ -54,6 +54,16 @@ namespace MelviNia.Tests
 				Tap(Box().okButton);
 			}
 			Assert.Null(Box());
+			// The user plays: a tap on a teammate, away from the ball, takes control of him.
+			InGameInputManager input = InGameInputManager.Instance;
+			Assert.True(FrameLoop.StepUntil(() => !input.ActivePlayer.SimPlayer.HasBall, 300));
+			UnityPlayer mate = Manager.Players.Find(p => p.SimPlayer.SimTeam == input.LocalPlayerTeam && p != input.ActivePlayer);
+			Vector3 at = Camera.main.WorldToScreenPoint(mate.transform.position + Vector3.up);
+			Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = at });
+			FrameLoop.Step();
+			Input.SetTouches();
+			FrameLoop.Step(2);
+			Assert.Same(mate, input.ActivePlayer);
 			Assert.True(Game.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 6000));
 			Assert.False(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.InGame));
 

@@ -15,19 +15,10 @@ namespace Player
 			LevelLoader levels = LevelLoader.Instance;
 			RuleTheCityCinematicType type = name == levels.ruleTheCityIntroScene ? RuleTheCityCinematicType.Intro
 				: name == levels.ruleTheCityWinScene ? RuleTheCityCinematicType.PlayerWins : RuleTheCityCinematicType.PlayerLoses;
-			Root("CinematicsGUI", root =>
-			{
-				var gui = root.GetComponent<CinematicsGUI>();
-				gui.transBtn = Child<UIButton>(root, "TapToContinue");
-				gui.tapContinueLbl = Child<SpriteText>(root, "TapToContinueLabel");
-				gui.MatchTxt = Child<TalvaniaSpriteText>(root, "MatchText");
-				gui.line1 = Child<SimpleSprite>(root, "Line1");
-				gui.line2 = Child<SimpleSprite>(root, "Line2");
-				gui.logo = Child<SimpleSprite>(root, "Logo");
-			}, typeof(CinematicsGUI));
+			Root("CinematicsGUI", root => Filled(root.GetComponent<CinematicsGUI>()), typeof(CinematicsGUI));
 			if (type == RuleTheCityCinematicType.Intro)
 			{
-				Root("ContinueToMatch", root => root.GetComponent<ContinueToMatch>().transBtn = Child<UIButton>(root, "Screen"), typeof(ContinueToMatch));
+				Root("ContinueToMatch", root => Filled(root.GetComponent<ContinueToMatch>()), typeof(ContinueToMatch));
 			}
 			Root("Camera Rig", root => Child<Camera>(root, "Main Camera"), typeof(Animation)).animation.clip = new AnimationClip { name = "cinematic_camera" };
 			Root("GangCinematic", root =>
@@ -43,16 +34,8 @@ namespace Player
 		static void WireUnlockPopup()
 		{
 			var popup = Asset<UnlockPopup>("UnlockPopup");
-			popup.list = Child<UIScrollList>(popup.gameObject, "List");
-			popup.continueButton = Child<UISSSButton>(popup.gameObject, "Continue");
-			popup.item = Asset<UnlockItem>("UnlockItem");
-			GameObject item = popup.item.gameObject;
-			popup.item.buttonGold = Child<UIPanel>(item, "Gold");
-			popup.item.buttonSilver = Child<UIPanel>(item, "Silver");
-			popup.item.buttonGoldLabel = Child<SpriteText>(item, "GoldLabel");
-			popup.item.buttonSilverLabel = Child<SpriteText>(item, "SilverLabel");
-			popup.item.iconCheck = Child<SimpleSprite>(item, "Check");
-			popup.item.thumbnail = Child<SimpleSprite>(item, "Thumbnail");
+			popup.item = Filled(Asset<UnlockItem>("UnlockItem"));
+			Filled(popup);
 			Object.FindObjectOfType<FinalMatch>().unlockPopup = popup;
 		}
 	}

@@ -43,12 +43,8 @@ namespace Player
 
 		static UITutorialSimpleMessage TutorialBox(UITutorial ui, TutorialMessageType type)
 		{
-			var box = Child<UITutorialSimpleMessage>(ui.gameObject, type.ToString());
+			var box = Filled(Child<UITutorialSimpleMessage>(ui.gameObject, type.ToString()));
 			box.type = type;
-			box.title = Child<SpriteText>(box.gameObject, "Title");
-			box.text = Child<SpriteText>(box.gameObject, "Text");
-			box.okButton = Child<UISSSButton>(box.gameObject, "OK");
-			box.frame = Child<SimpleSprite>(box.gameObject, "Frame");
 			return box;
 		}
 	}

@@ -20,7 +20,7 @@ namespace Player
 			}
 			var ui = Asset<UITutorial>("UITutorial");
 			ui.messages = new[] { TutorialBox(ui, TutorialMessageType.Simple), TutorialBox(ui, TutorialMessageType.Highlight) };
-			TutorialPrefab(levels.ingameTutorialPrefabName, ui, false, "Tap the field to run there.", "Tap a teammate to pass him the ball.",
+			TutorialPrefab(levels.ingameTutorialPrefabName, ui, false, "Tap the field to run there.", "Tap a teammate to pass him the ball, or to take him over.",
 				"Tap the rival's goal to shoot.", "");
 			TutorialPrefab(levels.ingameTutorialEndPrefabName, ui, true, "Well played! Your team is ready for the streets.");
 		}

@@ -138,15 +138,6 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>A test's own call: a user with the id given, as a developer's account on the game's server (the service test bench signs in as "m1").</summary>
-		public User AddUser(string id)
-		{
-			lock (gate)
-			{
-				return NewUser(id);
-			}
-		}
-
 		/// <summary>The user a social network account is bound to, or null.</summary>
 		public string SocialOwner(int snid, string snuid)
 		{
@@ -197,6 +188,8 @@ namespace GameServer
 				HireBot(rival, i + 1, true);
 				HireBot(rival, i + 4, true);
 			}
+			// the developer's account, which the service test bench signs in as
+			NewUser("m1");
 			handlers = new Dictionary<string, Func<Call, JsonNode>>
 			{
 				// session and social

@@ -25,7 +25,7 @@ namespace MelviNia.Tests
 			Assert.Contains("StartSession", GUI.Drawn);
 
 			// The bench signs in as the developer's account "m1".
-			server::GameServer.User m1 = Game.Server.AddUser("m1");
+			server::GameServer.User m1 = Game.Server.Users["m1"];
 			GUI.Click("StartSession");
 			Assert.True(Game.StepUntil(() => GlobalParams.Instance.IsInitialized));
 			Assert.Equal(("m1", m1.Token), (GlobalParams.Instance.UserID, LocalStorage.ServerToken));

@@ -39,12 +39,13 @@ namespace Player
 			}
 
 			var hud = In<InGamePanel>(scene);
-			Filled(Child<HudTimeExtendButton>(hud.gameObject, "TimeExtend"));
-			hud.getMoreCoins = Filled(Child<GetMoreCoins>(hud.gameObject, "GetMoreCoins"));
-			hud.getMoreCoins.itemGetMoreCoins = Filled(Asset<ItemGetMoreCoins>("ItemGetMoreCoins"));
+			MatchFilled(Child<HudTimeExtendButton>(hud.gameObject, "TimeExtend"));
+			hud.getMoreCoins = MatchFilled(Child<GetMoreCoins>(hud.gameObject, "GetMoreCoins"));
+			hud.getMoreCoins.itemGetMoreCoins = MatchFilled(Asset<ItemGetMoreCoins>("ItemGetMoreCoins"));
 			hud.getMoreCoins.itemGetMoreCoins.gameObject.AddComponent<UIListItemContainer>();
+			Child<SpriteText>(hud.getMoreCoins.itemGetMoreCoins.button.gameObject, "Price");
 
-			var popup = Filled(Asset<RewardsPopup>("RewardsPopup"));
+			var popup = MatchFilled(Asset<RewardsPopup>("RewardsPopup"));
 			popup.shine1.gameObject.AddComponent<RotateShine>();
 			popup.shine2.gameObject.AddComponent<RotateShine>();
 			In<FinalMatch>(scene).rewardsPopUp = popup;
@@ -59,7 +60,7 @@ namespace Player
 		/// Gives each empty view field of a component (EZ GUI's controls, labels, sprites and panels,
 		/// and transforms) a blank child of its type, as the prefab holds them.
 		/// </summary>
-		static T Filled<T>(T component) where T : Component
+		static T MatchFilled<T>(T component) where T : Component
 		{
 			foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{

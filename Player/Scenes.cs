@@ -12,11 +12,15 @@ namespace Player
 	{
 		public const string StartLevel = "StartLevel";
 
-		/// <summary>Builds the boot scene and builds every scene the game asks for from then on.</summary>
-		public static void Start()
+		/// <summary>Builds the boot scene (then scene, if given, after its managers) and every scene the game asks for from then on.</summary>
+		public static void Start(string scene = null)
 		{
 			FrameLoop.SceneLoadRequested += name => FrameLoop.LoadScene(name, () => Build(name));
 			FrameLoop.LoadScene(StartLevel, () => Build(StartLevel));
+			if (scene != null)
+			{
+				FrameLoop.LoadScene(scene, () => Build(scene));
+			}
 		}
 
 		public static void Build(string name)
@@ -45,6 +49,10 @@ namespace Player
 			{
 				BuildCinematic(name);
 			}
+			else if (name == ServiceTest)
+			{
+				BuildServiceTest();
+			}
 			else
 			{
 				Debug.LogWarning("Player: no root objects known for scene " + name);
@@ -53,12 +61,13 @@ namespace Player
 
 		static void BuildStartLevel()
 		{
-			GameObject managers = Root("Managers", WireAlert, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
+			GameObject managers = Root("Managers", root => { WireAlert(root); WireMarketBridge(root); }, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
 				typeof(MainConfig), typeof(ConfigManager), typeof(GlobalParams), typeof(IAPManager), typeof(SocialNetworkManager),
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
-				typeof(AssetFactory), typeof(AvatarFactory));
+				typeof(AssetFactory), typeof(AvatarFactory), typeof(AchievementManager), typeof(PlayerPrefSettings), typeof(AudioSource), typeof(UISoundAttributes));
 			BuildAvatars(managers.GetComponent<AvatarFactory>());
 			Root("AppStarter", typeof(AppStarter));
+			PlayResources();
 			LevelLoader levels = managers.GetComponent<LevelLoader>();
 			FrameLoop.Scenes = new[] { StartLevel, levels.loadingScreenScene, levels.mainMenuScene, levels.ruleTheCityIntroScene,
 				levels.ruleTheCityWinScene, levels.ruleTheCityLoseScene, levels.piranhasField, levels.fatalesField,
@@ -87,13 +96,14 @@ namespace Player
 				{
 					JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
 				}
+				ApplyBuildValues(c);
 			}
 			wire?.Invoke(root);
 			root.SetActive(true);
 			return root;
 		}
 
-		/// <summary>The alert's view: its panel, labels, buttons and energy bar.</summary>
+		/// <summary>The alert's view: its panel, labels, buttons and energy bar; the UI sounds' source.</summary>
 		static void WireAlert(GameObject root)
 		{
 			AlertMessage alert = root.GetComponent<AlertMessage>();
@@ -105,6 +115,7 @@ namespace Player
 			alert.btnDecline = Child<UISSSButton>(alert.panel.gameObject, "Decline");
 			alert.btnClose = Child<UISSSButton>(alert.panel.gameObject, "Close");
 			alert.energyBar = Child<UIProgressBar>(alert.panel.gameObject, "EnergyBar");
+			root.GetComponent<UISoundAttributes>().soundSource = root.GetComponent<AudioSource>();
 		}
 
 		public static T Child<T>(GameObject parent, string name) where T : Component

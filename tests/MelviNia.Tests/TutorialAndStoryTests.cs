@@ -84,18 +84,13 @@ namespace MelviNia.Tests
 		{
 			Game.StartMainMenu();
 			ShortMatches();
-			var team = ((GameObject)Resources.Load("Piranhas/Team 1")).AddComponent<OpponentTeam>();
-			team.stats = new TeamSkills(20);
-			team.teamMembers = new List<OpponentDataInformation>();
-			for (int i = 0; i < MainConfig.Instance.playersPerTeam; i++)
-			{
-				var m = Player.Scenes.Child<OpponentDataInformation>(team.gameObject, "M" + i);
-				m.playerData = new OpponentInformation { Name = "P" + i, Gender = GenderType.Male };
-				team.teamMembers.Add(m);
-			}
 			var scenes = new List<string>();
 			FrameLoop.SceneLoadRequested += scenes.Add;
-			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateRuleTheCityMatchInfo(GangName.Piranhas, 1, MatchDificultyEnum.Easy, 100, null, null, new List<MelviNia.Data.BoostType>()));
+			MainMenuManager menu = MainMenuManager.Instance;
+			Game.Press((AutoSpriteControlBase)menu.homeSection.NavigationBarButtons[menu.homeSection.RuleTheCity]);
+			Assert.True(Game.StepUntil(() => menu.ruleTheCityContent.IsVisible));
+			Game.Press(menu.ruleTheCityContent.playButton);
+			Tap(menu.boostContent.playButton);
 			Assert.True(Game.StepUntil(() => GangCinematic.Instance != null && GangCinematic.Instance.IsContinueAllowed));
 			Assert.Equal("RTC_PIRANHAS_INTRO_1", Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
 			Tap(Object.FindObjectOfType<ContinueToMatch>().transBtn);
@@ -116,6 +111,7 @@ namespace MelviNia.Tests
 				levels.loadingScreenScene, won ? levels.ruleTheCityWinScene : levels.ruleTheCityLoseScene, levels.loadingScreenScene,
 				levels.mainMenuScene }, scenes);
 			Assert.Equal(MainMenuSections.RuleTheCity, levels.MenuInitInfo.LoadMenuSection);
+			Assert.True(Game.StepUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
 		}
 	}
 }

@@ -1,4 +1,3 @@
-extern alias server;
 using System.Collections;
 using System.Collections.Generic;
 using MelviNia.GameSimulation;

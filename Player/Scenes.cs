@@ -42,6 +42,12 @@ namespace Player
 				|| name == levels.consField || name == levels.prosField)
 			{
 				BuildMatch();
+				BuildTutorialPrefabs();
+				WireUnlockPopup();
+			}
+			else if (name == levels.ruleTheCityIntroScene || name == levels.ruleTheCityWinScene || name == levels.ruleTheCityLoseScene)
+			{
+				BuildCinematic(name);
 			}
 			else if (name == ServiceTest)
 			{

@@ -23,9 +23,10 @@ namespace MelviNia.Tests
 			Game.StartMainMenu();
 			Energy energy = Energy.Instance;
 			energy.UpdateData(Left(5));
+			// The next unit is due on the realtime clock truncated to whole seconds: up to a second early.
 			Seconds(58);
 			Assert.Equal(5, energy.Amount);
-			Seconds(2);
+			Seconds(2.5f);
 			Assert.Equal(6, energy.Amount);
 			Seconds(240);
 			Assert.Equal(7, energy.Amount);

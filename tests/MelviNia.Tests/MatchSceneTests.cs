@@ -154,14 +154,19 @@ namespace MelviNia.Tests
 			Input.SetKey(KeyCode.RightArrow, false);
 			SimPlayer player = InGameInputManager.Instance.ActivePlayer.SimPlayer;
 			Assert.True(player.BotController.MovementTarget.z - player.Position.z > 4f);
-			// A finger down on the screen's lower left takes the stick; drawn upwards it sends the player up the screen.
-			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(256f, 144f), phase = TouchPhase.Began });
-			FrameLoop.Step();
-			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(256f, 244f), phase = TouchPhase.Moved });
-			FrameLoop.Step();
-			Input.SetTouches();
-			player = InGameInputManager.Instance.ActivePlayer.SimPlayer;
-			Assert.True(player.Position.x - player.BotController.MovementTarget.x > 4f);
+			// A finger down on the screen's lower left takes the stick; drawn upwards it sends the player up the screen
+			// (tried again when a rival takes the ball, and the user another player, in between).
+			bool up = false;
+			for (int tries = 0; tries < 5 && !up; tries++)
+			{
+				player = ActivePlayerWithBall().SimPlayer;
+				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(256f, 144f), phase = TouchPhase.Began });
+				FrameLoop.Step();
+				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(256f, 244f), phase = TouchPhase.Moved });
+				up = FrameLoop.StepUntil(() => player == InGameInputManager.Instance.ActivePlayer.SimPlayer && player.Position.x - player.BotController.MovementTarget.x > 4f, 10);
+				Input.SetTouches();
+			}
+			Assert.True(up);
 
 			Assert.True(LeavesTheFoot(Starts(KeyCode.S, PlayerAnimationActions.Pass), 30));
 			Assert.True(LeavesTheFoot(Starts(KeyCode.A, PlayerAnimationActions.Kick), 60));

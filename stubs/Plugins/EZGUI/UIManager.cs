@@ -9,7 +9,7 @@ public class EZCameraSettings
 public class UIManager : MonoBehaviour
 {
 	static UIManager inst;
-	static int hitFrame = -1;
+	int hitFrame = -1;
 
 	public EZCameraSettings[] uiCameras = new EZCameraSettings[0];
 	public Camera rayCamera;
@@ -38,7 +38,10 @@ public class UIManager : MonoBehaviour
 
 	internal static void PointerHit()
 	{
-		hitFrame = Time.frameCount;
+		if (inst != null)
+		{
+			inst.hitFrame = Time.frameCount;
+		}
 	}
 
 	/// <summary>True in a frame where pointer input went to a control.</summary>

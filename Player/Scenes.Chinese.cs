@@ -23,10 +23,11 @@ namespace Player
 			{ IAPPlatformID.PP, typeof(PPPlatform) }, { IAPPlatformID.TONGBUTUI, typeof(TongBuTuiPlatform) },
 		};
 
-		static void ApplyBuildValues(Component c)
+		/// <summary>Applies the inspector values that ship for the component's type in the folder, if any.</summary>
+		static void ApplyValues(Component c, string folder)
 		{
-			string values = BuildVariant == null ? null : Path.Combine(AppContext.BaseDirectory, "data", BuildVariant, c.GetType().Name + ".json");
-			if (values != null && File.Exists(values))
+			string values = Path.Combine(AppContext.BaseDirectory, folder, c.GetType().Name + ".json");
+			if (File.Exists(values))
 			{
 				JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
 			}

@@ -91,12 +91,11 @@ namespace Player
 			foreach (Type type in components)
 			{
 				Component c = root.AddComponent(type);
-				string values = Path.Combine(AppContext.BaseDirectory, "data", type.Name + ".json");
-				if (File.Exists(values))
+				ApplyValues(c, "data");
+				if (BuildVariant != null)
 				{
-					JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
+					ApplyValues(c, Path.Combine("data", BuildVariant));
 				}
-				ApplyBuildValues(c);
 			}
 			wire?.Invoke(root);
 			root.SetActive(true);

@@ -7,15 +7,6 @@ namespace MelviNia.Tests
 {
 	public class CheatMenuTests
 	{
-		/// <summary>Presses and lets go of the cheat key: the menu opens when the key comes up.</summary>
-		static void PressKey(KeyCode key)
-		{
-			Input.SetKey(key, true);
-			FrameLoop.Step();
-			Input.SetKey(key, false);
-			FrameLoop.Step();
-		}
-
 		[Fact]
 		public void TheServiceTestBenchStartsASessionAndAsksForTheStatsLevelInfo()
 		{
@@ -42,7 +33,7 @@ namespace MelviNia.Tests
 		{
 			server::GameServer.User user = Game.StartMainMenu();
 			MainMenuCheatManager cheats = Object.FindObjectOfType<MainMenuCheatManager>();
-			PressKey(KeyCode.C);
+			Game.PressKey(KeyCode.C); // the menu opens when the key comes up
 			Assert.True(cheats.IsCheatDialogActive);
 
 			int xp = user.Xp;
@@ -51,7 +42,7 @@ namespace MelviNia.Tests
 			Assert.Equal(xp + 25, user.Xp);
 			Assert.False(cheats.IsCheatDialogActive);
 
-			PressKey(KeyCode.C);
+			Game.PressKey(KeyCode.C);
 			GUI.Click("Reset user");
 			Assert.True(Game.StepUntil(() => !Game.Server.Users.ContainsKey(user.Id) && GlobalParams.Instance.UserID != user.Id
 				&& MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
@@ -63,7 +54,7 @@ namespace MelviNia.Tests
 		{
 			Game.StartMainMenu();
 			MelviNia.Maths.SimpleMath.randomNumber = new System.Random(1);
-			PressKey(KeyCode.C);
+			Game.PressKey(KeyCode.C);
 			GUI.Click("Play in piranhas");
 			Assert.True(Game.StepUntil(() => MatchGameManager.Instance != null && MatchGameManager.Instance.IsInGamePlay));
 			MatchGameManager match = MatchGameManager.Instance;
@@ -71,18 +62,18 @@ namespace MelviNia.Tests
 			SimTeam player = match.PlayerUnityTeam.SimTeam, rival = match.RivalUnityTeam.SimTeam;
 			(int, int) score = (player.Score, rival.Score);
 			// A click takes effect in the next frame's OnGUI.
-			PressKey(KeyCode.C);
+			Game.PressKey(KeyCode.C);
 			GUI.Click("Score Goal Player");
 			FrameLoop.Step();
 			Assert.Equal((score.Item1 + 1, score.Item2), (player.Score, rival.Score));
 			// A goal, and the end of the match, count only in play: each waits for the kick-off after the celebration.
 			Assert.True(Game.StepUntil(() => match.MatchSim.InGameState == InGameStates.Match));
-			PressKey(KeyCode.C);
+			Game.PressKey(KeyCode.C);
 			GUI.Click("Score Goal Rival");
 			FrameLoop.Step();
 			Assert.Equal((score.Item1 + 1, score.Item2 + 1), (player.Score, rival.Score));
 			Assert.True(Game.StepUntil(() => match.MatchSim.InGameState == InGameStates.Match));
-			PressKey(KeyCode.C);
+			Game.PressKey(KeyCode.C);
 			GUI.Click("End match now");
 			Assert.True(Game.StepUntil(() => match.GameSim.GameState == BasicStates.End));
 		}

@@ -60,15 +60,6 @@ namespace MelviNia.Tests
 			return InGameInputManager.Instance.ActivePlayer;
 		}
 
-		/// <summary>Presses and releases a key, as a finger on the keyboard does.</summary>
-		static void Tap(KeyCode key)
-		{
-			Input.SetKey(key, true);
-			FrameLoop.Step();
-			Input.SetKey(key, false);
-			FrameLoop.Step();
-		}
-
 		/// <summary>
 		/// Taps the key for the active player with the ball until he starts the action (a rival may take
 		/// the ball first), and gives him.
@@ -78,7 +69,7 @@ namespace MelviNia.Tests
 			for (int tries = 0; tries < 5; tries++)
 			{
 				UnityPlayer player = ActivePlayerWithBall();
-				Tap(key);
+				Game.PressKey(key);
 				if (FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == action, 30))
 				{
 					return player;

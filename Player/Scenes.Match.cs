@@ -87,7 +87,7 @@ namespace Player
 			final.innerPanel = Child<UIPanel>(final.resultsPanel.gameObject, "Inner");
 			final.levelUpPanel = Child<UIPanel>(boards, "LevelUp");
 			final.replayVideoPanel = Child<UIPanel>(boards, "ReplayVideo");
-			final.continueBtn = Child<UISSSButton>(final.resultsPanel.gameObject, "Continue");
+			final.continueBtn = Child<UISSSButton>(boards, "Continue");
 			final.TeamALogo = Child<SimpleSprite>(boards, "LogoA");
 			final.TeamBLogo = Child<SimpleSprite>(boards, "LogoB");
 			final.rewards = Child<SilverRewards>(final.innerPanel.gameObject, "Rewards");

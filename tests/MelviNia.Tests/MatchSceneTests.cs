@@ -204,7 +204,7 @@ namespace MelviNia.Tests
 				Assert.True(FrameLoop.StepUntil(() => panel.gameObject.activeSelf && Manager.IsSimulationPaused, 3600));
 				cost = Manager.GetPowerUp(PowerUpType.ExtendTime).PurchaseCost.GoldCoins;
 				timeLeft = Manager.MatchSim.TimeLeft;
-				Game.Get<UISSSButton>(offer, "activationButton").OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS });
+				Game.Touch(Game.Get<UISSSButton>(offer, "activationButton"), POINTER_INFO.INPUT_EVENT.PRESS);
 			}));
 			Assert.Equal(timeLeft + (int)Manager.MatchSim.Config.specialMoves.timeExtend.extendTime, Manager.MatchSim.TimeLeft);
 			Assert.False(Manager.IsSimulationPaused);

@@ -321,10 +321,10 @@ namespace MelviNia.Tests
 		static void Drag(UIButton marker, FaceImageModifier modifier, float x, float y)
 		{
 			FrameLoop.Step();
-			marker.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS });
-			marker.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.DRAG });
+			Game.Touch(marker, POINTER_INFO.INPUT_EVENT.PRESS);
+			Game.Touch(marker, POINTER_INFO.INPUT_EVENT.DRAG);
 			marker.transform.localPosition = new Vector3((x - 0.5f) * modifier.selectedImage.width, (y - 0.5f) * modifier.selectedImage.height, 0f);
-			marker.OnInput(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.RELEASE });
+			Game.Touch(marker, POINTER_INFO.INPUT_EVENT.RELEASE);
 		}
 
 		[Fact]

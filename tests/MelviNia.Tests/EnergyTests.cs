@@ -64,7 +64,7 @@ namespace MelviNia.Tests
 			Assert.Equal(user.Gold, GlobalParams.Instance.GoldCoins);
 
 			// Not enough gold left: the offer leads to the not-enough-cash alert and nothing is bought.
-			Game.Press(alert.btnAccept);
+			Game.Press(alert.btnClose);
 			Energy.Instance.UpdateData(Left(3));
 			Game.Press((UISSSButton)MainMenuManager.Instance.topBar.buttons[0]); // the top bar's energy counter
 			Assert.True(Game.StepUntil(() => alert.IsVisible));

@@ -78,7 +78,17 @@ namespace MelviNia.Tests
 			ItemGetMoreCoins row = Row(OpenShop(CurrencyType.SilverCoins), IAPProductID.SilverPack4);
 			Assert.True(GlobalParams.Instance.GoldCoins < 50);
 			Game.Press(row.button);
-			Assert.Same(AlertMessage.Instance.notEnoughCash, AlertMessage.Instance.Descriptor);
+			AlertMessage alert = AlertMessage.Instance;
+			Assert.Same(alert.notEnoughCash, alert.Descriptor);
+			Assert.Equal(("Not enough coins", "You don't have enough coins. Get more in the shop?"), (alert.labelTitle.Text, alert.labelDescription.Text));
+			Assert.Equal(("Get coins", "Later"), (alert.btnAccept.Text, alert.btnClose.Text));
+			Assert.True(alert.btnDecline.IsHidden());
+
+			// The answer a finger reaches frees the shop: the next purchase goes through.
+			Game.Press(alert.btnAccept);
+			int silver = GlobalParams.Instance.SilverCoins;
+			Game.Press(Row(OpenShop(CurrencyType.SilverCoins), IAPProductID.SilverPack1).button);
+			Assert.True(Game.StepUntil(() => GlobalParams.Instance.SilverCoins == silver + 500));
 		}
 
 		[Fact]

@@ -227,7 +227,7 @@ namespace MelviNia.Tests
 				name.EnterText(text, true);
 				Game.Press(Game.Get<UISSSButton>(tab, "assignBtn"));
 				Assert.True(Game.StepUntil(() => AlertMessage.Instance.Descriptor == alert));
-				Game.Press(AlertMessage.Instance.btnAccept);
+				Game.Press(AlertMessage.Instance.btnClose);
 			}
 			Assert.Equal("My Team", me.TeamName);
 

@@ -6,8 +6,8 @@ namespace Player
 	{
 		/// <summary>
 		/// The match scene's parts that the code reads besides those BuildMatch wires: EZ GUI's
-		/// manager with the UI camera, the input controllers, the PinBall and special kick art, the
-		/// HUD's time extend offer and coin shop.
+		/// manager with the UI camera, the input controllers and the input's shipped values (its on-screen
+		/// buttons), the PinBall and special kick art, the HUD's time extend offer and coin shop.
 		/// </summary>
 		static void WireMatch(GameObject scene)
 		{
@@ -18,6 +18,11 @@ namespace Player
 			input.gameObject.AddComponent<KeyboardControls>();
 			input.gameObject.AddComponent<TouchControls>();
 			input.useJoystick = true;
+			ApplyValues(input, "data");
+			if (BuildVariant != null)
+			{
+				ApplyValues(input, System.IO.Path.Combine("data", BuildVariant));
+			}
 
 			var pinBall = In<UnityPinBallSM>(scene);
 			pinBall.ballFlarePrefab = Blank("BallFlare", typeof(MeshRenderer));

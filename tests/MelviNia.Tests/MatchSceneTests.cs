@@ -60,22 +60,37 @@ namespace MelviNia.Tests
 			return InGameInputManager.Instance.ActivePlayer;
 		}
 
+		static UnityPlayer Starts(KeyCode key, PlayerAnimationActions action)
+		{
+			return Starts(() => Game.PressKey(key), action);
+		}
+
 		/// <summary>
-		/// Taps the key for the active player with the ball until he starts the action (a rival may take
+		/// Taps (a key, a finger) for the active player with the ball until he starts the action (a rival may take
 		/// the ball first), and gives him.
 		/// </summary>
-		static UnityPlayer Starts(KeyCode key, PlayerAnimationActions action)
+		static UnityPlayer Starts(System.Action tap, PlayerAnimationActions action)
 		{
 			for (int tries = 0; tries < 5; tries++)
 			{
 				UnityPlayer player = ActivePlayerWithBall();
-				Game.PressKey(key);
+				tap();
 				if (FrameLoop.StepUntil(() => player.SimPlayer.AnimAction.action == action, 30))
 				{
 					return player;
 				}
 			}
 			throw new Xunit.Sdk.XunitException("The active player never started " + action);
+		}
+
+		/// <summary>A finger's tap, a frame long, on the middle of an on-screen button (its rect in screen fractions, y down).</summary>
+		static void Tap(VirtualButton button)
+		{
+			Vector2 middle = button.position.center;
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(middle.x * Screen.width, (1f - middle.y) * Screen.height), phase = TouchPhase.Began });
+			FrameLoop.Step();
+			Input.SetTouches();
+			FrameLoop.Step();
 		}
 
 		/// <summary>Whether the ball leaves the player's foot (rather than being taken from it).</summary>
@@ -136,7 +151,7 @@ namespace MelviNia.Tests
 		}
 
 		[Fact]
-		public void KeysAndTheStickMoveAndKeysPassAndShootWithTheActivePlayer()
+		public void KeysAndTheStickMoveAndKeysAndTheButtonsPassAndShootWithTheActivePlayer()
 		{
 			StartMatchAgainstCpu();
 			ActivePlayerWithBall();
@@ -161,6 +176,9 @@ namespace MelviNia.Tests
 
 			Assert.True(LeavesTheFoot(Starts(KeyCode.S, PlayerAnimationActions.Pass), 30));
 			Assert.True(LeavesTheFoot(Starts(KeyCode.A, PlayerAnimationActions.Kick), 60));
+			// The on-screen pass and shoot buttons each do their own.
+			Assert.True(LeavesTheFoot(Starts(() => Tap(InGameInputManager.Instance.passButton), PlayerAnimationActions.Pass), 30));
+			Assert.True(LeavesTheFoot(Starts(() => Tap(InGameInputManager.Instance.shootButton), PlayerAnimationActions.Kick), 60));
 		}
 
 		[Fact]

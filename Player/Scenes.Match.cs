@@ -86,6 +86,8 @@ namespace Player
 			final.resultsPanel = Child<UIPanel>(boards, "Results");
 			final.innerPanel = Child<UIPanel>(final.resultsPanel.gameObject, "Inner");
 			final.levelUpPanel = Child<UIPanel>(boards, "LevelUp");
+			var levelUp = Child<LevelUpScreenControl>(final.levelUpPanel.gameObject, "Levels");
+			Wire(levelUp, "oldLevel", Child<SpriteText>(levelUp.gameObject, "OldLevel"), "newLevel", Child<SpriteText>(levelUp.gameObject, "NewLevel"), "finalMatch", final);
 			final.replayVideoPanel = Child<UIPanel>(boards, "ReplayVideo");
 			final.continueBtn = Child<UISSSButton>(boards, "Continue");
 			final.TeamALogo = Child<SimpleSprite>(boards, "LogoA");

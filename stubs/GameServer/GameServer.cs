@@ -1184,6 +1184,13 @@ namespace GameServer
 			Pay(u, "GoldCoins", bought.Sum(p => SpecialPowerUpGold * c.Int(p.Key, bought)));
 			int share = mine > theirs ? 4 : mine == theirs ? 2 : 1;
 			int silver = reward.silver * share / 4, xp = reward.xp * share / 4, gold = 0;
+			// twice with the DoubleXPAndSilver boost bought for this match
+			JsonArray boosts = results["boosts"] as JsonArray ?? new JsonArray();
+			if (boosts.Any(b => b.ToString() == "DoubleXPAndSilver"))
+			{
+				silver *= 2;
+				xp *= 2;
+			}
 			int oldLevel = Level(u);
 			string rewardType = "Difficulty";
 			JsonObject reply = new JsonObject();

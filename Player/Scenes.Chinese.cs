@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Player
@@ -23,13 +25,25 @@ namespace Player
 			{ IAPPlatformID.PP, typeof(PPPlatform) }, { IAPPlatformID.TONGBUTUI, typeof(TongBuTuiPlatform) },
 		};
 
-		/// <summary>Applies the inspector values that ship for the component's type in the folder, if any.</summary>
+		/// <summary>
+		/// Applies the inspector values that ship for the component's type in the folder, if any; the values under
+		/// a field that holds one of the view's parts (a label) apply to that part.
+		/// </summary>
 		static void ApplyValues(Component c, string folder)
 		{
 			string values = Path.Combine(AppContext.BaseDirectory, folder, c.GetType().Name + ".json");
 			if (File.Exists(values))
 			{
-				JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
+				string json = File.ReadAllText(values);
+				JsonUtility.FromJsonOverwrite(json, c);
+				using JsonDocument doc = JsonDocument.Parse(json);
+				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+				{
+					if (c.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c) is Component part)
+					{
+						JsonUtility.FromJsonOverwrite(p.Value.GetRawText(), part);
+					}
+				}
 			}
 		}
 

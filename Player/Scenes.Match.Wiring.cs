@@ -38,7 +38,10 @@ namespace Player
 			}
 
 			var hud = In<InGamePanel>(scene);
-			Filled(Child<HudTimeExtendButton>(hud.gameObject, "TimeExtend"));
+			var extend = Child<HudTimeExtendButton>(hud.gameObject, "TimeExtend");
+			var offer = Child<UIPanel>(extend.gameObject, "panel");
+			Wire(extend, "panel", offer, "label", Child<TalvaniaSpriteText>(offer.gameObject, "label"));
+			ApplyValues(Filled(extend), "data");
 			hud.getMoreCoins = CoinShop(hud.gameObject);
 		}
 

@@ -13,16 +13,16 @@ namespace MelviNia.Tests
 
 		/// <summary>
 		/// Boots (seed, when given, sets up the server's user), shortens the halves to halfMs of match
-		/// time, and loads an easy match against the computer up to kick-off.
+		/// time, and loads an easy match against the computer, with the boosts given, up to kick-off.
 		/// </summary>
-		static server::GameServer.User StartMatchAgainstCpu(int halfMs = 60000, System.Action<server::GameServer.User> seed = null)
+		static server::GameServer.User StartMatchAgainstCpu(int halfMs = 60000, System.Action<server::GameServer.User> seed = null, params MelviNia.Data.BoostType[] boosts)
 		{
 			server::GameServer.User user = Game.StartMainMenu(seed);
 			MelviNia.Maths.SimpleMath.randomNumber = new System.Random(1);
 			MelviNia.Config.MatchSimulationConfigs config = GlobalParams.Instance.ConfigManager.configs.matchSim;
 			config.PeriodTotalTime = halfMs;
 			config.HalfTime = 500;
-			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateExhibitionMatchInfo(MatchDificultyEnum.Easy, null, new List<MelviNia.Data.BoostType>()));
+			LevelLoader.Instance.LoadMatchLevel(MatchInitializationInfo.CreateExhibitionMatchInfo(MatchDificultyEnum.Easy, null, new List<MelviNia.Data.BoostType>(boosts)));
 			Assert.True(Game.StepUntil(() => Manager != null && Manager.IsInGamePlay));
 			return user;
 		}
@@ -87,8 +87,8 @@ namespace MelviNia.Tests
 		[Fact]
 		public void MatchAgainstCpuPlaysGoalHalfTimeAndEndThenReportsAndRewards()
 		{
-			server::GameServer.User user = StartMatchAgainstCpu();
-			int xp = user.Xp;
+			server::GameServer.User user = StartMatchAgainstCpu(boosts: MelviNia.Data.BoostType.DoubleXPAndSilver);
+			int xp = user.Xp, silver = user.Silver;
 			Assert.Equal(2 * MainConfig.Instance.playersPerTeam, Manager.Players.Count);
 			// The start data came before the board's intro ended: the intro leaves the HUD up.
 			FrameLoop.Step(30);
@@ -101,8 +101,13 @@ namespace MelviNia.Tests
 			Assert.True(FrameLoop.StepUntil(() => Manager.MatchSim.CurrentHalf == MatchHalf.Second && Manager.IsInGamePlay, 300));
 
 			FinalMatch final = PlayToTheEnd();
-			Assert.True(user.Xp > xp);
-			Assert.Equal(user.Silver, GlobalParams.Instance.SilverCoins);
+			// The boost pays twice the easy match's table reward (50 silver and 10 xp a win, half a tie, a quarter a loss).
+			int mine = Manager.MatchSim.PlayerSimTeam.Score, theirs = Manager.MatchSim.RivalSimTeam.Score;
+			int share = mine > theirs ? 4 : mine == theirs ? 2 : 1;
+			Assert.Equal((xp + 2 * (10 * share / 4), silver + 2 * (50 * share / 4)), (user.Xp, user.Silver));
+			Assert.Equal((user.Xp, user.Silver), (GlobalParams.Instance.UserXP, GlobalParams.Instance.SilverCoins));
+			Assert.Equal((2 * (50 * share / 4)).ToString(), final.rewards.totalAmountLabel.Text);
+			Assert.False(final.rewards.x2BoostSprite.IsHidden());
 			Assert.Contains(GA.Recorded, e => e.StartsWith("design:Match Played:Match Type:"));
 			string next = null;
 			FrameLoop.SceneLoadRequested += name => next = next ?? name;
@@ -118,8 +123,10 @@ namespace MelviNia.Tests
 			FinalMatch final = PlayToTheEnd();
 			Assert.Equal(2, GameData.PlayerDataUtilities.ReturnLevel(user.Xp));
 			Game.Press(final.continueBtn);
-			FrameLoop.Step();
-			Assert.True(final.levelUpPanel.gameObject.activeSelf);
+			FrameLoop.Step(2);
+			Assert.True(final.levelUpPanel.gameObject.activeSelf && !final.resultsPanel.gameObject.activeSelf);
+			LevelUpScreenControl levels = final.levelUpPanel.GetComponentInChildren<LevelUpScreenControl>();
+			Assert.Equal(("1", "2"), (Game.Get<SpriteText>(levels, "oldLevel").Text, Game.Get<SpriteText>(levels, "newLevel").Text));
 			Game.Press(final.continueBtn);
 			FrameLoop.Step();
 			Game.Press(Object.FindObjectOfType<RewardsPopup>().actionButton);
@@ -203,6 +210,7 @@ namespace MelviNia.Tests
 			{
 				Assert.True(FrameLoop.StepUntil(() => panel.gameObject.activeSelf && Manager.IsSimulationPaused, 3600));
 				cost = Manager.GetPowerUp(PowerUpType.ExtendTime).PurchaseCost.GoldCoins;
+				Assert.Equal("Add 10 seconds to the match?", Game.Get<SpriteText>(offer, "label").DisplayText);
 				timeLeft = Manager.MatchSim.TimeLeft;
 				Game.Touch(Game.Get<UISSSButton>(offer, "activationButton"), POINTER_INFO.INPUT_EVENT.PRESS);
 			}));

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Text.Json;
 using UnityEngine;
 
 namespace Player
@@ -25,24 +23,15 @@ namespace Player
 			{ IAPPlatformID.PP, typeof(PPPlatform) }, { IAPPlatformID.TONGBUTUI, typeof(TongBuTuiPlatform) },
 		};
 
-		/// <summary>
-		/// Applies the inspector values that ship for the component's type in the folder, if any; the values under
-		/// a field that holds one of the view's parts (a label) apply to that part.
-		/// </summary>
-		static void ApplyValues(Component c, string folder)
+		/// <summary>Applies the inspector values that ship for the component's type, then the build's over them, if any.</summary>
+		static void ApplyValues(Component c)
 		{
-			string values = Path.Combine(AppContext.BaseDirectory, folder, c.GetType().Name + ".json");
-			if (File.Exists(values))
+			foreach (string folder in BuildVariant == null ? new[] { "data" } : new[] { "data", Path.Combine("data", BuildVariant) })
 			{
-				string json = File.ReadAllText(values);
-				JsonUtility.FromJsonOverwrite(json, c);
-				using JsonDocument doc = JsonDocument.Parse(json);
-				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+				string values = Path.Combine(AppContext.BaseDirectory, folder, c.GetType().Name + ".json");
+				if (File.Exists(values))
 				{
-					if (c.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c) is Component part)
-					{
-						JsonUtility.FromJsonOverwrite(p.Value.GetRawText(), part);
-					}
+					JsonUtility.FromJsonOverwrite(File.ReadAllText(values), c);
 				}
 			}
 		}

@@ -18,11 +18,7 @@ namespace Player
 			input.gameObject.AddComponent<KeyboardControls>();
 			input.gameObject.AddComponent<TouchControls>();
 			input.useJoystick = true;
-			ApplyValues(input, "data");
-			if (BuildVariant != null)
-			{
-				ApplyValues(input, System.IO.Path.Combine("data", BuildVariant));
-			}
+			ApplyValues(input);
 
 			var pinBall = In<UnityPinBallSM>(scene);
 			pinBall.ballFlarePrefab = Blank("BallFlare", typeof(MeshRenderer));
@@ -45,8 +41,10 @@ namespace Player
 			var hud = In<InGamePanel>(scene);
 			var extend = Child<HudTimeExtendButton>(hud.gameObject, "TimeExtend");
 			var offer = Child<UIPanel>(extend.gameObject, "panel");
-			Wire(extend, "panel", offer, "label", Child<TalvaniaSpriteText>(offer.gameObject, "label"));
-			ApplyValues(Filled(extend), "data");
+			var label = Child<TalvaniaSpriteText>(offer.gameObject, "label");
+			label.localizationKey = "TIME_EXTEND_OFFER";
+			Wire(extend, "panel", offer, "label", label);
+			Filled(extend);
 			hud.getMoreCoins = CoinShop(hud.gameObject);
 		}
 

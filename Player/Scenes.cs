@@ -91,11 +91,7 @@ namespace Player
 			foreach (Type type in components)
 			{
 				Component c = root.AddComponent(type);
-				ApplyValues(c, "data");
-				if (BuildVariant != null)
-				{
-					ApplyValues(c, Path.Combine("data", BuildVariant));
-				}
+				ApplyValues(c);
 			}
 			wire?.Invoke(root);
 			root.SetActive(true);

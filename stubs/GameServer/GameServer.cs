@@ -4,6 +4,9 @@
 // with the JSON each service parses, worked out from state kept in memory. Errors are answered with
 // HTTP 200 and {"error":{"code":…,"message":…}}, codes from the game's own WebServiceErrorCodes.
 // It verifies no store receipt: a purchase is paid only if a test called MarkReceiptPaid.
+// It also stands in for the part of Facebook's graph that the game asks for names (graph/<id>?fields=id,name,picture):
+// the editor's friends in data/EditorDebugParameters.json and the users it knows by Facebook id; an unknown id gets the
+// graph's error, HTTP 400.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -440,6 +443,10 @@ namespace GameServer
 					{
 						return CampaignAnswer(path, form, ref status);
 					}
+					else if (path.StartsWith("graph/"))
+					{
+						return GraphAnswer(path.Substring("graph/".Length), ref status);
+					}
 					else if (path == "user/purchase")
 					{
 						reply = new JsonObject { ["complete"] = paidReceipts.Contains(Get(form, "receipt") ?? "") };
@@ -729,6 +736,24 @@ namespace GameServer
 			// The logo: a blank image.
 			status = parts.Length == 3 && Campaigns.Any(c => c.name == parts[1]) && parts[2] == "logo.png" ? 200 : 404;
 			return "";
+		}
+
+		// ---- Facebook's graph: a Facebook user's id, name and picture ----
+		static readonly JsonArray EditorFriends = (JsonArray)JsonNode.Parse(System.IO.File.ReadAllText(
+			System.IO.Path.Combine(AppContext.BaseDirectory, "data", "EditorDebugParameters.json")))["friends"];
+
+		/// <summary>An editor's friend, or else a user bound to the Facebook id (snid 1); an unknown id gets the graph's error.</summary>
+		string GraphAnswer(string id, ref int status)
+		{
+			JsonNode friend = EditorFriends.FirstOrDefault(f => (string)f["id"] == id);
+			string owner;
+			string name = friend != null ? (string)friend["name"] : socialOwners.TryGetValue("1:" + id, out owner) && users.ContainsKey(owner) ? users[owner].Name : null;
+			if (name == null)
+			{
+				status = 400;
+				return new JsonObject { ["error"] = new JsonObject { ["message"] = "Unsupported get request.", ["type"] = "GraphMethodException", ["code"] = 100 } }.ToJsonString();
+			}
+			return new JsonObject { ["id"] = id, ["name"] = name, ["picture"] = BaseUrl + "photos/" + id + ".png" }.ToJsonString();
 		}
 
 		static JsonObject Asset(string name)

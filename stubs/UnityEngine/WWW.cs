@@ -1,6 +1,8 @@
 // Part of the stand-in for the Unity engine (UnityEngine): WWW does real HTTP through HttpClient.
-// It is done when the reply is in, and never in the frame it was created in.
+// It is done when the reply is in, and never in the frame it was created in. A request for a host in Hosts goes to
+// the address given for it (its path and query after it), while url stays as the game wrote it.
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -9,6 +11,19 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
+
+		/// <summary>Host to address (ending in '/'), e.g. graph.facebook.com to a stand-in's http://localhost:8888/graph/.</summary>
+		public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>();
+
+		/// <summary>Fills Hosts from a setting: host=address pairs separated by ';'.</summary>
+		public static void MapHosts(string setting)
+		{
+			foreach (string pair in setting.Split(';', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] parts = pair.Split('=', 2);
+				Hosts[parts[0].Trim()] = parts[1].Trim();
+			}
+		}
 
 		readonly int createdFrame;
 		readonly Task task;
@@ -37,7 +52,13 @@ namespace UnityEngine
 		{
 			try
 			{
-				HttpRequestMessage req = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
+				Uri target = new Uri(url);
+				string address;
+				if (Hosts.TryGetValue(target.Host, out address))
+				{
+					target = new Uri(new Uri(address), target.PathAndQuery.TrimStart('/'));
+				}
+				HttpRequestMessage req = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, target);
 				if (form != null) req.Content = form.ToContent();
 				using (HttpResponseMessage res = await client.SendAsync(req).ConfigureAwait(false))
 				{

@@ -180,7 +180,7 @@ namespace MelviNia.Tests
 		}
 
 		[Fact]
-		public void AFacebookConnectFromTheFriendsTabKeepsTheTokenAndRecruitsThePressedFriendNotTheViewedOne()
+		public void AFacebookConnectFromTheFriendsTabKeepsTheTokenAndRecruitsThePressedFriendNotTheViewedOneWhoseNameShowsOnTheHome()
 		{
 			ServerUser me = Game.StartMainMenu();
 			string ann = FacebookPlayer("200000001"), bob = FacebookPlayer("200000002");
@@ -203,6 +203,9 @@ namespace MelviNia.Tests
 			Assert.DoesNotContain(ann, me.Mates);
 			Assert.False(me.Bots[1].Active);
 			Assert.Equal(bob, Menu.Avatars.GetTeamMate(0).AvatarInfo.ID);
+
+			Game.Press(Back(Menu.teamSection));
+			Assert.True(Game.StepUntil(() => Menu.homeNames.playerNames[1].name.Text == "Bob"));
 		}
 
 		/// <summary>Opens a tab of the Team section, the roster first.</summary>

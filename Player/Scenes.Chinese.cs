@@ -23,6 +23,16 @@ namespace Player
 			{ IAPPlatformID.PP, typeof(PPPlatform) }, { IAPPlatformID.TONGBUTUI, typeof(TongBuTuiPlatform) },
 		};
 
+		/// <summary>Applies the inspector values that ship for the component's type, then the build's over them.</summary>
+		static void ApplyValues(Component c)
+		{
+			ApplyValues(c, "data");
+			if (BuildVariant != null)
+			{
+				ApplyValues(c, Path.Combine("data", BuildVariant));
+			}
+		}
+
 		/// <summary>Applies the inspector values that ship for the component's type in the folder, if any.</summary>
 		static void ApplyValues(Component c, string folder)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using MelviNia.GameSimulation;
 using UnityEngine;
 
@@ -18,8 +19,8 @@ namespace Player
 			MainMenuManager menu = root.GetComponent<MainMenuManager>();
 			menu.boostContent = Boosts(root);
 			menu.ruleTheCityContent = City(root);
-			menu.ruleTheCitySection = PlaySection(root, "RuleTheCity", menu.ruleTheCityContent, menu.boostContent);
-			menu.rivalsSection = PlaySection(root, "Rivals", PvP(root), menu.boostContent);
+			menu.ruleTheCitySection = PlaySection(root, "RuleTheCity", "HOME_RULE_THE_CITY", menu.ruleTheCityContent, menu.boostContent);
+			menu.rivalsSection = PlaySection(root, "Rivals", "HOME_RIVALS", PvP(root), menu.boostContent);
 			menu.dailyRewards = DailyRewards(root);
 			menu.activityContent = Activities(root);
 			menu.settingsContent = Settings(root);
@@ -68,12 +69,12 @@ namespace Player
 		}
 
 		/// <summary>A play mode's section (header and a one-tab bar, as the home's other sections) with the mode content first.</summary>
-		static PlayModeSectionBase PlaySection(GameObject root, string name, UISectionContentBase content, BoostsContent boosts)
+		static PlayModeSectionBase PlaySection(GameObject root, string name, string label, UISectionContentBase content, BoostsContent boosts)
 		{
 			PlayModeSectionBase section = Section<PlayModeSectionBase>(root, name + "Section", 1);
 			section.gameObject.SetActive(false);
 			section.boostContent = boosts;
-			Tab(section, name.ToUpper(), content);
+			Tab(section, label, content);
 			content.transform.parent = section.transform;
 			return section;
 		}
@@ -237,9 +238,9 @@ namespace Player
 			}
 			ui.AddComponent<UITutorial>().messages = messages;
 			SequencialTutorialStepContainer city = Tutorial(ui, SequencialTutorialIds.RuleTheCity), gear = Tutorial(ui, SequencialTutorialIds.Gear);
-			Step<RuleTheCityStep>(city, "TUTORIAL_RULE_THE_CITY_1");
-			Step<RuleTheCitySecondStep>(city, "TUTORIAL_RULE_THE_CITY_2");
-			Step<ShowPlayerTutorialStep>(gear, "TUTORIAL_GEAR");
+			Step<RuleTheCityStep>(city, "Tap Rule the City to take on the gangs of the city.");
+			Step<RuleTheCitySecondStep>(city, "Tap Play to challenge the first gang.");
+			Step<ShowPlayerTutorialStep>(gear, "Give your captain a new look in the Looks and Clothes tabs.");
 			Child<TutorialMenuManager>(root, "TutorialMenuManager").tutorials = new List<SequencialTutorialStepContainer> { city, gear };
 		}
 
@@ -255,6 +256,7 @@ namespace Player
 		{
 			T step = Child<T>(tutorial.gameObject, typeof(T).Name);
 			step.messageText = message;
+			typeof(TutorialStep).GetField("messageTitleKey", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(step, "TUTORIAL");
 			tutorial.steps.Add(step);
 		}
 

@@ -118,6 +118,7 @@ namespace Player
 				panel.opponentSkillDisplayIcons.Add(new HudDisplayPowerUpIcons { type = type, iconElement = Child<SimpleSprite>(hud, "Rival Icon " + type) });
 			}
 			panel.SkipLabel = Child<TalvaniaSpriteText>(hud, "Skip");
+			panel.skipCelebrationKey = "SKIP_CELEBRATION";
 			panel.pauseBtn = Child<UISSSButton>(hud, "Pause");
 
 			GameObject skill = Node("SkillButton", hud);

@@ -245,11 +245,11 @@ namespace MelviNia.Tests
 		{
 			List<string> scenes = Boot();
 			Assert.True(Game.StepUntil(() => UITutorial.Instance != null && UITutorial.Instance.Current != null && UITutorial.Instance.Current.IsVisible));
-			Assert.Equal("TUTORIAL_RULE_THE_CITY_1", UITutorial.Instance.Current.text.Text);
+			Assert.Equal(("Tutorial", "Tap Rule the City to take on the gangs of the city."), (UITutorial.Instance.Current.title.Text, UITutorial.Instance.Current.text.Text));
 			Assert.True(Game.StepUntil(() => UITutorial.Instance.Hightlight.IsVisible));
 
 			Tap(HomeTab(Menu.homeSection.RuleTheCity));
-			Assert.True(Game.StepUntil(() => UITutorial.Instance.Current.text.Text == "TUTORIAL_RULE_THE_CITY_2"));
+			Assert.True(Game.StepUntil(() => UITutorial.Instance.Current.text.Text == "Tap Play to challenge the first gang."));
 			Assert.False(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.RuleTheCity));
 			Game.Press(UITutorial.Instance.Current.okButton);
 			Assert.True(LocalStorage.IsTutorialCompleted(SequencialTutorialIds.RuleTheCity));
@@ -257,7 +257,7 @@ namespace MelviNia.Tests
 
 			// The menu it restarts into runs the next tutorial, not this one again.
 			Assert.True(Game.StepUntil(() => UITutorial.Instance != null && UITutorial.Instance.Current != null && UITutorial.Instance.Current.IsVisible));
-			Assert.Equal("TUTORIAL_GEAR", UITutorial.Instance.Current.text.Text);
+			Assert.Equal("Give your captain a new look in the Looks and Clothes tabs.", UITutorial.Instance.Current.text.Text);
 		}
 	}
 }

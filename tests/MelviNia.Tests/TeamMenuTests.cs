@@ -60,6 +60,7 @@ namespace MelviNia.Tests
 			Assert.Equal(new[] { "Me", "Bot", "Bot", "Bot" }, Menu.homeNames.playerNames.Select(n => n.name.Text));
 			Assert.Equal(Menu.MenuData.homePlayerPositions[3].localPosition, Menu.Avatars.GetTeamMate(2).transform.localPosition);
 			Assert.Equal(me.Gold.ToString(), Menu.topBar.goldCoinsText.Text);
+			Assert.Equal(new[] { "Rule the City", "Rivals", "Exhibition", "Team", "Captain" }, Menu.homeSection.NavigationBarButtons.Select(b => ((UISSSButton)b).spriteText.Text));
 
 			Game.Press(Button(Menu.topBar.buttons, 2));
 			Assert.False(Menu.homeSection.IsVisible);
@@ -70,7 +71,7 @@ namespace MelviNia.Tests
 			Assert.False(Menu.teamSection.IsVisible);
 
 			Game.Press(Button(Menu.homeSection.NavigationBarButtons, Menu.homeSection.Capitan));
-			Shown<UpgradeController>();
+			Assert.Equal("Requires level 2", Shown<UpgradeController>().controls[0].requirementLabel.Text);
 			Assert.Equal(MainMenuSections.Upgrade, Menu.CurrentSection);
 			Game.Press(Back(UnityEngine.Object.FindObjectOfType<UpgradeController>().transform.parent.GetComponent<UISection>()));
 			Assert.True(Menu.homeSection.IsVisible);
@@ -195,9 +196,10 @@ namespace MelviNia.Tests
 			Game.Press(tab.teammatesInfo[0].recruitBtn);
 			FrameLoop.Step();
 			List<PlayerListItem> rows = Enumerable.Range(0, tab.list.Count).Select(i => ((Component)tab.list.GetItem(i)).GetComponent<PlayerListItem>()).ToList();
-			Assert.Equal(new[] { "Ann", "Bob" }, rows.Take(2).Select(r => r.nameLabel.Text));
+			Assert.Equal(new[] { "Ann", "Bob", "Bot" }, rows.Select(r => r.nameLabel.Text));
 			Game.Press(rows[0].viewButton);
 			Assert.True(Game.StepUntil(() => Menu.Avatars.Preview != null));
+			Assert.EndsWith("ANN" + Color.white + " brings your team a bonus of 100 coins.", tab.playerName.Text);
 			Game.Press(rows[1].selectButton);
 			Assert.True(Game.StepUntil(() => me.Mates.Contains(bob) && Menu.Avatars.Preview == null));
 			Assert.DoesNotContain(ann, me.Mates);
@@ -339,6 +341,7 @@ namespace MelviNia.Tests
 			Game.Press(tab.socialNetworkImagesButton);
 			Game.Press(AlertMessage.Instance.btnAccept);
 			Assert.True(Game.StepUntil(() => selector.scrollList.Count == 1));
+			Assert.Equal("Choose an album", selector.titleLabel.Text);
 			Game.Press(((Component)selector.scrollList.GetItem(0)).GetComponent<FaceAlbumItem>().actionButton);
 			Assert.True(Game.StepUntil(() => selector.scrollList.Count == 2 && ((Component)selector.scrollList.GetItem(1)).GetComponent<FacePhotoItem>() != null));
 			Game.Press(selector.nextButton);
@@ -349,6 +352,7 @@ namespace MelviNia.Tests
 			Drag(modifier.leftEye, modifier, 0.3f, 0.6f);
 			Drag(modifier.rightEye, modifier, 0.7f, 0.6f);
 			Drag(modifier.mouth, modifier, 0.5f, 0.3f);
+			Assert.Equal("Drag the markers onto the eyes and the mouth.", modifier.markerName.Text);
 			Game.Press(modifier.applyImageModifier);
 			Assert.True(Game.StepUntil(() => me.Face != null && Menu.Avatars.Captain.AvatarInfo.FaceURL == me.FaceUrl));
 			var uploaded = new Texture2D(2, 2);

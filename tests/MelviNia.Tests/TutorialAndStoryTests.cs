@@ -49,10 +49,12 @@ namespace MelviNia.Tests
 			for (int tip = 0; tip < 3; tip++)
 			{
 				Assert.True(Game.StepUntil(() => Box() != null));
+				Assert.Equal("Tutorial", Box().title.Text);
 				Assert.True(Manager.MatchSim.PlayerSimTeam.TeamController.ActivePlayer != null);
 				Tap(Box().okButton);
 			}
 			Assert.Null(Box());
+			Assert.Equal("Tap to skip", Object.FindObjectOfType<InGamePanel>().SkipLabel.Text);
 			// The user plays: a tap on a teammate, away from the ball, takes control of him.
 			InGameInputManager input = InGameInputManager.Instance;
 			Assert.True(FrameLoop.StepUntil(() => !input.ActivePlayer.SimPlayer.HasBall, 300));
@@ -91,7 +93,7 @@ namespace MelviNia.Tests
 			Game.Press(menu.ruleTheCityContent.playButton);
 			Tap(menu.boostContent.playButton);
 			Assert.True(Game.StepUntil(() => GangCinematic.Instance != null && GangCinematic.Instance.IsContinueAllowed));
-			Assert.Equal("RTC_PIRANHAS_INTRO_1", Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
+			Assert.Equal("The gang is waiting on its field. Beat them to win this part of the city!", Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
 			Tap(Object.FindObjectOfType<ContinueToMatch>().transBtn);
 			Assert.True(Game.StepUntil(() => Manager != null && Manager.IsInGamePlay));
 			Assert.True(Game.StepUntil(() => Manager.GameSim.GameState == BasicStates.End, 6000));
@@ -102,7 +104,8 @@ namespace MelviNia.Tests
 
 			// The win or the lose scene, whose tap goes back to the menu, at Rule the City.
 			Assert.True(Game.StepUntil(() => GangCinematic.Instance != null && GangCinematic.Instance.IsContinueAllowed));
-			Assert.Equal((won ? "RTC_PIRANHAS_WON_1" : "RTC_PIRANHAS_LOST_1"), Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
+			Assert.Equal(won ? "You beat the gang! This part of the city is yours." : "The gang won this time. Train your team and come back!",
+				Object.FindObjectOfType<CinematicsGUI>().MatchTxt.Text);
 			Tap(Object.FindObjectOfType<CinematicsGUI>().transBtn);
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == LevelLoader.Instance.mainMenuScene));
 			LevelLoader levels = LevelLoader.Instance;

@@ -13,6 +13,9 @@ namespace Player
 		/// </summary>
 		public static string BuildVariant;
 
+		/// <summary>The server (precinct) selection, the first scene of a Chinese build: its pick loads StartLevel.</summary>
+		public const string Precinct = "SelectServerPrecinct";
+
 		/// <summary>The bridge object of each Chinese market's SDK, as that build's boot scene holds it.</summary>
 		static readonly Dictionary<IAPPlatformID, Type> MarketBridges = new Dictionary<IAPPlatformID, Type>
 		{
@@ -35,15 +38,38 @@ namespace Player
 
 		/// <summary>
 		/// The configured market's bridge, awake before the IAPManager whose store platform listens to it,
-		/// and kept across scenes with the managers.
+		/// and kept across scenes with the managers. The server selection holds it asleep (disabled: the SDK's init and
+		/// sign-in wait for the boot scene, whose session hears them); the boot scene's bridge is that one, woken.
 		/// </summary>
 		static void WireMarketBridge(GameObject managers)
 		{
 			Type bridge;
 			if (MarketBridges.TryGetValue(managers.GetComponent<IAPManager>().AndroidMarket, out bridge))
 			{
-				UnityEngine.Object.DontDestroyOnLoad(Root(bridge.Name, bridge));
+				var kept = (Behaviour)UnityEngine.Object.FindObjectOfType(bridge);
+				if (kept)
+				{
+					kept.enabled = true;
+					return;
+				}
+				UnityEngine.Object.DontDestroyOnLoad(Root(bridge.Name, root => ((Behaviour)root.GetComponent(bridge)).enabled = Application.loadedLevelName != Precinct, bridge));
 			}
+		}
+
+		/// <summary>
+		/// The server selection scene: the boot scene's managers that it needs awake, and the list of servers (hidden until
+		/// it is in) with its row prefab, a button labelled with the server's name.
+		/// </summary>
+		static void BuildPrecinct()
+		{
+			BuildManagers();
+			Root("SelectServerPrecinct", root =>
+			{
+				SelectServerPrecinct select = root.GetComponent<SelectServerPrecinct>();
+				select.contentUI = Node("Content", root);
+				select.list = Child<UIScrollList>(select.contentUI, "List");
+				select.itemSelectPrecinct = View<ItemSelectPrecinct>(null, "ItemSelectPrecinct");
+			}, typeof(SelectServerPrecinct));
 		}
 	}
 }

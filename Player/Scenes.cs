@@ -12,11 +12,15 @@ namespace Player
 	{
 		public const string StartLevel = "StartLevel";
 
-		/// <summary>Builds the boot scene (then scene, if given, after its managers) and every scene the game asks for from then on.</summary>
+		/// <summary>
+		/// Builds the first scene: the boot scene (then scene, if given, after its managers), or for a Chinese build the
+		/// server selection (Precinct); and every scene the game asks for from then on.
+		/// </summary>
 		public static void Start(string scene = null)
 		{
 			FrameLoop.SceneLoadRequested += name => FrameLoop.LoadScene(name, () => Build(name));
-			FrameLoop.LoadScene(StartLevel, () => Build(StartLevel));
+			string first = BuildVariant != null ? Precinct : StartLevel;
+			FrameLoop.LoadScene(first, () => Build(first));
 			if (scene != null)
 			{
 				FrameLoop.LoadScene(scene, () => Build(scene));
@@ -29,6 +33,10 @@ namespace Player
 			if (name == StartLevel)
 			{
 				BuildStartLevel();
+			}
+			else if (name == Precinct)
+			{
+				BuildPrecinct();
 			}
 			else if (name == levels.loadingScreenScene)
 			{
@@ -59,16 +67,22 @@ namespace Player
 			}
 		}
 
-		static void BuildStartLevel()
+		/// <summary>The boot scene's managers, with the avatars' art; ObjectPersister keeps the first set built.</summary>
+		static LevelLoader BuildManagers()
 		{
 			GameObject managers = Root("Managers", root => { WireAlert(root); WireMarketBridge(root); }, typeof(ObjectPersister), typeof(DebugOptions), typeof(EditorDebugParameters),
 				typeof(MainConfig), typeof(ConfigManager), typeof(GlobalParams), typeof(IAPManager), typeof(SocialNetworkManager),
 				typeof(LevelLoader), typeof(Energy), typeof(AlertMessage), typeof(LoadingMessage), typeof(LocalizationHolder),
 				typeof(AssetFactory), typeof(AvatarFactory), typeof(AchievementManager), typeof(PlayerPrefSettings), typeof(AudioSource), typeof(UISoundAttributes));
 			BuildAvatars(managers.GetComponent<AvatarFactory>());
+			return managers.GetComponent<LevelLoader>();
+		}
+
+		static void BuildStartLevel()
+		{
+			LevelLoader levels = BuildManagers();
 			Root("AppStarter", typeof(AppStarter));
 			PlayResources();
-			LevelLoader levels = managers.GetComponent<LevelLoader>();
 			FrameLoop.Scenes = new[] { StartLevel, levels.loadingScreenScene, levels.mainMenuScene, levels.ruleTheCityIntroScene,
 				levels.ruleTheCityWinScene, levels.ruleTheCityLoseScene, levels.piranhasField, levels.fatalesField,
 				levels.brainiacsField, levels.consField, levels.prosField };

@@ -9,14 +9,29 @@ namespace MelviNia.Tests
 	public class ChineseBuildTests
 	{
 		[Fact]
-		public void UcBuildSignsInThroughUcBindsTheAccountAndLeavesPaymentsUnpaid()
+		public void UcBuildPicksAServerSignsInThroughUcBindsTheAccountAndLeavesPaymentsUnpaid()
 		{
 			Player.Scenes.BuildVariant = "UC";
 			try
 			{
-				// A new save signs in through the UC SDK; the account's user is bound to it on the server.
+				// The start lists the servers. A tap on one goes on to the boot scene, and from then on the services go to
+				// that server's address (the client's own domain points at nothing once the list is in).
 				int before = Game.Server.Users.Count;
-				server::GameServer.User user = Game.StartMainMenu();
+				Game.StartLevel();
+				LocalStorage.SetTutorialCompleted(SequencialTutorialIds.InGame);
+				ItemSelectPrecinct row = ListedServer();
+				Assert.Equal("localhost", row.description.Text);
+				string nowhere = "http://localhost:" + server::GameServer.GameServer.FreePort() + "/";
+				EditorDebugParameters.Instance.ConnectionParameters.DomainPath = nowhere;
+				EditorDebugParameters.Instance.ConnectionParameters.ServiceDomainPath = nowhere;
+				// The player looks at the list a while (longer than the UC SDK takes to sign in); the sign-in waits for the boot scene.
+				FrameLoop.Step(90);
+				Game.Press(row.button);
+
+				// A new save signs in through the UC SDK; the account's user is bound to it on the server.
+				Assert.True(Game.StepUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.HasInitialized));
+				Assert.Equal(Game.Server.BaseUrl + "backend/services/client.php?", SelectServerPrecinct.currentServerURL);
+				server::GameServer.User user = Game.Server.Users[GlobalParams.Instance.UserID];
 				Assert.Equal(before + 1, Game.Server.Users.Count);
 				Assert.True(GlobalParams.Instance.IsBuildForChinese);
 				Assert.IsType<UCStorePlatform>(IAPManager.Instance.IAPPlatform);
@@ -28,8 +43,10 @@ namespace MelviNia.Tests
 				// A second start of the save signs in as the same UC user and finds the same user.
 				string save = Application.persistentDataPath, sid = UCGameSdk.getSid();
 				int users = Game.Server.Users.Count;
-				List<string> scenes = Boot.Run(() => Application.persistentDataPath = save);
-				Assert.Equal(new[] { "LoadingScreen", "FrontEnd" }, scenes);
+				List<string> scenes = Boot.Start(() => Application.persistentDataPath = save);
+				Game.Press(ListedServer().button);
+				Assert.True(Game.StepUntil(() => scenes.Count == 3));
+				Assert.Equal(new[] { "StartLevel", "LoadingScreen", "FrontEnd" }, scenes);
 				Assert.Equal(sid, UCGameSdk.getSid());
 				Assert.Equal(user.Id, GlobalParams.Instance.UserID);
 				Assert.Equal(users, Game.Server.Users.Count);
@@ -44,6 +61,7 @@ namespace MelviNia.Tests
 				int gold = GlobalParams.Instance.GoldCoins;
 				Game.Press(pack.button);
 				Assert.True(Game.StepUntil(() => shop.CurrentProduct == null));
+				Assert.EndsWith("_" + row.PrecinctInfo.serverPrecinctID, UCGameSdk.LastPayCustomInfo);
 				Assert.Equal((gold, gold), (GlobalParams.Instance.GoldCoins, user.Gold));
 				UCGameSdk.SetNextPayPaid();
 				Game.Press(pack.button);
@@ -56,6 +74,14 @@ namespace MelviNia.Tests
 				Player.Scenes.BuildVariant = null;
 				Language.SwitchLanguage(LanguageCode.EN);
 			}
+		}
+
+		/// <summary>The first server that the start's server selection lists, once the list is in.</summary>
+		static ItemSelectPrecinct ListedServer()
+		{
+			SelectServerPrecinct select = null;
+			Assert.True(Game.StepUntil(() => (select = UnityEngine.Object.FindObjectOfType<SelectServerPrecinct>()) != null && select.list.Count > 0));
+			return select.list.GetItem(0).gameObject.GetComponent<ItemSelectPrecinct>();
 		}
 	}
 }

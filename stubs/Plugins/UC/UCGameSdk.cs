@@ -1,7 +1,8 @@
 // Stand-in for the UC game SDK's Unity bridge (UCGameSdk, UCConfig). The SDK answers by sending a JSON message
 // {"callbackType":…,"code":…,"data":…} to OnUCGameSdkCallback on the game object named at init.
 // Login succeeds as the device's UC user, whose session id the SDK keeps in the save (one per save); every
-// payment is cancelled (code -500, "unpaid") unless a test has called UCGameSdk.SetNextPayPaid.
+// payment is cancelled (code -500, "unpaid") unless a test has called UCGameSdk.SetNextPayPaid; the game's data of the last
+// one asked for (its customInfo) is kept.
 using System.Collections;
 using UnityEngine;
 
@@ -14,6 +15,9 @@ public static class UCGameSdk
 {
 	static string receiver, sid = "";
 	static bool payPaid;
+
+	/// <summary>The game's own data of the last payment asked for (customInfo: its product and server).</summary>
+	public static string LastPayCustomInfo { get; private set; }
 
 	/// <summary>For tests only: the next payment succeeds.</summary>
 	public static void SetNextPayPaid()
@@ -61,6 +65,7 @@ public static class UCGameSdk
 	public static void pay(bool allowContinuousPay, float amount, int serverId, string roleId, string roleName, string grade,
 		string customInfo, string notifyUrl)
 	{
+		LastPayCustomInfo = customInfo;
 		if (!payPaid)
 		{
 			Answer("Pay", -500, "pay cancelled");

@@ -9,7 +9,8 @@ namespace Player
 	/// Does the Unity player's part: builds the boot scene, hands each scene the game asks for to
 	/// Scenes, and runs the frame loop until the game quits or the frame count given as the first
 	/// argument runs out. The second argument, or UNITY_PERSISTENT_DATA_PATH, is the save folder; the third,
-	/// if given, the build whose inspector values apply over the shipped ones (Scenes.BuildVariant), or
+	/// if given, the build whose inspector values apply over the shipped ones (Scenes.BuildVariant; the Chinese UC build
+	/// starts at the server selection), or
 	/// ServiceTest: the service test bench, opened after the boot scene's managers.
 	/// </summary>
 	public static class Program

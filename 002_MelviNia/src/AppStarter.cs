@@ -289,11 +289,11 @@ public class AppStarter : MonoBehaviour
 
     void HandleError(WebServiceErrorCodes code)
     {
-        // QueryError reruns the whole StartSession path, platform guard included. Other codes show
-        // the internet error popup.
+        // QueryError repeats the session start request with the same id and device data. Other
+        // codes show the internet error popup.
         if (code == WebServiceErrorCodes.QueryError)
         {
-            StartSession();
+            sessionStartService.StartService(this, LocalStorage.LastUsedUserId, GetDeviceData());
         }
         else
         {

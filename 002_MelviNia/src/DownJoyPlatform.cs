@@ -74,7 +74,7 @@ public class DownJoyPlatform : ChinesePlatformBase
 	{ 
 		if(androidPlugins == null)
 			return ;
-		androidPlugins.CallStatic("ResumeGame");
+		androidPlugins.CallStatic("PauseGame");
 	}
 
 	public static void DestroyResource()

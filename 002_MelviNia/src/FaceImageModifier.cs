@@ -142,7 +142,7 @@ public class FaceImageModifier : MonoBehaviour
         {
             if(SelectedImage.height > sizeY)
             {
-                sizeX = (float)SelectedImage.height / sizeY * SelectedImage.width;
+                sizeX = sizeY / (float)SelectedImage.height * SelectedImage.width;
             }
             else
             {
@@ -226,6 +226,10 @@ public class FaceImageModifier : MonoBehaviour
 
                     int x = (int)(pointInSelected.x * selectedTex.width);
                     int y = (int)(pointInSelected.y * selectedTex.height);
+                    if(x < 0 || x >= selectedTex.width || y < 0 || y >= selectedTex.height)
+                    {
+                        continue;
+                    }
                     // GetPixels32 is row-major with row 0 at the bottom.
                     Color32 skinUnmultipliedColor = selectedPixels[selectedTex.width * y + x];
                     allSkinPixels.Add(Helpers.ConvertColor32IntoColor(skinUnmultipliedColor));

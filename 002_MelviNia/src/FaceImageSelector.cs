@@ -301,11 +301,16 @@ public class FaceImageSelector : MonoBehaviour
 
 	private void ViewPhotoData(SocialNetworkPhoto photoData)
 	{
+		int tappedIndex = currentPhotos.IndexOf(photoData);
+		if (tappedIndex >= 0)
+		{
+			selectedItem = tappedIndex;
+		}
 		StartCoroutine(OpenSelectedPhoto());
 	}
 
 	/// <summary>
-	/// The photo opened is the one at selectedItem, the last snapped item.
+	/// The photo opened is the one at selectedItem, the tapped item or else the last snapped item.
 	/// </summary>
 	private IEnumerator OpenSelectedPhoto()
 	{

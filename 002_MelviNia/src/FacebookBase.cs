@@ -127,8 +127,7 @@ public abstract class FacebookBase : SocialNetworkBase
     }
 
     /// <summary>
-    /// Reads "cover" and unboxes "count" as int. An entry whose count arrives as another numeric
-    /// type throws and is skipped.
+    /// Reads "cover" and converts "count" to int, whichever numeric type it arrives as.
     /// </summary>
     protected List<SocialNetworkAlbum> LoadAlbums( System.Collections.Hashtable table)
     {
@@ -144,7 +143,7 @@ public abstract class FacebookBase : SocialNetworkBase
                 album.id            = (string)Helpers.ReturnHashtableValue(albumTable, "id",      string.Empty);
                 album.name          = (string)Helpers.ReturnHashtableValue(albumTable, "name",    string.Empty);
                 album.coverUrl      = (string)Helpers.ReturnHashtableValue(albumTable, "cover",   string.Empty);
-                album.photoCount    = (int)   Helpers.ReturnHashtableValue(albumTable, "count",   0);
+                album.photoCount    = System.Convert.ToInt32(Helpers.ReturnHashtableValue(albumTable, "count",   0));
 
                 albums.Add( album );
             }
@@ -368,7 +367,16 @@ public abstract class FacebookBase : SocialNetworkBase
 
          if (dataToFB.Contains("picture")) 
          { 
-             fbPicUrl = dataToFB["picture"].ToString(); 
+             System.Collections.Hashtable picTable = dataToFB["picture"] as System.Collections.Hashtable;
+             if (picTable != null)
+             {
+                 System.Collections.Hashtable picData = (System.Collections.Hashtable)Helpers.ReturnHashtableValue(picTable, "data", new System.Collections.Hashtable());
+                 fbPicUrl = (string)Helpers.ReturnHashtableValue(picData, "url", string.Empty);
+             }
+             else
+             {
+                 fbPicUrl = dataToFB["picture"].ToString(); 
+             }
              // Turns escaped slashes left in the picture text into plain slashes.
              fbPicUrl = fbPicUrl.Replace(@"\/", "/"); 
          } 

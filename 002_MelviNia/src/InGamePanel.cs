@@ -402,12 +402,12 @@ public class InGamePanel : MonoBehaviour
 		{
 			if (currentSkillDisplayIcon != null)
 			{
-				currentSkillDisplayIcon.Hide(true);
+				SetIconAsVisible(currentSkillDisplayIcon, false);
 			}
 			
 			if (currentOpponentSkillDisplayIcon != null)
 			{
-				currentOpponentSkillDisplayIcon.Hide(true);
+				SetIconAsVisible(currentOpponentSkillDisplayIcon, false);
 			}
 				
 			if (specialMoveLabels.Count > 0)

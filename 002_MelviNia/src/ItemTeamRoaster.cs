@@ -161,6 +161,7 @@ public class ItemTeamRoaster : UIListItemContainer
 	private void DismissBotService()
 	{
 		this.updateContractBotService.StartService(this, false, this.BotBasicInfo, GlobalParams.Instance.UserID);
+		this.updateContractBotService.SucceededEvent -= new Action(this.DismissedNow);
 		this.updateContractBotService.SucceededEvent += new Action(this.DismissedNow);
 	}
 	

@@ -241,9 +241,9 @@ public class MainMenuManager : SceneManagerBase
 
 	private void Editor_ConnectSucceded()
 	{
-		TeamLoaderForMainMenu teamLoaderForMainMenu = new TeamLoaderForMainMenu();
-		teamLoaderForMainMenu.SucceededEvent += OnTeamLoaderSucceeded;
-		teamLoaderForMainMenu.Start(this);
+		TeamInfo = new TeamLoaderForMainMenu();
+		TeamInfo.SucceededEvent += OnTeamLoaderSucceeded;
+		TeamInfo.Start(this);
 	}
 
 	private void OnTeamLoaderSucceeded(TeamLoaderForMainMenu loader, MelviNia.GameSimulation.TeamSkills skills, int pendingChallengeCount)
@@ -453,7 +453,7 @@ public class MainMenuManager : SceneManagerBase
 		if (isVisible)
 		{
 			// The badge is moved only while it has no parent, so this runs once.
-			if (badge.transform.parent == null)
+			if (badge != null && badge.transform.parent == null)
 			{
 				StartCoroutine(UpdateBadgeTransform());
 			}

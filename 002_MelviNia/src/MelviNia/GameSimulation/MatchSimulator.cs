@@ -92,7 +92,7 @@ namespace MelviNia.GameSimulation
             }
         }
 
-        public bool IsTimePaused { get { return timePaused; } set { timePaused = !timePaused; } }
+        public bool IsTimePaused { get { return timePaused; } set { timePaused = value; } }
 
         public bool IsMatchTimeAdvancing { get { return (GameState == BasicStates.InGame && InGameState == InGameStates.Match); } }
 

@@ -84,7 +84,7 @@ namespace MelviNia.GameSimulation
                                           true,
                                           ColliderMode.Trigger, position);
 
-                GenerateGoalPost(dist + goalPostRaduis);
+                GenerateGoalPost(dist - goalPostRaduis);
             }
 
 

@@ -616,7 +616,7 @@ namespace MelviNia.GameSimulation
 						}
 					} else {
 						encounterOutcome = Utils.Utils.CalculateEncounterOutcome (action.tackleTarget.Skills.dribbling, Skills.defense, dribbleDifficulCoef, probFactor, GameSim);
-						if (encounterOutcome == EncounterOutcome.RivalWins) {
+						if (encounterOutcome == EncounterOutcome.PlayerWins) {
 							simTeam.ConsecutiveTackleLoses += 1;
 						} else {
 							simTeam.ConsecutiveTackleLoses = 0;

@@ -141,6 +141,7 @@ public class RecruitPanel : PanelTeamRoaster
 	private void ActivateContract()
 	{
 		// Subscribed before starting, so a success raised during StartService is not missed.
+		this.contractService.SucceededEvent -= new Action(this.ActivateNewTeamMate);
 		this.contractService.SucceededEvent += new Action(this.ActivateNewTeamMate);
 		this.contractService.StartService(this, this.currentSelected.BotInfo, GlobalParams.Instance.UserID, this.transactionCost);
 	}

@@ -416,6 +416,7 @@ public class ReplacePlayerController : PanelInformation
 
     private void Recruit(AvatarInformation rowAvatarInfo)
     {
+        replacePlayerService.SucceededEvent -= OnUpdateTeamSucceed;
         replacePlayerService.SucceededEvent += OnUpdateTeamSucceed;
         string teammateID = MainMenuManager.Instance.Avatars.GetTeamMate(ReplacedTeamMateIndex).AvatarInfo.ID;
         replacePlayerService.StartService(this, teammateID, rowAvatarInfo.ID);

@@ -60,9 +60,9 @@ public class TeamInformation : BaseContainer
 		if(table.ContainsKey(TEAM_MEMBERS_HASHTABLE_KEY))
 		{		
 			Hashtable teamTable = (Hashtable)Helpers.ReturnHashtableValue( table, TEAM_MEMBERS_HASHTABLE_KEY, new Hashtable() );
-			// Only TeamMembers is cleared. substituteBots keeps its earlier entries, and new ones
-			// are appended to them.
+			// Both rosters are cleared before the new entries are added.
 			TeamMembers.Clear();
+			substituteBots.Clear();
 			
 			// Users are added before bots, so human members come first in TeamMembers.
 			AddUsersToTeam(teamTable);

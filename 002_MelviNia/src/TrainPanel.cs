@@ -156,7 +156,7 @@ public class TrainPanel : PanelTeamRoaster
 
 	private void UpgradeBot()
 	{
-		if (this.IsTheLastLevel)
+		if (this.IsTheLastLevel || (this.upgradeBotService != null && this.upgradeBotService.isLoadingService))
 		{
 			return;
 		}

@@ -21,7 +21,7 @@ public class UIGamePadButton : UISSSButton
 		base.Awake();
 		images = GetComponentsInChildren<SimpleSprite>();
 		labels = GetComponentsInChildren<SpriteText>();
-		selectedState.Hide(false);
+		selectedState.Hide(true);
 	}
 
 	private void Update()

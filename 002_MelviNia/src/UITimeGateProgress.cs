@@ -104,9 +104,9 @@ public class UITimeGateProgress : MonoBehaviour
 		// Schedules the rest of the current step: wait 100 s, 4 steps of 25 s, elapsed 30 gives
 		// 1.2 steps, fraction 0.2, next tick in 20 s.
 		float num = ElapsedTime * (float)TotalSteps / waitTimeInSeconds;
-		float num2 = Mathf.RoundToInt(num);
+		float num2 = Mathf.FloorToInt(num);
 		float num3 = num - num2;
-		// When rounding goes up the fraction is negative and a full step is waited.
+		// On an exact step boundary the fraction is zero and a full step is waited.
 		if (num3 > 0f)
 		{
 			float num4 = StepTime * num3;

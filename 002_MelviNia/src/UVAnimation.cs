@@ -32,6 +32,7 @@ public class ImageSequenceAnimation : UVAnimationBase
     private float cellHeight;
 	
 	private int lastAnimStep = 0;
+	private Vector2 appliedCellOffset = Vector2.zero;
 	private float playingAnimStartTime;
 	
     public override void Start(Material material)
@@ -56,8 +57,9 @@ public class ImageSequenceAnimation : UVAnimationBase
 	        {
 	            // Only the previous frame's cell offset is removed, so any extra offset on the
 	            // material, such as the scrolling from UVOffsetAnimation, is kept.
-	            var uvOffset = material.mainTextureOffset - GetOffsetForAnimStep(lastAnimStep);
-	            material.mainTextureOffset = GetOffsetForAnimStep(animStep) + uvOffset;
+	            var uvOffset = material.mainTextureOffset - appliedCellOffset;
+	            appliedCellOffset = GetOffsetForAnimStep(animStep);
+	            material.mainTextureOffset = appliedCellOffset + uvOffset;
 	            lastAnimStep = animStep;
 	            // The scale is applied only on a step change, so the full texture shows until the
 	            // first step.

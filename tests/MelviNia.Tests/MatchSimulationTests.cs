@@ -188,6 +188,10 @@ namespace MelviNia.Tests
 			Assert.True(match.RunUntil(() => match.InGameState(InGameStates.Goal), 60));
 			Assert.Equal(1, sim.RivalSimTeam.Score);
 			Assert.Same(sim.RivalSimTeam, sim.LastGoalScorer);
+
+			// Both goals' posts stand the same distance in front of their goal lines.
+			Func<SimGoal, float> postZ = goal => Game.Get<MelviNia.Physics.CylinderCollider>(goal, "postLeft").Position.z;
+			Assert.Equal(-postZ(sim.Field.LeftGoal), postZ(sim.Field.RightGoal), 3);
 		}
 
 		static void Shoot(HeadlessMatch match, SimPlayer striker, float z, Vector goal)

@@ -133,6 +133,8 @@ namespace MelviNia.Tests
 			Game.Press(Game.Get<UISSSButton>(Rows()[0], "trainButton"));
 			Assert.False(tab.IsMainPanel);
 			Assert.Equal("2", Game.Get<SpriteText>(train, "costTraining").Text);
+			// A second tap before the reply charges nothing more.
+			Game.Press(Game.Get<UISSSButton>(train, "upgradeButton"));
 			Game.Press(Game.Get<UISSSButton>(train, "upgradeButton"));
 			Assert.True(Game.StepUntil(() => Menu.TeamInfo.GetTeamMemberById(1).Level.LevelID == 2));
 			Assert.Equal((2, 18, 18), (me.Bots[1].Level, me.Gold, GlobalParams.Instance.GoldCoins));
@@ -349,8 +351,13 @@ namespace MelviNia.Tests
 			Assert.True(Game.StepUntil(() => selector.scrollList.Count == 2 && ((Component)selector.scrollList.GetItem(1)).GetComponent<FacePhotoItem>() != null));
 			Game.Press(selector.nextButton);
 			FrameLoop.Step(40);
-			Game.Press(((Component)selector.scrollList.GetItem(1)).GetComponent<FacePhotoItem>().actionButton);
+			// The first photo, tapped while the second is the centred one, is the one opened.
+			FacePhotoItem first = ((Component)selector.scrollList.GetItem(0)).GetComponent<FacePhotoItem>();
+			Game.Press(first.actionButton);
 			Assert.True(Game.StepUntil(() => modifier.SelectedImage != null));
+			WWW photo = new WWW(first.Data.sourceUrl);
+			Assert.True(Game.StepUntil(() => photo.isDone));
+			Assert.Equal(photo.texture.GetPixels32(), modifier.SelectedImage.GetPixels32());
 
 			Drag(modifier.leftEye, modifier, 0.3f, 0.6f);
 			Drag(modifier.rightEye, modifier, 0.7f, 0.6f);

@@ -57,9 +57,14 @@ namespace MelviNia.Tests
 			Assert.Equal("Tap to skip", Object.FindObjectOfType<InGamePanel>().SkipLabel.Text);
 			// The user plays: a tap on a teammate, away from the ball, takes control of him.
 			InGameInputManager input = InGameInputManager.Instance;
-			Assert.True(FrameLoop.StepUntil(() => !input.ActivePlayer.SimPlayer.HasBall, 300));
-			UnityPlayer mate = Manager.Players.Find(p => p.SimPlayer.SimTeam == input.LocalPlayerTeam && p != input.ActivePlayer);
-			Vector3 at = Camera.main.WorldToScreenPoint(mate.transform.position + Vector3.up);
+			// The finger lands on the teammate alone: not on the stick's area or an on-screen button, nor with a rival standing in front of him.
+			UnityPlayer mate = null;
+			Vector3 at = Vector3.zero;
+			Rect stick = Game.Get<Rect>(input.joystick, "validPositionsInPixels");
+			Assert.True(FrameLoop.StepUntil(() => !input.ActivePlayer.SimPlayer.HasBall && (mate = Manager.Players.Find(p => p.SimPlayer.SimTeam == input.LocalPlayerTeam && p != input.ActivePlayer
+				&& !stick.Contains(new Vector2((at = Camera.main.WorldToScreenPoint(p.transform.position + Vector3.up)).x, Screen.height - at.y))
+				&& !input.shootButton.IsPointInsideButton(at) && !input.passButton.IsPointInsideButton(at)
+				&& InputManager.Instance.TouchInputDevice.GetPlayerFromScreenPos(at, out UnityPlayer picked) && picked == p)) != null, 300));
 			Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = at });
 			FrameLoop.Step();
 			Input.SetTouches();

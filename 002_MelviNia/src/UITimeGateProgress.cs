@@ -66,7 +66,7 @@ public class UITimeGateProgress : MonoBehaviour
 	/// </summary>
 	private int TotalSteps => steps.Length - 1;
 
-	private float StepTime => waitTimeInSeconds / (float)TotalSteps;
+	private float StepTime => waitTimeInSeconds / TotalSteps;
 
 	private float ElapsedTime => waitTimeInSeconds - timeLeftInSeconds;
 
@@ -103,14 +103,12 @@ public class UITimeGateProgress : MonoBehaviour
 		IsAnimating = false;
 		// Schedules the rest of the current step: wait 100 s, 4 steps of 25 s, elapsed 30 gives
 		// 1.2 steps, fraction 0.2, next tick in 20 s.
-		float num = ElapsedTime * (float)TotalSteps / waitTimeInSeconds;
-		float num2 = Mathf.FloorToInt(num);
-		float num3 = num - num2;
+		float stepsElapsed = ElapsedTime * TotalSteps / waitTimeInSeconds;
+		float stepFraction = stepsElapsed - Mathf.FloorToInt(stepsElapsed);
 		// On an exact step boundary the fraction is zero and a full step is waited.
-		if (num3 > 0f)
+		if (stepFraction > 0f)
 		{
-			float num4 = StepTime * num3;
-			currentStepTime = StepTime - num4;
+			currentStepTime = StepTime - StepTime * stepFraction;
 		}
 		else
 		{
@@ -137,9 +135,9 @@ public class UITimeGateProgress : MonoBehaviour
 	{
 		// Five textures, 60% elapsed: floor(0.6 × 4) = 2, so steps[2]; the clamp covers
 		// percentages outside 0 to 1.
-		int num = Mathf.FloorToInt(percentage * (float)TotalSteps);
-		num = Mathf.Clamp(num, 0, TotalSteps);
-		icon.SetTexture(steps[num]);
+		int step = Mathf.FloorToInt(percentage * TotalSteps);
+		step = Mathf.Clamp(step, 0, TotalSteps);
+		icon.SetTexture(steps[step]);
 		icon.UpdateUVs();
 	}
 }

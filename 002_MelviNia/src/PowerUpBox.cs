@@ -140,10 +140,8 @@ public class PowerUpBox : MonoBehaviour
 
 	public void SetVisibility(bool visible)
 	{
-		Renderer[] array = this.renderersToSetVisibility;
-		for (int i = 0; i < array.Length; i++)
+		foreach (Renderer renderer in this.renderersToSetVisibility)
 		{
-			Renderer renderer = array[i];
 			renderer.enabled = visible;
 		}
 		// Keeps the sim trigger's IsActive in step with the renderers.

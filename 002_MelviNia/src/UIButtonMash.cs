@@ -8,8 +8,7 @@ public class UIButtonMash : UISSSButton
 		base.Hide(tf);
 		if (images != null)
 		{
-			SimpleSprite[] array = images;
-			foreach (SimpleSprite simpleSprite in array)
+			foreach (SimpleSprite simpleSprite in images)
 			{
 				if (simpleSprite != null)
 				{
@@ -21,10 +20,8 @@ public class UIButtonMash : UISSSButton
 		{
 			return;
 		}
-		SpriteText[] array2 = texts;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (SpriteText spriteText in texts)
 		{
-			SpriteText spriteText = array2[j];
 			if (spriteText != null)
 			{
 				spriteText.Hide(tf);
@@ -47,8 +44,7 @@ public class UIButtonMash : UISSSButton
 		// Every collected part takes the same tint so the button changes color as one.
 		if (images != null)
 		{
-			SimpleSprite[] array = images;
-			foreach (SimpleSprite simpleSprite in array)
+			foreach (SimpleSprite simpleSprite in images)
 			{
 				simpleSprite.SetColor(c);
 			}
@@ -57,8 +53,7 @@ public class UIButtonMash : UISSSButton
 		{
 			return;
 		}
-		SpriteText[] array2 = texts;
-		foreach (SpriteText spriteText in array2)
+		foreach (SpriteText spriteText in texts)
 		{
 			spriteText.SetColor(c);
 		}

@@ -37,10 +37,10 @@ public class UIGamePadButton : UISSSButton
 		base.Start();
 		// The screen rect is computed once here; after the button moves, IsPointInsideButton still
 		// tests the old spot.
-		Vector3 vector = UIManager.instance.rayCamera.WorldToScreenPoint(myTransform.position);
+		Vector3 screenPosition = UIManager.instance.rayCamera.WorldToScreenPoint(myTransform.position);
 		positionInPixels.width = width;
 		positionInPixels.height = height;
-		positionInPixels.center = new Vector2(vector.x, vector.y);
+		positionInPixels.center = new Vector2(screenPosition.x, screenPosition.y);
 	}
 
 	/// <summary>
@@ -70,13 +70,11 @@ public class UIGamePadButton : UISSSButton
 	private void UpdateHide(bool tf)
 	{
 		currentHiding = tf;
-		SimpleSprite[] array = images;
-		foreach (SimpleSprite simpleSprite in array)
+		foreach (SimpleSprite simpleSprite in images)
 		{
 			simpleSprite.Hide(tf);
 		}
-		SpriteText[] array2 = labels;
-		foreach (SpriteText spriteText in array2)
+		foreach (SpriteText spriteText in labels)
 		{
 			spriteText.Hide(tf);
 		}

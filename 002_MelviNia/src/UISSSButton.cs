@@ -91,13 +91,11 @@ public class UISSSButton : UIButton
 		// Re-collects children so ones added since Start are hidden too.
 		images = GetComponentsInChildren<SimpleSprite>();
 		texts = GetComponentsInChildren<SpriteText>();
-		SimpleSprite[] array = images;
-		foreach (SimpleSprite simpleSprite in array)
+		foreach (SimpleSprite simpleSprite in images)
 		{
 			simpleSprite.Hide(true);
 		}
-		SpriteText[] array2 = texts;
-		foreach (SpriteText spriteText in array2)
+		foreach (SpriteText spriteText in texts)
 		{
 			spriteText.Hide(true);
 		}
@@ -111,13 +109,11 @@ public class UISSSButton : UIButton
 		{
 			return;
 		}
-		SimpleSprite[] array = images;
-		foreach (SimpleSprite simpleSprite in array)
+		foreach (SimpleSprite simpleSprite in images)
 		{
 			simpleSprite.Hide(false);
 		}
-		SpriteText[] array2 = texts;
-		foreach (SpriteText spriteText in array2)
+		foreach (SpriteText spriteText in texts)
 		{
 			spriteText.Hide(false);
 		}

@@ -68,8 +68,7 @@ public class UITooltip : MonoBehaviour
 	{
 		set
 		{
-			SpriteText[] array = description;
-			foreach (SpriteText spriteText in array)
+			foreach (SpriteText spriteText in description)
 			{
 				// Every description label gets the same text.
 				spriteText.Text = value;

@@ -25,16 +25,16 @@ public class HeaderTeamRoaster : MonoBehaviour
 	
 	private void CreateThumbnails()
 	{
-		int num = 0;
+		int slot = 0;
 		// Fills slots in order from the bots with IsActive set. More active bots than slots would
 		// index past the thumbnail list.
 		foreach (BotBasicInfo current in CreatorBot.Instance.ActiveBots)
 		{
 			if (current.IsActive)
 			{
-				this.thumbnails[num].UpdateInfo(current);
-				this.thumbnails[num].Selected = new Action<ThumbnailRoaster>(this.Selected);
-				num++;
+				this.thumbnails[slot].UpdateInfo(current);
+				this.thumbnails[slot].Selected = new Action<ThumbnailRoaster>(this.Selected);
+				slot++;
 			}
 		}
 	}

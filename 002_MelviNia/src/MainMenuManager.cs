@@ -282,8 +282,7 @@ public class MainMenuManager : SceneManagerBase
 	private void OnGetServiceMessageSuccess()
 	{
 		// Daily rewards refresh only when the server has no service note to show.
-		bool flag = getServerSystemMessage != null && !getServerSystemMessage.IsShowServiceNote() && dailyRewards != null;
-		if (flag)
+		if (getServerSystemMessage != null && !getServerSystemMessage.IsShowServiceNote() && dailyRewards != null)
 		{
 			dailyRewards.UpdateData();
 		}

@@ -68,17 +68,17 @@ public class PowerUpBox : MonoBehaviour
 			// The target is worked out again each frame because the gameplay camera can move while
 			// the box is flying.
 			this.GetTargetPosition(MatchGameManager.Instance.GuiManager.InGamePanelManager.skillButton.IconVisiblePosition, out this.hudButtonPos);
-			float num = Vector3.Distance(this.movingBox.position, this.hudButtonPos);
+			float distance = Vector3.Distance(this.movingBox.position, this.hudButtonPos);
 			// The lerp fraction is divided by the distance, so the step is about speed × deltaTime
 			// units. For example, with speed 35, dt 0.02 and distance 7, t is 0.1 and the box
 			// moves 0.7 units.
-			this.movingBox.position = Vector3.Lerp(this.movingBox.position, this.hudButtonPos, Time.deltaTime * this.speedForMovingTowardHUDButton / num);
+			this.movingBox.position = Vector3.Lerp(this.movingBox.position, this.hudButtonPos, Time.deltaTime * this.speedForMovingTowardHUDButton / distance);
 			// Alpha goes from 1 at pickup to 0 at the button.
-			float a = num * (1f / this.hudButtonDistance);
+			float a = distance * (1f / this.hudButtonDistance);
 			this.movingBox.renderer.material.color = new Color(1f, 1f, 1f, a);
 			// On arrival the box is hidden and put back at its rest offset with full alpha, ready
 			// for the next pickup.
-			if (num < 0.01f)
+			if (distance < 0.01f)
 			{
 				this.isMovingTowardHUDButton = false;
 				this.movingBox.renderer.enabled = false;

@@ -88,15 +88,15 @@ public class RecruitPanel : PanelTeamRoaster
 	private void SetThumbnails()
 	{
 		List<BotBasicInfo> randomBots = CreatorBot.Instance.GetRandomBots();
-		int num = 0;
+		int slot = 0;
 		// The selection always falls back to the first slot whenever the list is rebuilt. More
 		// random bots than slots would index past the list.
-		this.currentSelected = this.thumbnails[num];
+		this.currentSelected = this.thumbnails[slot];
 		foreach (BotBasicInfo current in randomBots)
 		{
-			this.thumbnails[num].SetInfo(current);
-			this.thumbnails[num].SelectedBot = new Action<ThumnailInformationBot>(this.ShowCurrentBot);
-			num++;
+			this.thumbnails[slot].SetInfo(current);
+			this.thumbnails[slot].SelectedBot = new Action<ThumnailInformationBot>(this.ShowCurrentBot);
+			slot++;
 		}
 		this.SetCurrentActiveThumbnail();
 	}
@@ -129,8 +129,8 @@ public class RecruitPanel : PanelTeamRoaster
 
 	private void StartContract()
 	{
-		// Recruiting needs fewer than 6 entries in ActiveBots.
-		if (CreatorBot.Instance.ActiveBots.Count < 6)
+		// Recruiting needs fewer than maxNumberBotsInBox entries in ActiveBots.
+		if (CreatorBot.Instance.ActiveBots.Count < CreatorBot.Instance.maxNumberBotsInBox)
 		{
 			this.ConfirmPurchase(new Action(this.ActivateContract), this.transactionCost);
 			return;

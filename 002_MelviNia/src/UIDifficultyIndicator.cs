@@ -10,8 +10,8 @@ public class UIDifficultyIndicator : UIIconAndText
 	public void Initialize(MatchDificultyEnum difficulty)
 	{
 		// The enum value indexes both arrays, so they must follow its order.
-		int num = (int)difficulty;
-		string iconValue = Language.Get(localizedKeys[num]);
-		Initialize(icons[num], iconValue);
+		int index = (int)difficulty;
+		string iconValue = Language.Get(localizedKeys[index]);
+		Initialize(icons[index], iconValue);
 	}
 }

@@ -23,10 +23,10 @@ public class UnityTheWallSM : UnityPowerUp
 		base.Start();
 		// Each wall sits 0.25 in z from its goal, toward the field. The right wall is rotated 180°
 		// to face the other way.
-		Vector3 position = Helpers.GetVector3(GlobalParams.Instance.ConfigManager.configs.field.LeftGoalPos) + new Vector3(0f, 0f, 0.25f);
-		this.leftWallData.Initialize(position, false, base.transform, this.wallPrefab, this.startParticlesPrefab, this.brokenParticlesPrefab);
-		Vector3 position2 = Helpers.GetVector3(GlobalParams.Instance.ConfigManager.configs.field.RightGoalPos) + new Vector3(0f, 0f, -0.25f);
-		this.rightWallData.Initialize(position2, true, base.transform, this.wallPrefab, this.startParticlesPrefab, this.brokenParticlesPrefab);
+		Vector3 leftWallPosition = Helpers.GetVector3(GlobalParams.Instance.ConfigManager.configs.field.LeftGoalPos) + new Vector3(0f, 0f, 0.25f);
+		this.leftWallData.Initialize(leftWallPosition, false, base.transform, this.wallPrefab, this.startParticlesPrefab, this.brokenParticlesPrefab);
+		Vector3 rightWallPosition = Helpers.GetVector3(GlobalParams.Instance.ConfigManager.configs.field.RightGoalPos) + new Vector3(0f, 0f, -0.25f);
+		this.rightWallData.Initialize(rightWallPosition, true, base.transform, this.wallPrefab, this.startParticlesPrefab, this.brokenParticlesPrefab);
 		this.theWallSM = (TheWall)base.SimPowerUp;
 		// Any side other than Left is treated as the right goal.
 		this.theWallSM.BrokenEvent += new Action<GoalPosition>(this.OnBroken);

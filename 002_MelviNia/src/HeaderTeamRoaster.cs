@@ -33,7 +33,7 @@ public class HeaderTeamRoaster : MonoBehaviour
 			if (current.IsActive)
 			{
 				this.thumbnails[slot].UpdateInfo(current);
-				this.thumbnails[slot].Selected = new Action<ThumbnailRoaster>(this.Selected);
+				this.thumbnails[slot].Selected = this.Selected;
 				slot++;
 			}
 		}

@@ -102,7 +102,7 @@ public class ItemTeamRoaster : UIListItemContainer
 
 	private void LoadAvatarInMainMenu()
 	{
-		AvatarFactory.Instance.AvatarCreated += new Action<AvatarInformation, GameObject>(this.PositioningAvatar);
+		AvatarFactory.Instance.AvatarCreated += this.PositioningAvatar;
 		AvatarFactory.Instance.CreateAvatar(this.AvatarInformation, AvatarInitType.MainMenu);
 	}
 
@@ -112,7 +112,7 @@ public class ItemTeamRoaster : UIListItemContainer
 	/// </summary>
 	private void PositioningAvatar(AvatarInformation avatarInformation, GameObject avatarObject)
 	{
-		AvatarFactory.Instance.AvatarCreated -= new Action<AvatarInformation, GameObject>(this.PositioningAvatar);
+		AvatarFactory.Instance.AvatarCreated -= this.PositioningAvatar;
 		if (this.currentAvatarToReplace != null)
 		{
 			MainMenuAvatar avatar = avatarObject.GetComponent<MainMenuAvatar>();
@@ -127,12 +127,12 @@ public class ItemTeamRoaster : UIListItemContainer
 		// bot being replaced.
 		this.currentAvatarToReplace = avatarToReplace.ToAvatarInformation();
 		this.activateBotService.StartService(this, false, avatarToReplace.ID, GlobalParams.Instance.UserID);
-		this.activateBotService.SucceededEvent += new Action(this.DesactivateBotSucceded);
+		this.activateBotService.SucceededEvent += this.DesactivateBotSucceded;
 	}
 
 	private void DesactivateBotSucceded()
 	{
-		this.activateBotService.SucceededEvent -= new Action(this.DesactivateBotSucceded);
+		this.activateBotService.SucceededEvent -= this.DesactivateBotSucceded;
 		// The avatar ID is text, so int.Parse throws unless it holds only an integer.
 		int id = int.Parse(this.currentAvatarToReplace.ID);
 		AvatarInformation teamMemberById = this.teamLoaderInfo.GetTeamMemberById(id);
@@ -154,15 +154,15 @@ public class ItemTeamRoaster : UIListItemContainer
 	{
 		MessageDescriptor doYouWantToDismissThisPlayer = AlertMessage.Instance.doYouWantToDismissThisPlayer;
 		// The dismiss runs only after the player accepts the confirmation.
-		doYouWantToDismissThisPlayer.buttonAccept.TempPressDelegate = new Action(this.DismissBotService);
+		doYouWantToDismissThisPlayer.buttonAccept.TempPressDelegate = this.DismissBotService;
 		AlertMessage.Instance.Show(doYouWantToDismissThisPlayer);
 	}
 
 	private void DismissBotService()
 	{
 		this.updateContractBotService.StartService(this, false, this.BotBasicInfo, GlobalParams.Instance.UserID);
-		this.updateContractBotService.SucceededEvent -= new Action(this.DismissedNow);
-		this.updateContractBotService.SucceededEvent += new Action(this.DismissedNow);
+		this.updateContractBotService.SucceededEvent -= this.DismissedNow;
+		this.updateContractBotService.SucceededEvent += this.DismissedNow;
 	}
 	
 	private void DismissedNow()
@@ -237,10 +237,10 @@ public class ItemTeamRoaster : UIListItemContainer
 
 	private void AddCallbacks()
 	{
-		this.button.OnPressDelegate = new Action(this.StartFlip);
-		this.selectButton.OnPressDelegate = new Action(this.SelectBot);
-		this.trainButton.OnPressDelegate = new Action(this.TrainBot);
-		this.dismissButton.OnPressDelegate = new Action(this.DismissBot);
+		this.button.OnPressDelegate = this.StartFlip;
+		this.selectButton.OnPressDelegate = this.SelectBot;
+		this.trainButton.OnPressDelegate = this.TrainBot;
+		this.dismissButton.OnPressDelegate = this.DismissBot;
 	}
 
 	private void StartFlip()

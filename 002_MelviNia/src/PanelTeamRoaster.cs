@@ -63,7 +63,7 @@ public class PanelTeamRoaster : MonoBehaviour
 	protected virtual void Start()
 	{
 		// Combined with any existing press handler rather than replacing it.
-		this.closeButton.OnPressDelegate = (Action)Delegate.Combine(this.closeButton.OnPressDelegate, new Action(this.Close));
+		this.closeButton.OnPressDelegate += this.Close;
 		this.CallService();
 	}
 
@@ -83,12 +83,12 @@ public class PanelTeamRoaster : MonoBehaviour
 	{
 		this.getUpgradeCostService = IGetUpgradeBotCost.CreateService();
 		this.getUpgradeCostService.StartService(this);
-		this.getUpgradeCostService.SucceededEvent += new Action(this.LoadedCostToUpgrade);
+		this.getUpgradeCostService.SucceededEvent += this.LoadedCostToUpgrade;
 	}
 
 	protected virtual void LoadedCostToUpgrade()
 	{
-		this.getUpgradeCostService.SucceededEvent -= new Action(this.LoadedCostToUpgrade);
+		this.getUpgradeCostService.SucceededEvent -= this.LoadedCostToUpgrade;
 	}
 
 	/// <summary>
@@ -134,7 +134,7 @@ public class PanelTeamRoaster : MonoBehaviour
 		// Creates a preview only when none exists, so repeated Show calls do not stack avatars.
 		if (this.currentAvatar == null)
 		{
-			AvatarFactory.Instance.AvatarCreated += new Action<AvatarInformation, GameObject>(this.StartToAnimateAvatar);
+			AvatarFactory.Instance.AvatarCreated += this.StartToAnimateAvatar;
 			AvatarFactory.Instance.CreateAvatar(this.CurrentBot.ToAvatarInformation(), AvatarInitType.MainMenu);
 		}
 	}
@@ -150,7 +150,7 @@ public class PanelTeamRoaster : MonoBehaviour
 
 	private void StartToAnimateAvatar(AvatarInformation avatarInfo, GameObject avatarObject)
 	{
-		AvatarFactory.Instance.AvatarCreated -= new Action<AvatarInformation, GameObject>(this.StartToAnimateAvatar);
+		AvatarFactory.Instance.AvatarCreated -= this.StartToAnimateAvatar;
 		this.currentAvatar = avatarObject.GetComponent<MainMenuAvatar>();
 		this.currentAvatar.SetupForSection(true, false, false, MainMenuManager.Instance.idleAvatarAnimName, this.avatarPosition);
 	}

@@ -48,7 +48,7 @@ public class PowerUpBox : MonoBehaviour
 		{
 			this.trigger = value;
 			// Each assignment subscribes OnTouched to the event of the trigger being set.
-			this.trigger.TouchedEvent += new Action<MelviNia.GameSimulation.SimTeam, bool>(this.OnTouched);
+			this.trigger.TouchedEvent += this.OnTouched;
 			if (this.trigger.IsInCooldown)
 			{
 				this.panel.Dismiss();

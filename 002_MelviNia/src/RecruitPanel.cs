@@ -75,8 +75,8 @@ public class RecruitPanel : PanelTeamRoaster
 	
 	private void AddButtonsEvents()
 	{
-		this.refreshListButton.OnPressDelegate = (Action)Delegate.Combine(this.refreshListButton.OnPressDelegate, new Action(this.RefreshList));
-		this.recruitButton.OnPressDelegate = (Action)Delegate.Combine(this.recruitButton.OnPressDelegate, new Action(this.RecruitPlayer));
+		this.refreshListButton.OnPressDelegate += this.RefreshList;
+		this.recruitButton.OnPressDelegate += this.RecruitPlayer;
 	}
 
 	private void CreateContractService()
@@ -95,7 +95,7 @@ public class RecruitPanel : PanelTeamRoaster
 		foreach (BotBasicInfo current in randomBots)
 		{
 			this.thumbnails[slot].SetInfo(current);
-			this.thumbnails[slot].SelectedBot = new Action<ThumnailInformationBot>(this.ShowCurrentBot);
+			this.thumbnails[slot].SelectedBot = this.ShowCurrentBot;
 			slot++;
 		}
 		this.SetCurrentActiveThumbnail();
@@ -132,7 +132,7 @@ public class RecruitPanel : PanelTeamRoaster
 		// Recruiting needs fewer than maxNumberBotsInBox entries in ActiveBots.
 		if (CreatorBot.Instance.ActiveBots.Count < CreatorBot.Instance.maxNumberBotsInBox)
 		{
-			this.ConfirmPurchase(new Action(this.ActivateContract), this.transactionCost);
+			this.ConfirmPurchase(this.ActivateContract, this.transactionCost);
 			return;
 		}
 		this.ShowsAlertEnoughTeammates();
@@ -141,8 +141,8 @@ public class RecruitPanel : PanelTeamRoaster
 	private void ActivateContract()
 	{
 		// Subscribed before starting, so a success raised during StartService is not missed.
-		this.contractService.SucceededEvent -= new Action(this.ActivateNewTeamMate);
-		this.contractService.SucceededEvent += new Action(this.ActivateNewTeamMate);
+		this.contractService.SucceededEvent -= this.ActivateNewTeamMate;
+		this.contractService.SucceededEvent += this.ActivateNewTeamMate;
 		this.contractService.StartService(this, this.currentSelected.BotInfo, GlobalParams.Instance.UserID, this.transactionCost);
 	}
 
@@ -165,7 +165,7 @@ public class RecruitPanel : PanelTeamRoaster
 		GlobalParams.Instance.GoldCoins -= this.transactionCost;
 		this.RecrutiPlayerCompleteMessage();
 		this.ManageNewBotContracted();
-		this.contractService.SucceededEvent -= new Action(this.ActivateNewTeamMate);
+		this.contractService.SucceededEvent -= this.ActivateNewTeamMate;
 		this.updateContractBotService.StartService(this, true, this.currentSelected.BotInfo,GlobalParams.Instance.UserID);
 		this.ResetCurrentAvatar();
 	}
@@ -191,7 +191,7 @@ public class RecruitPanel : PanelTeamRoaster
 	{
 		if (GlobalParams.Instance.GoldCoins >= this.costToRenewListToContract)
 		{
-			this.ConfirmPurchase(new Action(this.StartLoadNewContractBotsList), this.costToRenewListToContract);
+			this.ConfirmPurchase(this.StartLoadNewContractBotsList, this.costToRenewListToContract);
 		} 
 		else
 		{

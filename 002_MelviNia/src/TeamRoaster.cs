@@ -49,11 +49,11 @@ public class TeamRoaster : PanelInformation
 	{
 		base.IsVisible = true;
 		this.SetMainPanel();
-		this.uiTeamMate.Trained = new Action<ItemTeamRoaster>(this.TrainBot);
-		this.uiTeamMate.ShowRecruitPanel = new Action(this.SetRecruitPanel);
+		this.uiTeamMate.Trained = this.TrainBot;
+		this.uiTeamMate.ShowRecruitPanel = this.SetRecruitPanel;
 		// Closing either sub-panel returns to the roster.
-		this.trainController.ClosedPanel = new Action(this.SetMainPanel);
-		this.recruitController.ClosedPanel = new Action(this.SetMainPanel);
+		this.trainController.ClosedPanel = this.SetMainPanel;
+		this.recruitController.ClosedPanel = this.SetMainPanel;
 	}
 	
 	private void TrainBot(ItemTeamRoaster item)

@@ -21,7 +21,7 @@ public class ThumbnailRoaster : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		this.button.OnPressDelegate = (Action)Delegate.Combine(this.button.OnPressDelegate, new Action(this.OnSelectedThumbnail));
+		this.button.OnPressDelegate += this.OnSelectedThumbnail;
 	}
 
 	public void UpdateInfo(BotBasicInfo info)

@@ -38,7 +38,7 @@ public class ThumnailInformationBot : MonoBehaviour
 	{
 		this.BotInfo = botInfo;
 		// Assigned, not combined, so calling SetInfo again does not stack press handlers.
-		this.selectItem.OnPressDelegate = new Action(this.SelectBotInfo);
+		this.selectItem.OnPressDelegate = this.SelectBotInfo;
 		this.thumbnail.SetTexture(botInfo.Thumbnail);
 		this.thumbnail.UpdateUVs();
 	}

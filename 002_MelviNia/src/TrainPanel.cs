@@ -72,7 +72,7 @@ public class TrainPanel : PanelTeamRoaster
 	{
 		base.Start();
 		this.avatarPosition = this.trainPosition;
-		this.upgradeButton.OnPressDelegate = new Action(this.UpgradeBot);
+		this.upgradeButton.OnPressDelegate = this.UpgradeBot;
 	}
 
 	public override void Show()
@@ -174,7 +174,7 @@ public class TrainPanel : PanelTeamRoaster
 	{
 		this.upgradeBotService = IUpgradeBotService.CreateService();
 		this.upgradeBotService.StartService(this, this.transactionCost, this.CurrentBot.ID, GlobalParams.Instance.UserID);
-		this.upgradeBotService.SucceededEvent += new Action(this.BotUpgraded);
+		this.upgradeBotService.SucceededEvent += this.BotUpgraded;
 	}
 
 	private void BotUpgraded()

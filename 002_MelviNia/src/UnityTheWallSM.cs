@@ -29,7 +29,7 @@ public class UnityTheWallSM : UnityPowerUp
 		this.rightWallData.Initialize(rightWallPosition, true, base.transform, this.wallPrefab, this.startParticlesPrefab, this.brokenParticlesPrefab);
 		this.theWallSM = (TheWall)base.SimPowerUp;
 		// Any side other than Left is treated as the right goal.
-		this.theWallSM.BrokenEvent += new Action<GoalPosition>(this.OnBroken);
+		this.theWallSM.BrokenEvent += this.OnBroken;
 	}
 
 	protected override void Update()

@@ -143,9 +143,8 @@ public class TrainPanel : PanelTeamRoaster
 	{
 		// The top level is the level of the last entry, which assumes the table is sorted by
 		// level. An empty table throws here.
-		int count = this.getUpgradeCostService.upgradeCostList.Count;
-		int index = count - 1;
-		return this.getUpgradeCostService.upgradeCostList[index].level;
+		List<UpgradeBotInfo> costs = this.getUpgradeCostService.upgradeCostList;
+		return costs[costs.Count - 1].level;
 	}
 
 	protected override void LoadedCostToUpgrade()
@@ -190,11 +189,10 @@ public class TrainPanel : PanelTeamRoaster
 
 	private BotBasicInfo SetBotUpgraded()
 	{
-		BotBasicInfo botBasicInfo = this.currentBot;
-		BotBasicInfo botBasicInfo2 = this.upgradeBotService.botUpgraded;
+		BotBasicInfo upgraded = this.upgradeBotService.botUpgraded;
 		// Stats and level come from the server's result, not from adding one on the client.
-		botBasicInfo.stats = botBasicInfo2.stats;
-		botBasicInfo.numLevel = botBasicInfo2.numLevel;
-		return botBasicInfo;
+		this.currentBot.stats = upgraded.stats;
+		this.currentBot.numLevel = upgraded.numLevel;
+		return this.currentBot;
 	}
 }

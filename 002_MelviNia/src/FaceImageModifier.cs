@@ -140,14 +140,8 @@ public class FaceImageModifier : MonoBehaviour
 
         if(texRatio > screenRatio) // muito alta
         {
-            if(SelectedImage.height > sizeY)
-            {
-                sizeX = sizeY / (float)SelectedImage.height * SelectedImage.width;
-            }
-            else
-            {
-                sizeX = sizeY / (float)SelectedImage.height  * SelectedImage.width;
-            }
+            // A taller photo fits the height 768 and its width follows its own ratio.
+            sizeX = sizeY / (float)SelectedImage.height * SelectedImage.width;
         }
         else if(texRatio < screenRatio) // muito larga
         {

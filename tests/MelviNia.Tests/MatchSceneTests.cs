@@ -261,6 +261,12 @@ namespace MelviNia.Tests
 			Assert.True(FrameLoop.StepUntil(() => Manager.GuiManager.Hud.activeSelf && Manager.GameSim.Ball.OwnerTeam == Manager.MatchSim.PlayerSimTeam, 3600));
 			FrameLoop.Step();
 			Assert.Equal(gold - cost + 5, GlobalParams.Instance.GoldCoins);
+			// The shot held the match clock; once it is over the clock runs again.
+			GoldenGoal shot = (GoldenGoal)Manager.GameSim.GetPowerUp(PowerUpType.GoldenGoal);
+			Assert.True(FrameLoop.StepUntil(() => shot.ExecutingPlayer == null && Manager.MatchSim.IsMatchTimeAdvancing, 3600));
+			int timeLeft = Manager.MatchSim.TimeLeft;
+			FrameLoop.Step(30);
+			Assert.True(Manager.MatchSim.TimeLeft < timeLeft);
 		}
 
 		[Fact]

@@ -25,7 +25,7 @@ namespace MelviNia.GameSimulation
         {
             this.CurrentMatchTime = 0;
             this.currentHalf = MatchHalf.First;
-            this.timePaused = true;
+            this.timePaused = false;
 
             playerTeam = new SimTeam(this, TeamSides.PlayerTeam);
             rivalTeam = new SimTeam(this, TeamSides.RivalTeam);
@@ -377,7 +377,7 @@ namespace MelviNia.GameSimulation
             {
                 this.transcurredTime += deltaTime;
 
-                if (timePaused)
+                if (!timePaused)
                 {
                     this.TimeLeft -= Convert.ToInt32(deltaTime * 1000);
                     this.CurrentMatchTime += Convert.ToInt32(deltaTime * 1000);

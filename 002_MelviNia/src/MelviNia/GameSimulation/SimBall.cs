@@ -24,6 +24,8 @@ namespace MelviNia.GameSimulation
 		private SimTeam ownerTeam;
 		[NonSerialized]
 		private SimPlayer[] lastOwners = new SimPlayer[2];
+		// Lets SyncWithServer set the owner on an instance that is not the gameplay simulator.
+		private bool syncingWithServer;
 		
 		public PowerUp CurrentPowerUp { get; private set; }
 		public float CurrentPowerUpTimeLeft { get; private set; }
@@ -37,7 +39,7 @@ namespace MelviNia.GameSimulation
 		public SimPlayer Owner { 
 			get { return owner; }
 			set {
-				if(GameSim.IsGamePlaySimulator && owner != value)
+				if((GameSim.IsGamePlaySimulator || syncingWithServer) && owner != value)
 				{					
 					if(value != null) {
 						GameSim.Logger.Log("Ball owner changed. New owner: " + value.ID, SupressedLogConfigKey.Ball);
@@ -410,10 +412,12 @@ namespace MelviNia.GameSimulation
 					int newOwnerID = OwnerID;
 					newOwnerID = (int)Utils.Utils.LogValueChange(networkData[(byte)1], newOwnerID, "BALL owner", GameSim.Logger);
 					// -1 mirrors OwnerID for a loose ball.
+					syncingWithServer = true;
 					if(newOwnerID == -1)
 						Owner = null;
 					else
 						Owner = GameSim.GetSimPlayer(newOwnerID);
+					syncingWithServer = false;
 				}
 			}
 		}

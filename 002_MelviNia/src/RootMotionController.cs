@@ -129,8 +129,7 @@ public class RootMotionController
             }
             else
             {
-                // A default Quaternion has all four components zero. It is not identity.
-                deltaRotation = new Quaternion();
+                deltaRotation = Quaternion.identity;
             }
             
             UnityLogger.LogS("Extracted deltaMove = " + deltaMove.x + ", " + deltaMove.y + ", " + deltaMove.z
@@ -141,7 +140,7 @@ public class RootMotionController
         else
         {
             deltaMove = new Vector3();
-            deltaRotation = new Quaternion();
+            deltaRotation = Quaternion.identity;
             Debug.LogWarning("Root motion controller disabled!");
         }
     }
